@@ -816,15 +816,15 @@ public class XAchievementSystem
 
                     switch (TerrainType)
                     {
-                        case XTerrainGroup.Type.Forest:
+                        case XTerrainGroup.Type.FOREST:
                             targetAchievement = Achievement.GamePlayEvent_First_Forest;
                             name = "First_Forest";
                             break;
-                        case XTerrainGroup.Type.Plain:
+                        case XTerrainGroup.Type.GRASSLAND:
                             targetAchievement = Achievement.GamePlayEvent_First_Plain;
                             name = "First_Plain";
                             break;
-                        case XTerrainGroup.Type.Bridge:
+                        case XTerrainGroup.Type.VALLEY:
                             targetAchievement = Achievement.GamePlayEvent_First_Bridge;
                             name = "First_Bridge";
                             break;
@@ -915,9 +915,9 @@ public class XAchievementSystem
                 _LastRank = rank;
 
                 // Revolver accumulate
-                if (WeaponType == XGun.Type.X2Revolver)
+                if (WeaponType == XGun.Type.Revolver)
                 {
-                    // Counts one per enemy killed with X2Revolver. The equality test fires once,
+                    // Counts one per enemy killed with Revolver. The equality test fires once,
                     // when the count hits the threshold exactly.
                     int Revolver_Accumulate = (int)_AchievementMap["Revolver_Accumulate"] + 1;
                     _AchievementMap["Revolver_Accumulate"] = Revolver_Accumulate;

@@ -1370,9 +1370,9 @@ public class XGameRuleManager : MonoBehaviour
     {
         if (_m_isPlaying)
         {
-            // A COMPLEX round raises difficulty. Any other round type restarts the progression
+            // A Normal round raises difficulty. Any other round type restarts the progression
             // from level 0.
-            if (round.type == XGameRound.Type.COMPLEX)
+            if (round.type == XGameRound.Type.Normal)
             {
                 _m_difficultyIndex++;
 

@@ -97,7 +97,7 @@ public class XGiftWindow : MonoBehaviour {
 
             this._m_isOnLogFacebook = true;
         } else {
-			XTalroLorPlugin.ShowAlertBox ( "Facebook", "Already Login!" );
+			XCocosPlayPlugin.ShowAlertBox ( "Facebook", "Already Login!" );
 
             this.m_buy01But.controlIsEnabled = false;
 
@@ -187,7 +187,7 @@ public class XGiftWindow : MonoBehaviour {
 
                 XMain.instance.commonData.coin += m_LogFacebookGiftCoins;
 
-                XTalroLorPlugin.ShowAlertBox ( "Announcement", "Thank You!" );
+                XCocosPlayPlugin.ShowAlertBox ( "Announcement", "Thank You!" );
 
                 if ( m_onBuySound != null ) {
                     XMain.instance.soundEffect.PlayWithClip ( m_onBuySound );
@@ -201,7 +201,7 @@ public class XGiftWindow : MonoBehaviour {
 
                 XMain.instance.commonData.coin += m_RantingGiftCoins;
 
-                XTalroLorPlugin.ShowAlertBox ( "Announcement", "Thank You!" );
+                XCocosPlayPlugin.ShowAlertBox ( "Announcement", "Thank You!" );
 
                 if ( m_onBuySound != null ) {
                     XMain.instance.soundEffect.PlayWithClip ( m_onBuySound );
@@ -215,7 +215,7 @@ public class XGiftWindow : MonoBehaviour {
                 
                 XMain.instance.commonData.coin += m_JointFanPageGiftCoins;
                 
-                XTalroLorPlugin.ShowAlertBox ( "Announcement", "Thank You!" ); 
+                XCocosPlayPlugin.ShowAlertBox ( "Announcement", "Thank You!" ); 
                 
                 if ( m_onBuySound != null ) {
                     XMain.instance.soundEffect.PlayWithClip ( m_onBuySound );

@@ -363,7 +363,7 @@ public abstract class XGun : MonoBehaviour
 
     public virtual void OnHitEffect(XBaseAI ai, XAIState.State preState)
     {
-        if (preState != XAIState.State.AGRO)
+        if (preState != XAIState.State.Run)
         {
             return;
         }
@@ -507,9 +507,7 @@ public abstract class XGun : MonoBehaviour
             foreach (GameObject enemy in enemies)
             {
                 XUnit it = enemy.GetComponent<XUnit>();
-                // The last entry is never tried here, unlike the focused branch; an array of
-                // length 1 tries nothing.
-                for (int i = 0; i < inputArray.Length - 1; ++i)
+                for (int i = 0; i < inputArray.Length; ++i)
                 {
                     string input = inputArray[i];
                     if (it.OnHit(input))

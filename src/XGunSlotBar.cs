@@ -2,6 +2,12 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
+/// Hands out a gift gun (equipped on the player) and returns its type; clipBonus gets the clips
+/// it added. XGunSlotBar calls it once per reel and shows the result.
+/// </summary>
+public delegate XGun.Type GenGiftDelegate(out int clipBonus);
+
+/// <summary>
 /// Plays a slot-reel animation that lands on a gifted weapon and shows its clip bonus.
 /// </summary>
 public class XGunSlotBar : MonoBehaviour {

@@ -92,7 +92,7 @@ public class XKeyboard : MonoBehaviour {
     /// In Bonus mode, show is a comma-separated letter list, e.g. "a,g" lights A and G; matching
     /// ignores case.
     /// </summary>
-    public void SetMode(Mode mode, string show)
+    public void SetMode(Mode mode, string show = null)
     {
         _m_mode = mode;
         if (_m_mode == Mode.Normal)

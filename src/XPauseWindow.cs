@@ -60,7 +60,7 @@ public class XPauseWindow : MonoBehaviour {
 
 					if(XMain.instance.globalSetting.showAd)
 					{
-						AdMobAndroid.createBanner(AdMobAndroidAd.SmartBanner, AdMobAdPlacement.BottomCenter);
+						AdMobAndroid.createBanner(AdMobAndroidAd.smartBanner, AdMobAdPlacement.BottomCenter);
 						// Records that this window made the banner, so hiding removes only a
 						// banner it created.
 						_m_selfTurnAdOff = true;

@@ -27,7 +27,7 @@ public class XSFX : MonoBehaviour {
 		}
 	}
 	
-	public void Play(OnDeadDelegate del) {
+	public void Play(OnDeadDelegate del = null) {
 		if(del != null) {
 			// Delegates accumulate across Play calls and all run once at death.
 			_m_onDeadDelegate += del;

@@ -43,7 +43,7 @@ public class XShotgun : XGun
             foreach (GameObject enemy in objs)
             {
                 XUnit it = enemy.GetComponent<XUnit>();
-                for (int i = 0; i < inputArray.Length - 1; ++i)
+                for (int i = 0; i < inputArray.Length; ++i)
                 {
                     string input = inputArray[i];
                     if (it.OnHit(input))

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using Play;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public class WordTableTests
+    {
+        [Fact]
+        public void WordsComeFromTheCardsTableOneALetterUntilReleased()
+        {
+            Host.Start();
+            XWordsFile words = new XWordsFile();
+            words.Init("Level1");
+            HashSet<string> table = new HashSet<string>(System.IO.File.ReadAllText(UnityEngine.Resources.Root + "/Table/Level1.txt").Split('\n', ','));
+            HashSet<char> letters = new HashSet<char>();
+            for (int i = 0; i < 26; i++)
+            {
+                string w = words.GetWord(3, 5);
+                Assert.Contains(w, table);
+                Assert.True(letters.Add(w[0]), "a second word for the letter " + w[0]);
+            }
+            Assert.Equal("", words.GetWord(3, 5));
+            words.ReleaseWord("kite");
+            Assert.StartsWith("k", words.GetWord(3, 5));
+        }
+    }
+}
