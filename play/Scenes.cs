@@ -8,11 +8,9 @@ namespace Play
         /// <summary>Registers each scene and prefab path that the code loads.</summary>
         public static void Register()
         {
-        }
-
-        /// <summary>The boot scene: the Main object.</summary>
-        public static void Boot()
-        {
+            RegisterMain();
+            RegisterLobby();
+            RegisterGame();
         }
     }
 }
