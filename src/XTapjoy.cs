@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// The game's side of the Tapjoy points service, on the Main object. The player's coins are
@@ -29,9 +28,8 @@ public class XTapjoy : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends by calling the success or the fail callback that was set before it, as the service
-    /// answers. The answer is passed on a frame later: XCommonData.coin calls this before it
-    /// stores the lowered value, so a refund made at once would be overwritten.
+    /// Ends by calling the success or the fail callback that was set before it, when the service
+    /// answers, which is after XCommonData.coin has stored the lowered value.
     /// </summary>
     public void SpendTapPoints(int amount)
     {
@@ -46,12 +44,18 @@ public class XTapjoy : MonoBehaviour
             delegate(int total)
             {
                 Debug.Log("Tapjoy: points spent, total " + total);
-                StartCoroutine(AnswerSpend(success));
+                if (success != null)
+                {
+                    success();
+                }
             },
             delegate(string error)
             {
                 Debug.Log("Tapjoy: spend failed: " + error);
-                StartCoroutine(AnswerSpend(fail));
+                if (fail != null)
+                {
+                    fail();
+                }
             });
     }
 
@@ -74,15 +78,6 @@ public class XTapjoy : MonoBehaviour
     private void OnAwardTapPointsFailed(string error)
     {
         Debug.Log("Tapjoy: award failed: " + error);
-    }
-
-    private IEnumerator AnswerSpend(OnSpendTapPointsDelegate del)
-    {
-        yield return null;
-        if (del != null)
-        {
-            del();
-        }
     }
 
     private void OnFullScreenAd(bool shown)
