@@ -126,8 +126,8 @@ public class XCommonData
 	
 	public void ReflashEnergy()
 	{
-		// Adds recovered energy directly and does not go through the totalEnergy cap.
-		_m_playerData._m_totalEnergys += _m_playerData.GetRecoverEnergy();
+		// Goes through the totalEnergy cap, so recovered energy never passes the maximum.
+		totalEnergy += _m_playerData.GetRecoverEnergy();
 	}
 	
 	public int GetLeftTimeForChargingEnergy()

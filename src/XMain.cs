@@ -200,8 +200,23 @@ public class XMain : MonoBehaviour
 
     //-------------------------------------------------------------
 
+    /// <summary>
+    /// Asks for a rating until the player rated or refused; after "remind me later" the next
+    /// m_reAskTimeCount calls pass without asking.
+    /// </summary>
     public void ShowRateWindow()
     {
+        XRateData rateData = commonData.rateData;
+        if (rateData.m_isRate)
+        {
+            return;
+        }
+        if (rateData.m_reAskTimeCount > 0)
+        {
+            rateData.m_reAskTimeCount--;
+            return;
+        }
+        m_rateWindow.show();
     }
 
 	public delegate void OnPostScoreToFacebookFinishedDel();
@@ -348,8 +363,8 @@ public class XMain : MonoBehaviour
 			_total += item.m_probability;
 		}
 		
-		// Float Range includes both ends, so the value lies in [1, total].
-		float _rand = UnityEngine.Random.Range(1, _total);
+		// A whole number in [1, total], so it falls in exactly one of the whole-number slices.
+		float _rand = UnityEngine.Random.Range(1, (int)_total + 1);
 		
 		float _pre = 0;
 		float _up  = 0;
@@ -399,7 +414,7 @@ public class XMain : MonoBehaviour
 			_total += item.m_probability;
 		}
 		
-		float _rand = UnityEngine.Random.Range(1, _total);
+		float _rand = UnityEngine.Random.Range(1, (int)_total + 1);
 		
 		float _pre = 0;
 		float _up  = 0;
