@@ -424,11 +424,11 @@ public class XCommonData
 	
 	public void Save()
 	{
-		// Clears every PlayerPrefs key before writing, so anything not re-saved below, including
-		// "achievement" read by Load, is erased.
+		// Clears every PlayerPrefs key before writing, so anything not re-saved below is erased.
 		PlayerPrefs.DeleteAll();
 		
 		PlayerPrefs.SetInt( "version", _m_version );
+		PlayerPrefs.SetString( "achievement", _m_achievementSystem.ToString() );
 		PlayerPrefs.SetString( "lscore", _m_score.ToString() );
 		_m_playerData.Save();
 		
