@@ -739,6 +739,8 @@ public class XGameRuleManager : MonoBehaviour
     public void ForceRanking(XQuestion.Rank rank, XUnit unit)
     {
         Ranking(rank);
+        // Kept on the question, where the kill's achievement event reads it.
+        unit.GetComponentInChildren<XQuestion>().rank = rank;
         ShowRankSFX(rank, unit);
         //store result
         XTreasureUnit treasureUnit = unit.GetComponent<XTreasureUnit>();
@@ -776,6 +778,8 @@ public class XGameRuleManager : MonoBehaviour
             rank = XQuestion.Rank.RankD;
         }
         Ranking(rank);
+        // Kept on the question, where the kill's achievement event reads it.
+        unit.GetComponentInChildren<XQuestion>().rank = rank;
         ShowRankSFX(rank, unit);
         //store result
         if (unit.qString != string.Empty)
