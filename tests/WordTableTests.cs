@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Play;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,7 +10,7 @@ namespace Tests
         [Fact]
         public void WordsComeFromTheCardsTableOneALetterUntilReleased()
         {
-            Host.Start();
+            Run.Start();
             XWordsFile words = new XWordsFile();
             words.Init("Level1");
             HashSet<string> table = new HashSet<string>(System.IO.File.ReadAllText(UnityEngine.Resources.Root + "/Table/Level1.txt").Split('\n', ','));
