@@ -12,12 +12,14 @@ namespace Play
     public static class Host
     {
         /// <summary>A new start: every object forgotten, the scenes and prefabs registered, the
-        /// boot scene built (the Main object), as the phone starts the program.</summary>
-        public static void Start()
+        /// boot scene built (the Main object), as the phone starts the program; or, given a
+        /// scene's name, that scene loaded instead of the boot scene.</summary>
+        public static void Start(string scene = null)
         {
             Engine.Reset();
             Scenes.Register();
-            Engine.Build(() => Scenes.Boot());
+            if (scene == null) Engine.Build(() => Scenes.Boot());
+            else Engine.LoadScene(scene);
         }
 
         /// <summary>Runs that many seconds of frames.</summary>

@@ -11,6 +11,7 @@ namespace Play
             RegisterMain();
             RegisterLobby();
             RegisterGame();
+            RegisterTools();
         }
     }
 }

@@ -35,7 +35,8 @@ public class XProcessWordTable : MonoBehaviour
 	public int m_oneWordLimitedLength = 7;
 	public int m_numOfSplitedFile = 3;
 	
-	private string _m_filePath = "/Users/developer/Documents/workspace/dev/Assets/Resources/Table/";
+	// The output folder: the setting GAME_TABLE_OUT, else the current folder.
+	private string _m_filePath = (System.Environment.GetEnvironmentVariable("GAME_TABLE_OUT") ?? ".") + "/";
 	
 	private Dictionary<int,List<string>> _m_dic = new Dictionary<int, List<string>>();
 	
@@ -255,8 +256,7 @@ public class XProcessWordTable : MonoBehaviour
 	void SaveToFile(Dictionary<int,List<string>> dic,string filename)
 	{
 		Debug.Log("*************Processing*****************");
-		// Writes under a fixed absolute directory; the StreamWriter overwrites any file of the
-		// same name.
+		// Writes under _m_filePath; the StreamWriter overwrites any file of the same name.
 		StreamWriter sw = new StreamWriter(_m_filePath + filename + ".txt");
 		foreach(List<string> words in dic.Values)
 		{
