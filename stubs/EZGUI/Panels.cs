@@ -140,8 +140,14 @@ public class UIPanelManager : MonoBehaviour
     /// <summary>Brings the panel in at once, without waiting for its transition.</summary>
     public void BringInImmediate(int panelIndex)
     {
-        BringIn(panelIndex);
-        if (m_current != null && m_current.index == panelIndex) m_current.BringInImmediate();
+        foreach (UIPanelBase p in Panels())
+        {
+            if (p.index != panelIndex || p == m_current) continue;
+            if (m_current != null) m_current.DismissImmediate();
+            m_current = p;
+            p.BringInImmediate();
+            return;
+        }
     }
 
     public void BringIn(string panelName)

@@ -49,7 +49,6 @@ namespace UnityEngine
                 if (c is Transform) continue;
                 Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.m_gameObject = g;
-                copy.name = g.name;
                 if (c is Behaviour b) ((Behaviour)copy).m_enabled = b.m_enabled;
                 g.m_components.Add(copy);
                 map[c] = copy;

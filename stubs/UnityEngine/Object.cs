@@ -16,7 +16,10 @@ namespace UnityEngine
         private readonly int m_id = s_nextId++;
         internal bool m_destroyed;
 
-        public string name { get; set; }
+        private string m_name;
+
+        /// <summary>A component's name is its object's name, as in Unity.</summary>
+        public virtual string name { get { return m_name; } set { m_name = value; } }
 
         public int GetInstanceID() { return m_id; }
 
@@ -105,7 +108,6 @@ namespace UnityEngine
             this.name = name;
             m_transform = new Transform();
             m_transform.m_gameObject = this;
-            m_transform.name = name;
             m_components.Add(m_transform);
             Engine.Register(this);
             foreach (Type t in components) AddComponent(t);
@@ -227,7 +229,6 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
-            c.name = name;
             m_components.Add(c);
             Engine.ComponentAdded(c);
             return c;
@@ -306,6 +307,12 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
+
+        public override string name
+        {
+            get { return m_gameObject == null ? base.name : m_gameObject.name; }
+            set { if (m_gameObject == null) base.name = value; else m_gameObject.name = value; }
+        }
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
