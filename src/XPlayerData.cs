@@ -78,7 +78,12 @@ public class XPlayerData
 		// with a 30 minute period gives 2.
 		int curRecoverE = (int)(nowSpan.TotalMinutes/XMain.instance.globalSetting.m_energyChargingTimeInMins);
 		if (curRecoverE > 0)
+		{
+			// Moves on by the whole periods only, so the part of a period already waited counts
+			// toward the next energy.
+			now = temp.AddMinutes(curRecoverE * XMain.instance.globalSetting.m_energyChargingTimeInMins);
 			_m_curDate = now.Year.ToString() + "_" + now.Month.ToString() + "_" + now.Day.ToString() + "_" + now.Hour.ToString() + "_" + now.Minute.ToString() + "_" + now.Second.ToString();	
+		}
 		return System.Math.Min(_m_curMaxEnergys, curRecoverE);
 	}
 	

@@ -81,7 +81,9 @@ namespace UnityEngine
                 if (type.IsAssignableFrom(typeof(GameObject))) found.Add(g);
                 foreach (Component c in g.m_components) if (type.IsInstanceOfType(c)) found.Add(c);
             }
-            return found.ToArray();
+            Array typed = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+            return (Object[])typed;
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
