@@ -1,6 +1,7 @@
 // LobbyScene: scene "S100", the lobby, built as Unity would load it from the game's files: the
 // lobby manager (back key, quit), the menu manager with its coin texts, page buttons and the four
-// pages in a panel manager (menu, scores, store, credits), the level picker and the GUI camera.
+// pages in a panel manager (menu, scores, store with its help demo of the guns, credits), the
+// level picker and the GUI camera.
 // Also the prefabs that the lobby's pages and the capsule machine load by path: the list rows
 // (UI/StoreListItem, UI/ScoreListItem, UI/EggListItem), their icons (StoreIcon/<id>,
 // ScoreIcon/<rank>, EggIcon/<Name>), the vocabulary cards (VocCard/<Type>) and the buffs
@@ -177,7 +178,6 @@ namespace Play
             XStorePanelControl c = page.gameObject.AddComponent<XStorePanelControl>();
             c.m_butClick = Make.Clip("ButtonClick", 0.2f);
             c.m_onBuySound = Make.Clip("Cash", 0.5f);
-            c.Guns = new UIRadioBtn[0];
 
             Make.Text("Title", page, "GENERAL STORE");
             Make.Text("CoinsLabel", page, "Your coins:");
@@ -189,8 +189,104 @@ namespace Play
                 Tab("TabAmmoBut", tabs.transform, page.transform, c, "OnTab1", "Ammo", "AmmoPanel", null),
                 Tab("TabUpgradeBut", tabs.transform, page.transform, c, "OnTab2", "Upgrades", "UpgradePanel", null),
             };
+            c.Guns = HelpDemo(page.transform);
             return c;
         }
+
+        #region help demo
+        /// <summary>The store page's help demo (HelpControl): a radio button per gun whose tap
+        /// plays the dummy's clip named after the gun, a stop button, the dummy (and for the
+        /// shotgun a second one) on a scrolling ground, and the Eagle Eye's red flash. Returns
+        /// the gun buttons.</summary>
+        static UIRadioBtn[] HelpDemo(Transform page)
+        {
+            HelpControl help = Make.Add<HelpControl>("Help", page);
+            Make.Text("Title", help, "HOW THE GUNS SHOOT");
+            Make.Text("Hint", help, "Tap a gun to watch it at work.");
+
+            GameObject guns = Make.Obj("Guns", help);
+            string[][] buttons =
+            {
+                new[] { "HelpRevolverBut", "OnRevSelected", "Revolver" },
+                new[] { "HelpRifleBut", "OnRifleSelected", "Rifle" },
+                new[] { "HelpShotgunBut", "OnShotgunSelected", "Shotgun" },
+                new[] { "HelpSniperRifleBut", "OnSniperSelected", "Sniper Rifle" },
+                new[] { "HelpMachineGunBut", "OnMachinegunSelected", "Machine Gun" },
+                new[] { "HelpEagleEyeBut", "OnEagleeyeSelected", "Eagle Eye" },
+            };
+            UIRadioBtn[] radios = Array.ConvertAll(buttons, b => Make.Button<UIRadioBtn>(b[0], guns.transform, help, b[1], b[2]));
+            Make.Button("HelpStopBut", help, help, "OnAnimationCancel", "Stop");
+
+            GameObject stage = Make.Obj("Stage", help);
+            Animation ground = Make.Obj("Ground", stage).AddComponent<Animation>();
+            ground.clips.Add(Make.AnimClip("Scroll", 1f));
+            ground.gameObject.AddComponent<LoopAnimator>().LoopAnimName = "Scroll";
+
+            // Each clip is the word "Hello" (HelpAnimator.TestString) shown as the gun sees it
+            // and shot letter by letter: OnHit(n) reddens the first n letters.
+            HelpAnimator dummy = HelpDummy("Dummy", stage,
+                HelpClip("Revolver", 4f, (0.1f, "Run", 0), (0.2f, "ChangeQuestion", 0),
+                    (1f, "OnHit", 1), (1.3f, "OnHit", 2), (1.6f, "OnHit", 3), (1.9f, "OnHit", 4), (2.2f, "OnHit", 5),
+                    (2.3f, "Death", 0), (3f, "Reload", 0), (3.8f, "RestoreQuestion", 0)),
+                HelpClip("Rifle", 3.5f, (0.1f, "Run", 0), (0.2f, "ChangeQuestion", 0),
+                    (0.8f, "OnHit", 1), (1f, "OnHit", 2), (1.2f, "OnHit", 3), (1.4f, "OnHit", 4), (1.6f, "OnHit", 5),
+                    (1.7f, "Death", 0), (2.5f, "Reload", 0), (3.3f, "RestoreQuestion", 0)),
+                ShotgunClip(),
+                HelpClip("SniperRifle", 3f, (0.1f, "Run", 0), (0.2f, "ChangeQuestion", 0),
+                    (1f, "OnHit", 1), (1.1f, "Death", 0), (2f, "Reload", 0), (2.8f, "RestoreQuestion", 0)),
+                HelpClip("MachineGun", 3f, (0.1f, "Run", 0), (0.2f, "ChangeQuestion", 0),
+                    (0.8f, "OnHit", 1), (0.9f, "OnHit", 2), (1f, "OnHit", 3), (1.1f, "OnHit", 4), (1.2f, "OnHit", 5),
+                    (1.3f, "Death", 0), (2.8f, "RestoreQuestion", 0)),
+                HelpClip("EagleEye", 3f, (0.1f, "Run", 0), (0.2f, "ChangeQuestion", 0), (0.5f, "PlayEagleEye", 0),
+                    (1.2f, "OnHit", 1), (1.3f, "Death", 0), (2.8f, "RestoreQuestion", 0)));
+            HelpAnimator dummy2 = HelpDummy("Dummy2", stage, ShotgunClip());
+            help.dummy = dummy.gameObject;
+            help.dummy2 = dummy2.gameObject;
+
+            // The Eagle Eye's flash: red panels over the stage, brought in and dismissed by
+            // EagleEyeHelper, which then switches the whole flash off.
+            EagleEyeHelper eagle = Make.Add<EagleEyeHelper>("EagleEye", stage);
+            eagle.gameObject.AddComponent<XAudio>().m_audioClips.Add(Make.Clip("EagleEyeFlash", 0.5f));
+            foreach (string name in new[] { "FlashTop", "FlashBottom" })
+            {
+                UIPanel flash = Make.Panel(name, eagle);
+                flash.gameObject.AddComponent<PackedSprite>().Color = new Color(0.7f, 0f, 0f);
+                flash.gameObject.AddComponent<Renderer>();
+            }
+            dummy.EagleEye = eagle.gameObject;
+            return radios;
+        }
+
+        /// <summary>An outlaw of the demo: its body sprite with the XAnimController.Anim
+        /// animations in order, the word it carries, and the clips that HelpAnimator plays.</summary>
+        static HelpAnimator HelpDummy(string name, GameObject stage, params AnimationClip[] clips)
+        {
+            GameObject d = Make.Obj(name, stage);
+            d.AddComponent<Animation>().clips.AddRange(clips);
+            d.AddComponent<XAnimController>();
+            Make.Sprite("Body", d.transform, "Run:0.5", "Attack:0.3", "Death:0.6", "Hit:0.2", "BombDeath:0.6", "Sprint:0.5");
+            Make.Text("Question", d.transform, "Hello");
+            return d.AddComponent<HelpAnimator>();
+        }
+
+        /// <summary>The shotgun's clip, played by both dummies at once: one blast hits both.</summary>
+        static AnimationClip ShotgunClip()
+        {
+            return HelpClip("Shotgun", 3.5f, (0.1f, "Run", 0), (0.2f, "ChangeQuestion", 0),
+                (1f, "OnHit", 1), (1.4f, "OnHit", 2), (1.8f, "OnHit", 3), (2.2f, "OnHit", 4), (2.6f, "OnHit", 5),
+                (2.7f, "Death", 0), (3.3f, "RestoreQuestion", 0));
+        }
+
+        /// <summary>A demo clip that loops until it is stopped; each event passes its number to
+        /// the method (an int parameter, as Unity's animation events do).</summary>
+        static AnimationClip HelpClip(string name, float length, params (float time, string method, int arg)[] events)
+        {
+            AnimationClip c = Make.AnimClip(name, length, Array.ConvertAll(events, e => (e.time, e.method)));
+            for (int i = 0; i < events.Length; i++) c.events[i].intParameter = events[i].arg;
+            c.wrapMode = WrapMode.Loop;
+            return c;
+        }
+        #endregion
 
         static XCreditPanelControl CreditPage(Transform pages)
         {

@@ -23,6 +23,9 @@ public class HelpAnimator : MonoBehaviour {
 			XGun.Type gType = (XGun.Type)i;
 			
 			_m_weapons[i] = Instantiate( Resources.Load(XResourcePaths.m_Gun+gType.ToString()) ) as GameObject;
+			// Only the gun's sounds and hit effects are borrowed; its Update would ask the game's
+			// rule manager for the player, which the lobby has not.
+			_m_weapons[i].GetComponent<XGun>().enabled = false;
 		}
 	}
 	
@@ -63,10 +66,10 @@ public class HelpAnimator : MonoBehaviour {
 	}
 	
 	public void Reload() {
-		// EagleEye reuses the weapon in slot 0 for its sound; other types use the slot one below
-		// their own value.
+		// EagleEye reuses the weapon in slot 0 for its sound; other types use their own slot, as
+		// OnHit does.
 		if(_m_wtype != XGun.Type.EagleEye)
-		    _m_weapons[(int)_m_wtype-1].GetComponent<XAudio>().PlayWithIndex(3);
+		    _m_weapons[(int)_m_wtype].GetComponent<XAudio>().PlayWithIndex(3);
 		else
 			_m_weapons[0].GetComponent<XAudio>().PlayWithIndex(3);
 	}

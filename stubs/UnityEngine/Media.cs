@@ -303,6 +303,19 @@ namespace UnityEngine
             return new List<AnimationState>(m_states.Values).GetEnumerator();
         }
 
+        /// <summary>The event's parameter of the type that the receiving method takes, as Unity passes it.</summary>
+        private object EventArgument(AnimationEvent e)
+        {
+            foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+            {
+                System.Reflection.MethodInfo m = Engine.FindMethod(b.GetType(), e.functionName, 1);
+                if (m == null) continue;
+                Type t = m.GetParameters()[0].ParameterType;
+                return t == typeof(int) ? e.intParameter : t == typeof(float) ? e.floatParameter : t == typeof(AnimationEvent) ? e : (object)e.stringParameter;
+            }
+            return null;
+        }
+
         internal override void Tick(float deltaTime)
         {
             foreach (AnimationState s in new List<AnimationState>(m_states.Values))
@@ -314,8 +327,7 @@ namespace UnityEngine
                 {
                     if (e.time >= from && e.time < s.time || (e.time >= s.length && s.time >= s.length && from < s.length))
                     {
-                        object arg = e.stringParameter != null ? (object)e.stringParameter : null;
-                        gameObject.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
+                        gameObject.SendMessage(e.functionName, EventArgument(e), SendMessageOptions.DontRequireReceiver);
                     }
                 }
                 if (s.time >= s.length)
