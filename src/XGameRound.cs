@@ -485,7 +485,7 @@ public class XGameRound : MonoBehaviour
                 {
                     unit.PushQuestionMode(XQuestion.Mode.Discount);
                 }
-                if (XGameRuleManager.instance.globalQMode != XQuestion.Mode.Normal)
+                if (XGameRuleManager.instance.globalQMode != XQuestion.Mode.Org)
                 {
                     unit.PushQuestionMode(XGameRuleManager.instance.globalQMode);
                 }
@@ -578,7 +578,7 @@ public class XGameRound : MonoBehaviour
             {
                 enemy.PushQuestionMode(XQuestion.Mode.Discount);
             }
-            if (XGameRuleManager.instance.globalQMode != XQuestion.Mode.Normal)
+            if (XGameRuleManager.instance.globalQMode != XQuestion.Mode.Org)
             {
                 enemy.PushQuestionMode(XGameRuleManager.instance.globalQMode);
             }
@@ -619,7 +619,7 @@ public class XGameRound : MonoBehaviour
             {
                 treasure.PushQuestionMode(XQuestion.Mode.Discount);
             }
-            if (XGameRuleManager.instance.globalQMode != XQuestion.Mode.Normal)
+            if (XGameRuleManager.instance.globalQMode != XQuestion.Mode.Org)
             {
                 treasure.PushQuestionMode(XGameRuleManager.instance.globalQMode);
             }

@@ -506,6 +506,10 @@ public class XGameRuleManager : MonoBehaviour
             return _m_bgmAudio;
         }
     }
+    /// <summary>
+    /// The question mode the held gun puts on every enemy; Org (the default) is none. Setting a
+    /// mode pushes it on each enemy, setting Org pops it again.
+    /// </summary>
     public XQuestion.Mode globalQMode
     {
         get
@@ -520,7 +524,7 @@ public class XGameRuleManager : MonoBehaviour
             {
                 XUnit unit = item.GetComponent<XUnit>();
 
-                if (_m_globalQMode != XQuestion.Mode.Normal)
+                if (_m_globalQMode != XQuestion.Mode.Org)
                 {
                     unit.PushQuestionMode(_m_globalQMode);
                 }

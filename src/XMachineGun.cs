@@ -22,7 +22,8 @@ public class XMachineGun : XGun
     public override void OnLoaded()
     {
         base.OnLoaded();
-        // Switches every question to this mode while held; OnUnLoaded restores Org.
+        // Switches every question to this mode while held; OnUnLoaded sets Org (no global mode),
+        // which gives each question its own mode back.
         XGameRuleManager.instance.globalQMode = XQuestion.Mode.FirstOne;
     }
 

@@ -506,11 +506,12 @@ public class XQuestion : MonoBehaviour
 	}
     
     /// <summary>
-    /// Gives the word back to the word file so it can be handed out again.
+    /// Gives the word back to the word file so it can be handed out again; an empty word (the
+    /// file had none free) is not the file's.
     /// </summary>
     protected void OnDestroy()
     {
-        if( m_specWorld == string.Empty)
+        if( m_specWorld == string.Empty && _m_questionQrg != string.Empty)
             XGameRuleManager.instance.worldFile.ReleaseWord( _m_questionQrg);
     }
 }

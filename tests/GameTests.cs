@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The game scene "S101": a run started from the lobby (J3), shooting by typing
+    /// (J4), and the enemies wearing the wagon down to the result window (J5).</summary>
+    public class GameTests
+    {
+        /// <summary>Starts the game on saved data whose tutorial is done, so that a run is a
+        /// normal one, and goes from the lobby's start button through the capsule machine to the
+        /// loading panel of "S101".</summary>
+        static void StartToLoadingPanel(params string[] savedData)
+        {
+            string prefs = Path.GetTempFileName();
+            File.WriteAllLines(prefs, new[] { "version=3", "tutorial=1" }.Concat(savedData));
+            Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
+            Run.Start(keepPrefs: true);
+            Run.Do("wait 8");
+            Run.Do("tap StartBut");
+            Run.Do("tap RotateBut");
+            Run.Do("wait 5");
+            Run.Do("tap GoBut");
+            Run.Do("wait 9");
+        }
+
+        static void StartRun(params string[] savedData)
+        {
+            StartToLoadingPanel(savedData);
+            Run.Do("tap PlayBut");
+            Run.Do("wait 14");
+        }
+
+        /// <summary>The words shown over the living enemies, as the screen shows them.</summary>
+        static string[] Words(string screen)
+        {
+            return Regex.Matches(screen, @"^XGameRuleManager/[^/\n]+/Ref/Question/text: ([A-Za-z]+)$", RegexOptions.Multiline)
+                .Cast<Match>().Select(m => m.Groups[1].Value.ToLowerInvariant()).ToArray();
+        }
+
+        static float Value(string screen, string path)
+        {
+            Match m = Regex.Match(screen, Regex.Escape(path) + @": ([\d.,]+)");
+            Assert.True(m.Success, path + " not on screen");
+            return float.Parse(m.Groups[1].Value.Replace(",", ""), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        static XUnit EnemyWithWord(string word)
+        {
+            return GameObject.FindGameObjectsWithTag("Enemy").Select(g => g.GetComponent<XUnit>())
+                .FirstOrDefault(u => u.qString == word && u.deathType == XUnit.DeathType.Alife);
+        }
+
+        /// <summary>J3: the start button leads through the capsule machine and the loading panel
+        /// into "S101"; touching the panel plays the cut scene, then the round's ReadyGo brings
+        /// enemies with words.</summary>
+        [Fact]
+        public void StartARunFromTheLobby()
+        {
+            StartToLoadingPanel();
+            Assert.Equal("S101", Application.loadedLevelName);
+            Assert.Contains("LoadingPanel/Message: Touch to Play", Run.Do("look"));
+            XGameRuleManager rule = XGameRuleManager.instance;
+            Assert.False(rule.isPlaying);
+
+            Run.Do("tap PlayBut");
+            Run.Do("wait 1");
+            // The cut scene shows through its own camera.
+            Assert.False(rule.gameCamera.enabled);
+            Assert.False(rule.isPlaying);
+
+            Run.Do("wait 3");
+            Assert.True(rule.gameCamera.enabled);
+            Assert.True(rule.isPlaying);
+            Assert.Empty(Words(Run.Do("look")));
+
+            Run.Do("wait 10");
+            Assert.NotEmpty(Words(Run.Do("look")));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>J4: typing the word shown over an enemy kills it and raises score and coins; a
+        /// wrong letter misses and leaves the word where it was; kills in a row count a combo.</summary>
+        [Fact]
+        public void TypingAWordKillsItsEnemy()
+        {
+            StartRun();
+            string screen = Run.Do("look");
+            string word = Words(screen).First();
+            float score = Value(screen, "HUD/Score");
+            float coins = Value(screen, "HUD/CoinBoard/Coins");
+            XUnit enemy = EnemyWithWord(word);
+            char wrong = "zq".First(c => c != word[1]);
+
+            Run.Do("type " + word[0]);
+            Run.Do("type " + wrong);
+            Assert.Equal(word.Substring(0, 1), enemy.GetComponentInChildren<XQuestion>().ansString);
+            Assert.Equal(XUnit.DeathType.Alife, enemy.deathType);
+
+            Run.Do("type " + word.Substring(1));
+            Run.Do("wait 0.5");
+            screen = Run.Do("look");
+            Assert.Equal(XUnit.DeathType.Death, enemy.deathType);
+            Assert.DoesNotContain(word, Words(screen));
+            Assert.True(Value(screen, "HUD/Score") >= score + enemy.score);
+            Assert.True(Value(screen, "HUD/CoinBoard/Coins") > coins);
+
+            // Six more kills in a row reach the top of the rising notes, where combos count; the
+            // revolver is reloaded by a swipe every three shots.
+            for (int kills = 1; kills < 7; kills++)
+            {
+                if (XGameRuleManager.instance.player.curWeapon.state == XGun.State.Reload)
+                {
+                    Run.Do("swipe");
+                    Run.Do("wait 3.5");
+                }
+                Run.Do("type " + Words(Run.Do("look")).First());
+            }
+            Assert.Equal(1f, Value(Run.Do("look"), "HUD/Combo/Count"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>J5: left alone, the enemies reach the wagon and attack it; the HP falls, and at
+        /// 0 the run stops and the result window shows the score.</summary>
+        [Fact]
+        public void EnemiesReachingTheWagonEndTheRun()
+        {
+            StartRun();
+            XGameRuleManager rule = XGameRuleManager.instance;
+            Assert.Equal(100f, Value(Run.Do("look"), "HUD/HPBoard/HP"));
+
+            float hp = 100f;
+            for (int i = 0; i < 60 && hp == 100f; i++)
+            {
+                Run.Do("wait 1");
+                hp = Value(Run.Do("look"), "HUD/HPBoard/HP");
+            }
+            Assert.InRange(hp, 1f, 99f);
+            Assert.True(rule.isPlaying);
+
+            for (int i = 0; i < 120 && rule.player.hp > 0; i++) Run.Do("wait 1");
+            Run.Do("wait 1");
+            Assert.Equal(0f, Value(Run.Do("look"), "HUD/HPBoard/HP"));
+            Assert.False(rule.isPlaying);
+            // The result window opens with its revive offer first; unanswered, the offer runs out
+            // and the window's pages show.
+            XResultWindow result = rule.gui.resultWindow;
+            for (int i = 0; i < 20 && !result.m_panel.gameObject.activeInHierarchy; i++) Run.Do("wait 1");
+            Assert.True(result.m_panel.gameObject.activeInHierarchy);
+            Assert.Contains("GameGUI/ResultWindow/Panel/", Run.Do("look"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>A gun's word mode hides the words while it is held and gives them back whole
+        /// when it is put down, so they can still be typed (the machine gun shows every letter as
+        /// the first).</summary>
+        [Fact]
+        public void GunModeHidesWordsAndGivesThemBack()
+        {
+            StartRun("MachineGun=3", "MachineGunLevel=1");
+            string[] words = Words(Run.Do("look"));
+            Assert.NotEmpty(words);
+
+            Run.Do("tap MachineGun");
+            string[] hidden = Words(Run.Do("look"));
+            Assert.NotEmpty(hidden);
+            Assert.All(hidden, w => Assert.Equal(new string(w[0], w.Length), w));
+            foreach (string w in words) Assert.Contains(new string(w[0], w.Length), hidden);
+
+            Run.Do("tap Revolver");
+            string[] back = Words(Run.Do("look"));
+            foreach (string w in words) Assert.Contains(w, back);
+
+            XUnit enemy = EnemyWithWord(words[0]);
+            Run.Do("type " + words[0]);
+            Assert.Equal(XUnit.DeathType.Death, enemy.deathType);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
