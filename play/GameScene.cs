@@ -339,22 +339,22 @@ namespace Play
             XWeapon dynamite = GameWeapon("Dynamite", 12f, 20);
             XWeapon whip = GameWeapon("Whip", 15f, 20);
 
-            XUnit bandit = Enemy<XSprintAI>("Bandit", 1, 3, 5, 1.5f, 300, knife);
-            XUnit outlaw = Enemy<XSprintAI>("Outlaw", 2, 4, 6, 1.5f, 500, dynamite, u => u.GetComponent<XSprintAI>().m_toSprintSound = Make.Clip("OutlawYell", 0.5f));
-            XUnit rider = Enemy<XMissSprintAI>("Rider", 1, 4, 6, 2f, 400, knife, u => u.GetComponent<XMissSprintAI>().m_sprintSpeedMul = 3f);
-            XUnit gunman = Enemy<XLoopShotAI>("Gunman", 2, 4, 6, 1.5f, 500, pistol);
-            XUnit madman = Enemy<XPsyAI>("Madman", 2, 4, 6, 1.5f, 600, knife, u => u.GetComponent<XPsyAI>().m_switchSound = Make.Clip("MadmanLaugh", 0.5f));
-            XUnit sneak = Enemy<XDiscountAI>("Sneak", 1, 5, 6, 1.5f, 500, knife);
-            XUnit shooter = Enemy<XShotShotAI>("Shooter", 1, 4, 6, 1f, 500, GameEmitter("Rifleman", 35f, 10));
-            XUnit boss = Enemy<XLoopShotAI>("BossJack", 3, 5, 7, 1.5f, 2000, whip);
-            XUnit bossPsy = Enemy<XPsyAI>("BossMad", 3, 5, 7, 1.5f, 2000, whip);
+            XUnit bandit = Enemy<XSprintAI>("Bandit", 1, 3, 5, 1.5f, 1, knife);
+            XUnit outlaw = Enemy<XSprintAI>("Outlaw", 2, 4, 6, 1.5f, 2, dynamite, u => u.GetComponent<XSprintAI>().m_toSprintSound = Make.Clip("OutlawYell", 0.5f));
+            XUnit rider = Enemy<XMissSprintAI>("Rider", 1, 4, 6, 2f, 1, knife, u => u.GetComponent<XMissSprintAI>().m_sprintSpeedMul = 3f);
+            XUnit gunman = Enemy<XLoopShotAI>("Gunman", 2, 4, 6, 1.5f, 2, pistol);
+            XUnit madman = Enemy<XPsyAI>("Madman", 2, 4, 6, 1.5f, 2, knife, u => u.GetComponent<XPsyAI>().m_switchSound = Make.Clip("MadmanLaugh", 0.5f));
+            XUnit sneak = Enemy<XDiscountAI>("Sneak", 1, 5, 6, 1.5f, 2, knife);
+            XUnit shooter = Enemy<XShotShotAI>("Shooter", 1, 4, 6, 1f, 2, GameEmitter("Rifleman", 35f, 10));
+            XUnit boss = Enemy<XLoopShotAI>("BossJack", 3, 5, 7, 1.5f, 5, whip);
+            XUnit bossPsy = Enemy<XPsyAI>("BossMad", 3, 5, 7, 1.5f, 5, whip);
 
-            XTreasureUnit goldChicken = Treasure("GoldChicken", XTreasureUnit.TreasureType.Money, 1f, 100);
-            XTreasureUnit cureBox = Treasure("CureBox", XTreasureUnit.TreasureType.Health, 1f, 100);
-            XTreasureUnit ammoBox = Treasure("AmmoBox", XTreasureUnit.TreasureType.Ammon, 1f, 100);
+            XTreasureUnit goldChicken = Treasure("GoldChicken", XTreasureUnit.TreasureType.Money, 1f, 1);
+            XTreasureUnit cureBox = Treasure("CureBox", XTreasureUnit.TreasureType.Health, 1f, 1);
+            XTreasureUnit ammoBox = Treasure("AmmoBox", XTreasureUnit.TreasureType.Ammon, 1f, 1);
             // The check point stands on the ground (the round parents it to the terrain), so it
             // passes the wagon as the wheel turns and goes away behind it; shooting it pays.
-            XUnit checkPoint = Enemy<XRunerAI>("CheckPoint", 1, 4, 6, 0f, 500, null);
+            XUnit checkPoint = Enemy<XRunerAI>("CheckPoint", 1, 4, 6, 0f, 2, null);
             rule.m_treasureUnitSet = new XGameRuleManager.XTreasureUnitSet
             {
                 m_GoldChecken = goldChicken,
@@ -365,16 +365,16 @@ namespace Play
 
             // In XPuzzleAchievement.PuzzleType order: the oil barrel blows up the enemies near it,
             // Santa brings a gun, the zombie chickens of a bonus round bite.
-            XTreasureUnit oil = Treasure("OilBarrel", XTreasureUnit.TreasureType.Bomb, 0.5f, 300);
+            XTreasureUnit oil = Treasure("OilBarrel", XTreasureUnit.TreasureType.Bomb, 0.5f, 1);
             oil.m_rangeForBomb = 60f;
-            XTreasureUnit santa = Treasure("Santa", XTreasureUnit.TreasureType.Ammon, 2f, 800);
+            XTreasureUnit santa = Treasure("Santa", XTreasureUnit.TreasureType.Ammon, 2f, 3);
             XUnit[] puzzleUnits =
             {
-                Enemy<XSprintAI>("ZombieBoy", 2, 4, 6, 1.5f, 800, knife),
+                Enemy<XSprintAI>("ZombieBoy", 2, 4, 6, 1.5f, 3, knife),
                 oil,
-                Enemy<XSprintAI>("ZombieGirl", 2, 4, 6, 1.5f, 800, knife),
+                Enemy<XSprintAI>("ZombieGirl", 2, 4, 6, 1.5f, 3, knife),
                 santa,
-                Enemy<XSprintAI>("ZombieChicken", 1, 3, 4, 2f, 200, GameWeapon("Beak", 10f, 5)),
+                Enemy<XSprintAI>("ZombieChicken", 1, 3, 4, 2f, 1, GameWeapon("Beak", 10f, 5)),
             };
             string[] names = Enum.GetNames(typeof(XPuzzleAchievement.PuzzleType));
             for (int i = 0; i < names.Length; i++)
@@ -419,7 +419,7 @@ namespace Play
 
             // The tutorial's bandits never attack and carry the word of its key lesson, A-B-C; the
             // six kills before its Eagle Eye lesson charge one Eagle Eye.
-            XUnit pupil = Enemy<XToturialAI>("TutorialBandit", 1, 3, 3, 1.5f, 300, knife, u =>
+            XUnit pupil = Enemy<XToturialAI>("TutorialBandit", 1, 3, 3, 1.5f, 1, knife, u =>
             {
                 u.GetComponentInChildren<XQuestion>().m_specWorld = "abc";
                 u.m_eagleEyeEnergy = 20f;
