@@ -61,8 +61,10 @@ namespace Play
             main.AddComponent<XTapjoy>();
             main.AddComponent<XAchievement>();
 
-            x.m_globalSetting.m_puzzleAchieveImgURL = Array.ConvertAll((XPuzzleAchievement.PuzzleType[])Enum.GetValues(typeof(XPuzzleAchievement.PuzzleType)),
-                p => new XGlobalSetting.XPuzzleArchieveImgURL { m_name = p.ToString(), m_url = "https://images.example/WagonShootout/" + p + ".png" });
+            // One per XPuzzleAchievement.PuzzleType, in its order.
+            string[] objectives = { "Zombie Boy", "Oil Barrel", "Zombie Girl", "Santa", "Zombie Chicken" };
+            x.m_globalSetting.m_puzzleAchieveImgURL = Array.ConvertAll(objectives,
+                n => new XGlobalSetting.XPuzzleArchieveImgURL { m_name = n, m_url = "https://images.example/WagonShootout/" + n.Replace(" ", "") + ".png" });
             x.gunsRef = Array.ConvertAll(GunTypes, t => Engine.Asset(() => GunRef(t).gameObject).GetComponent<XGun>());
             x.grenadeRef = Engine.Asset(() => Make.Obj("Grenade", (Transform)null)).AddComponent<XGrenade>();
             x.grenadeRef.m_levelAdditionData = Array.ConvertAll(new[] { 3, 4, 5, 6, 8 }, n => new XGrenade.XLevelAdditionData { m_name = "LV", m_maxEquip = n });

@@ -20,11 +20,13 @@ public static class FacebookAndroid
 
     public static bool isSessionValid() { return s_session; }
 
-    /// <summary>The session opens on the next frame and sessionOpenedEvent is raised.</summary>
+    /// <summary>The login leaves the game for Facebook's own page; on the next frame the player
+    /// is back, the session is open and sessionOpenedEvent is raised.</summary>
     public static void login()
     {
         Engine.NextFrame(() =>
         {
+            Engine.LeaveAndComeBack();
             s_session = true;
             FacebookManager.RaiseSessionOpened();
         });

@@ -172,6 +172,13 @@ namespace UnityEngine
         /// <summary>The phone pauses the game (OnApplicationPause).</summary>
         public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
 
+        /// <summary>The player leaves the game for another app and comes back.</summary>
+        public static void LeaveAndComeBack()
+        {
+            Pause(true);
+            Pause(false);
+        }
+
         /// <summary>The program ends: OnApplicationQuit, and PlayerPrefs are written.</summary>
         public static void Quit()
         {

@@ -63,8 +63,13 @@ namespace UnityEngine
 
         public static void Quit() { Engine.QuitRequested = true; }
 
-        /// <summary>No browser here: the address is printed on the screen output.</summary>
-        public static void OpenURL(string url) { Engine.Output.WriteLine("[open] " + url); }
+        /// <summary>No browser here: the address is printed on the screen output. As on a phone,
+        /// the game goes to the background and the player comes back on the next frame.</summary>
+        public static void OpenURL(string url)
+        {
+            Engine.Output.WriteLine("[open] " + url);
+            Engine.NextFrame(Engine.LeaveAndComeBack);
+        }
     }
 
     public static class Screen
