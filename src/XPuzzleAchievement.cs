@@ -181,7 +181,7 @@ public class XPuzzleAchievement : MonoBehaviour
 	            case 'C':
 	            case 'D':
 					{
-                        // The weekday comes from the time captured in Start, not the time of each
+                        // The weekday comes from the time captured in Awake, not the time of each
                         // keystroke.
                         if (_m_dataTime.DayOfWeek == DayOfWeek.Monday)
                         {
@@ -281,9 +281,10 @@ public class XPuzzleAchievement : MonoBehaviour
     }
 	
 	//-------------------------------------------------------------
-    protected void Start()
+    protected void Awake()
     {
-        // Captured once, so a session that crosses midnight keeps the starting day's bonus.
+        // Captured once, on creation (before the first PushExp, which can come in the same frame),
+        // so a session that crosses midnight keeps the starting day's bonus.
         _m_dataTime = DateTime.Now;
     }
 
