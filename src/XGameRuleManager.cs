@@ -518,6 +518,7 @@ public class XGameRuleManager : MonoBehaviour
         }
         set
         {
+            XQuestion.Mode old = _m_globalQMode;
             _m_globalQMode = value;
             GameObject[] enemyArr = GameObject.FindGameObjectsWithTag("Enemy");
             foreach (GameObject item in enemyArr)
@@ -530,7 +531,7 @@ public class XGameRuleManager : MonoBehaviour
                 }
                 else
                 {
-                    unit.PopQuestionMode();
+                    unit.PopQuestionMode(old);
                 }
             }
         }

@@ -297,7 +297,10 @@ public class XQuestion : MonoBehaviour
 		_m_time = float.PositiveInfinity;
 		_m_ans = string.Empty;
 		ansUIString = _m_question;
-		// Setting mode to itself reapplies the hiding rules to the new word.
+		// Setting mode to itself reapplies the hiding rules to the new word; a hidden mode first
+		// takes the whole word from _m_questionTemp, so the new word goes there.
+		if( mode != Mode.Normal)
+			_m_questionTemp = _m_question;
 		mode = mode;
 	}
 	

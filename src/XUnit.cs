@@ -269,17 +269,21 @@ public class XUnit : MonoBehaviour
         }
     }
     /// <summary>
-    /// After popping, the question takes the mode now on top; if the stack is empty it keeps the
-    /// popped mode.
+    /// Takes the newest push of mode out, wherever it lies, so that a mode pushed after it (a
+    /// sprinter's FirstOnly over a gun's mode) stays. The question then takes the mode now on top;
+    /// if the stack is empty it keeps its mode.
     /// </summary>
-    public XQuestion.Mode PopQuestionMode()
+    public XQuestion.Mode PopQuestionMode(XQuestion.Mode mode)
     {
-        XQuestion.Mode ret = (XQuestion.Mode)_m_questionModeStack.Pop();
+        ArrayList modes = new ArrayList(_m_questionModeStack.ToArray());
+        modes.Remove(mode);
+        modes.Reverse();
+        _m_questionModeStack = new Stack(modes);
         if (_m_question != null && _m_questionModeStack.Count > 0)
         {
             _m_question.mode = (XQuestion.Mode)_m_questionModeStack.Peek();
         }
-        return ret;
+        return mode;
     }
 
     public void AddOnHitByPlayerDelegate(OnHitByPlayer del)
