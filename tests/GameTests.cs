@@ -11,37 +11,6 @@ namespace Tests
     /// (J4), and the enemies wearing the wagon down to the result window (J5).</summary>
     public class GameTests
     {
-        /// <summary>Starts the game on saved data whose tutorial is done, so that a run is a
-        /// normal one, and goes from the lobby's start button through the capsule machine to the
-        /// loading panel of "S101".</summary>
-        static void StartToLoadingPanel(params string[] savedData)
-        {
-            string prefs = Path.GetTempFileName();
-            File.WriteAllLines(prefs, new[] { "version=3", "tutorial=1" }.Concat(savedData));
-            Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
-            Run.Start(keepPrefs: true);
-            Run.Do("wait 8");
-            Run.Do("tap StartBut");
-            Run.Do("tap RotateBut");
-            Run.Do("wait 5");
-            Run.Do("tap GoBut");
-            Run.Do("wait 9");
-        }
-
-        static void StartRun(params string[] savedData)
-        {
-            StartToLoadingPanel(savedData);
-            Run.Do("tap PlayBut");
-            Run.Do("wait 14");
-        }
-
-        /// <summary>The words shown over the living enemies, as the screen shows them.</summary>
-        static string[] Words(string screen)
-        {
-            return Regex.Matches(screen, @"^XGameRuleManager/[^/\n]+/Ref/Question/text: ([A-Za-z]+)$", RegexOptions.Multiline)
-                .Cast<Match>().Select(m => m.Groups[1].Value.ToLowerInvariant()).ToArray();
-        }
-
         static float Value(string screen, string path)
         {
             Match m = Regex.Match(screen, Regex.Escape(path) + @": ([\d.,]+)");
@@ -61,7 +30,8 @@ namespace Tests
         [Fact]
         public void StartARunFromTheLobby()
         {
-            StartToLoadingPanel();
+            Run.StartOnSavedData();
+            Run.ToLoadingPanel();
             Assert.Equal("S101", Application.loadedLevelName);
             Assert.Contains("LoadingPanel/Message: Touch to Play", Run.Do("look"));
             XGameRuleManager rule = XGameRuleManager.instance;
@@ -76,10 +46,10 @@ namespace Tests
             Run.Do("wait 3");
             Assert.True(rule.gameCamera.enabled);
             Assert.True(rule.isPlaying);
-            Assert.Empty(Words(Run.Do("look")));
+            Assert.Empty(Run.Words(Run.Do("look")));
 
             Run.Do("wait 10");
-            Assert.NotEmpty(Words(Run.Do("look")));
+            Assert.NotEmpty(Run.Words(Run.Do("look")));
             Assert.Empty(Engine.Errors);
         }
 
@@ -88,9 +58,10 @@ namespace Tests
         [Fact]
         public void TypingAWordKillsItsEnemy()
         {
-            StartRun();
+            Run.StartOnSavedData();
+            Run.IntoRun();
             string screen = Run.Do("look");
-            string word = Words(screen).First();
+            string word = Run.Words(screen).First();
             float score = Value(screen, "HUD/Score");
             float coins = Value(screen, "HUD/CoinBoard/Coins");
             XUnit enemy = EnemyWithWord(word);
@@ -105,7 +76,7 @@ namespace Tests
             Run.Do("wait 0.5");
             screen = Run.Do("look");
             Assert.Equal(XUnit.DeathType.Death, enemy.deathType);
-            Assert.DoesNotContain(word, Words(screen));
+            Assert.DoesNotContain(word, Run.Words(screen));
             Assert.True(Value(screen, "HUD/Score") >= score + enemy.score);
             Assert.True(Value(screen, "HUD/CoinBoard/Coins") > coins);
 
@@ -118,7 +89,7 @@ namespace Tests
                     Run.Do("swipe");
                     Run.Do("wait 3.5");
                 }
-                Run.Do("type " + Words(Run.Do("look")).First());
+                Run.Do("type " + Run.Words(Run.Do("look")).First());
             }
             Assert.Equal(1f, Value(Run.Do("look"), "HUD/Combo/Count"));
             Assert.Empty(Engine.Errors);
@@ -129,7 +100,8 @@ namespace Tests
         [Fact]
         public void EnemiesReachingTheWagonEndTheRun()
         {
-            StartRun();
+            Run.StartOnSavedData();
+            Run.IntoRun();
             XGameRuleManager rule = XGameRuleManager.instance;
             Assert.Equal(100f, Value(Run.Do("look"), "HUD/HPBoard/HP"));
 
@@ -161,18 +133,19 @@ namespace Tests
         [Fact]
         public void GunModeHidesWordsAndGivesThemBack()
         {
-            StartRun("MachineGun=3", "MachineGunLevel=1");
-            string[] words = Words(Run.Do("look"));
+            Run.StartOnSavedData("MachineGun=3", "MachineGunLevel=1");
+            Run.IntoRun();
+            string[] words = Run.Words(Run.Do("look"));
             Assert.NotEmpty(words);
 
             Run.Do("tap MachineGun");
-            string[] hidden = Words(Run.Do("look"));
+            string[] hidden = Run.Words(Run.Do("look"));
             Assert.NotEmpty(hidden);
             Assert.All(hidden, w => Assert.Equal(new string(w[0], w.Length), w));
             foreach (string w in words) Assert.Contains(new string(w[0], w.Length), hidden);
 
             Run.Do("tap Revolver");
-            string[] back = Words(Run.Do("look"));
+            string[] back = Run.Words(Run.Do("look"));
             foreach (string w in words) Assert.Contains(w, back);
 
             XUnit enemy = EnemyWithWord(words[0]);

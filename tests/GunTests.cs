@@ -13,21 +13,6 @@ namespace Tests
         static XGameRuleManager Rule { get { return XGameRuleManager.instance; } }
         static XPlayer Player { get { return XGameRuleManager.instance.player; } }
 
-        /// <summary>A run on saved data of these "key=value" lines, up to its first enemies.</summary>
-        static void StartRun(params string[] savedData)
-        {
-            Run.StartOnSavedData(savedData);
-            Run.IntoRun();
-            Assert.True(Rule.isPlaying);
-        }
-
-        /// <summary>The words shown over the living enemies, as the screen shows them.</summary>
-        static string[] Words(string screen)
-        {
-            return Regex.Matches(screen, @"^XGameRuleManager/[^/\n]+/Ref/Question/text: ([A-Za-z]+)$", RegexOptions.Multiline)
-                .Cast<Match>().Select(m => m.Groups[1].Value.ToLowerInvariant()).ToArray();
-        }
-
         static string Text(string screen, string path)
         {
             Match m = Regex.Match(screen, "^" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline);
@@ -112,21 +97,21 @@ namespace Tests
         [Fact]
         public void GunsSwitchSpendClipsReloadAndEachShootsItsWay()
         {
-            StartRun("Rifle=5", "RifleLevel=1", "Shotgun=5", "ShotgunLevel=1", "SniperRifle=5", "SniperRifleLevel=1");
+            Run.StartRun("Rifle=5", "RifleLevel=1", "Shotgun=5", "ShotgunLevel=1", "SniperRifle=5", "SniperRifleLevel=1");
             Assert.Equal(XGun.Type.Revolver, Player.curWeapon.type);
             Assert.Equal("5/5", Clip("Rifle"));
 
             // The sniper rifle shows a far enemy's word by its first letters only; putting it down
             // gives every word back whole.
-            string[] words = Words(Run.Do("look"));
+            string[] words = Run.Words(Run.Do("look"));
             Run.Do("tap SniperRifle");
-            string[] shown = Words(Run.Do("look"));
+            string[] shown = Run.Words(Run.Do("look"));
             Assert.Equal(words.Length, shown.Length);
             for (int i = 0; i < words.Length; i++) Assert.StartsWith(shown[i], words[i]);
             Assert.Contains(shown, w => !words.Contains(w));
             Run.Do("tap Revolver");
             Assert.Equal(XGun.Type.Revolver, Player.curWeapon.type);
-            Assert.Equal(words, Words(Run.Do("look")));
+            Assert.Equal(words, Run.Words(Run.Do("look")));
 
             Run.Do("tap Rifle");
             XGun rifle = Player.curWeapon;
@@ -193,7 +178,7 @@ namespace Tests
         [Fact]
         public void KillsChargeEagleEyeAndSpaceMarksEnemiesThatDieWhenItEnds()
         {
-            StartRun("Rifle=5", "RifleLevel=1", "carriageLV=5");
+            Run.StartRun("Rifle=5", "RifleLevel=1", "carriageLV=5");
             XEagleEyeUI ui = Rule.gui.eagleEyeUI;
             Assert.Equal(0f, ui.m_energyBar.Value);
             Assert.DoesNotContain("EagleEyeClips", Run.Do("look"));
@@ -209,7 +194,7 @@ namespace Tests
             Assert.Equal((int)XBrosHead.AnimCut.EagleEye, Rule.gui.brosHead.GetComponentInChildren<PackedSprite>().CurAnimIndex);
             Run.Do("wait 1.2");
             Assert.Equal(0.25f, Time.timeScale);
-            string[] initials = Words(Run.Do("look"));
+            string[] initials = Run.Words(Run.Do("look"));
             Assert.True(initials.Length >= 2);
             Assert.All(initials, w => Assert.Equal(1, w.Length));
 
@@ -222,7 +207,7 @@ namespace Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(XGun.Type.Rifle, Player.curWeapon.type);
             Assert.DoesNotContain("EagleEyeClips", Run.Do("look"));
-            Assert.All(Words(Run.Do("look")), w => Assert.True(w.Length > 1));
+            Assert.All(Run.Words(Run.Do("look")), w => Assert.True(w.Length > 1));
             Assert.Empty(Engine.Errors);
         }
 
@@ -231,7 +216,7 @@ namespace Tests
         [Fact]
         public void ShiftThrowsAGrenadeThatKillsTheEnemiesAndTheCountIsSaved()
         {
-            StartRun();
+            Run.StartRun();
             Assert.Equal("2", Text(Run.Do("look"), "XGameRuleManager/GameGUI/HUD/GrenadeBoard/Grenades"));
             XUnit[] enemies = Enemies();
             Assert.NotEmpty(enemies);
@@ -255,7 +240,7 @@ namespace Tests
         [Fact]
         public void DashSpendsHorsePowerForFasterMilesAndTheCarriageChargesAgain()
         {
-            StartRun();
+            Run.StartRun();
             UIProgressBar bar = Rule.gui.m_horsePowerBar;
             XSpeed sign = Rule.gui.speed;
             Assert.Equal(1f, bar.Value);
@@ -290,7 +275,7 @@ namespace Tests
         [Fact]
         public void AnEnemysNextWordUnderAGunsModeIsANewWord()
         {
-            StartRun("MachineGun=5", "MachineGunLevel=1", "carriageLV=5");
+            Run.StartRun("MachineGun=5", "MachineGunLevel=1", "carriageLV=5");
             XUnit gunman = PlayUntil(u => u.GetComponent<XLoopShotAI>() != null && u.m_numOfWorld == 2);
             string first = gunman.qString;
 
@@ -302,7 +287,7 @@ namespace Tests
             Run.Do("wait 0.2");
             string second = gunman.qString;
             Assert.NotEqual(first, second);
-            Assert.Contains(second.ToLowerInvariant(), Words(Run.Do("look")));
+            Assert.Contains(second.ToLowerInvariant(), Run.Words(Run.Do("look")));
 
             Shoot(gunman);
             Assert.Equal(XUnit.DeathType.Death, gunman.deathType);
@@ -315,7 +300,7 @@ namespace Tests
         [Fact]
         public void PuttingAGunDownLeavesASprintingOutlawItsOwnMode()
         {
-            StartRun("MachineGun=5", "MachineGunLevel=1", "carriageLV=5");
+            Run.StartRun("MachineGun=5", "MachineGunLevel=1", "carriageLV=5");
             XUnit outlaw = PlayUntil(u => u.GetComponent<XSprintAI>() != null && u.m_numOfWorld == 2);
 
             Run.Do("tap MachineGun");
@@ -326,7 +311,7 @@ namespace Tests
             Run.Do("tap Revolver");
             Run.Do("wait 0.2");
             Assert.Equal(1, outlaw.qString.Length);
-            Assert.Contains(outlaw.qString.ToLowerInvariant(), Words(Run.Do("look")));
+            Assert.Contains(outlaw.qString.ToLowerInvariant(), Run.Words(Run.Do("look")));
             Shoot(outlaw);
             Assert.Equal(XUnit.DeathType.Death, outlaw.deathType);
             Assert.Empty(Engine.Errors);

@@ -90,11 +90,7 @@ namespace Tests
             try
             {
                 // Ads on: the banner in the lobby, away while playing, up in the pause.
-                string prefs = Path.GetTempFileName();
-                File.WriteAllLines(prefs, new[] { "version=3", "tutorial=1" });
-                Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
-                Run.Start(keepPrefs: true);
-                Run.Do("wait 8");
+                Run.StartOnSavedData();
                 Assert.Contains("[flurry] session started\n[admob] banner smartBanner at TopCenter\n", log.ToString());
                 Assert.True(AdMobAndroid.bannerShown);
                 Run.Do("tap TapjoyBut");
@@ -129,17 +125,9 @@ namespace Tests
                 Run.End();
 
                 // Ad-free: no banner in the lobby nor in the pause.
-                prefs = Path.GetTempFileName();
-                File.WriteAllLines(prefs, new[] { "version=3", "tutorial=1", "adFree=1" });
-                Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
                 log.GetStringBuilder().Clear();
-                Run.Start(keepPrefs: true);
-                Run.Do("wait 8");
-                Run.Do("tap StartBut");
-                Run.Do("tap RotateBut");
-                Run.Do("wait 5");
-                Run.Do("tap GoBut");
-                Run.Do("wait 9");
+                Run.StartOnSavedData("adFree=1");
+                Run.ToLoadingPanel();
                 Run.Do("tap PlayBut");
                 Run.Do("wait 10");
                 Run.Do("key escape");

@@ -11,17 +11,6 @@ namespace Tests
     /// coins of the saved data shown there (J21).</summary>
     public class LobbyTests
     {
-        /// <summary>Starts the game on saved data of these "key=value" lines and waits for the
-        /// lobby.</summary>
-        static void StartOnSavedData(params string[] lines)
-        {
-            string prefs = Path.GetTempFileName();
-            File.WriteAllLines(prefs, lines);
-            Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
-            Run.Start(keepPrefs: true);
-            Run.Do("wait 8");
-        }
-
         [Fact]
         public void BootShowsTheLogoThenTheLobbyMenuWithTheCoins()
         {
@@ -108,7 +97,7 @@ namespace Tests
         [Fact]
         public void TheScorePageListsTheSavedScoresBestFirstWithTheirRanks()
         {
-            StartOnSavedData("lscore=1.25,7.50,3.00");
+            Run.StartOnSavedData("lscore=1.25,7.50,3.00");
             Run.Do("tap ScoreBut");
             string screen = Run.Do("look");
 

@@ -11,25 +11,6 @@ namespace Tests
     /// the revive offer (J14), in runs started from the lobby.</summary>
     public class ResultTests
     {
-        /// <summary>Starts the game on saved data whose tutorial is done (so the run is a normal
-        /// one) and plays into a run: the capsule machine, the loading panel, the cut scene.</summary>
-        static void StartRun(params string[] savedData)
-        {
-            string prefs = Path.GetTempFileName();
-            File.WriteAllLines(prefs, new[] { "version=3", "tutorial=1" }.Concat(savedData));
-            Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
-            Run.Start(keepPrefs: true);
-            Run.Do("wait 8");
-            Run.Do("tap StartBut");
-            Run.Do("tap RotateBut");
-            Run.Do("wait 5");
-            Run.Do("tap GoBut");
-            Run.Do("wait 9");
-            Run.Do("tap PlayBut");
-            Run.Do("wait 10");
-            Assert.True(XGameRuleManager.instance.isPlaying);
-        }
-
         /// <summary>Types the first word shown over an enemy (waiting for one), as a player reads it
         /// off the screen.</summary>
         static void ShootAWord()
@@ -64,7 +45,7 @@ namespace Tests
         [Fact]
         public void BackKeyPausesWithTheRunsTextsResumeGoesOnAndMenuLeavesForTheLobbyStore()
         {
-            StartRun();
+            Run.StartRun();
             ShootAWord();
             Run.Do("key escape");
             string paused = Run.Do("look");
@@ -106,7 +87,7 @@ namespace Tests
         [Fact]
         public void UpperCaseToggleOnThePauseWindowRewritesTheWordsOnScreen()
         {
-            StartRun();
+            Run.StartRun();
             ShootAWord();
             Run.Do("key escape");
             Assert.True(XMain.instance.globalSetting.upperCase);
@@ -124,7 +105,7 @@ namespace Tests
         [Fact]
         public void AgainOnThePauseWindowRestartsTheRunFromNothing()
         {
-            StartRun();
+            Run.StartRun();
             ShootAWord();
             Run.Do("key escape");
             Run.Do("tap AgainBut");
@@ -142,7 +123,7 @@ namespace Tests
         [Fact]
         public void DeathShowsTheScorePageCountsTheCoinsInAndTheScoreStaysInTheHighScores()
         {
-            StartRun();
+            Run.StartRun();
             ShootAWord();
             ShootAWord();
             int earned = XGameRuleManager.instance.result.earnCoin;
@@ -195,7 +176,7 @@ namespace Tests
         [Fact]
         public void ReviveCountsDownAndPayingItsPriceLetsTheRunGoOn()
         {
-            StartRun();
+            Run.StartRun();
             WaitForDeath();
             string offer = Run.Do("look");
             int price = XMain.instance.commonData.store.GetRevevePrice(XGameRuleManager.instance.result.score);
@@ -222,7 +203,7 @@ namespace Tests
         [Fact]
         public void TooFewCoinsForTheReviveOpenTheCoinWindowAndTheCountdownEndsInTheResult()
         {
-            StartRun("coin=10");
+            Run.StartRun("coin=10");
             WaitForDeath();
             Run.Do("tap ReviveBut");
             Run.Do("wait 1");

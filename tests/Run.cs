@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Play;
 using UnityEngine;
 
@@ -34,17 +35,49 @@ namespace Tests
             Do("wait 8");
         }
 
-        /// <summary>From the lobby into a run: the start button, the capsule machine (one spin),
-        /// the loading panel, the cut scene, until the first enemies come.</summary>
-        public static void IntoRun()
+        /// <summary>From the lobby to the game scene's loading panel: the start button, the capsule
+        /// machine (one spin), Go.</summary>
+        public static void ToLoadingPanel()
         {
             Do("tap StartBut");
             Do("tap RotateBut");
             Do("wait 5");
             Do("tap GoBut");
             Do("wait 9");
+        }
+
+        /// <summary>From the lobby into a run: the loading panel, the cut scene, until the first
+        /// enemies come.</summary>
+        public static void IntoRun()
+        {
+            ToLoadingPanel();
             Do("tap PlayBut");
             Do("wait 14");
+        }
+
+        /// <summary>A run on saved data of these "key=value" lines, up to its first enemies.</summary>
+        public static void StartRun(params string[] savedData)
+        {
+            StartOnSavedData(savedData);
+            IntoRun();
+            Xunit.Assert.True(XGameRuleManager.instance.isPlaying);
+        }
+
+        /// <summary>The words shown over the living enemies, as the screen shows them.</summary>
+        public static string[] Words(string screen)
+        {
+            return Regex.Matches(screen, @"^XGameRuleManager/[^/\n]+/Ref/Question/text: ([A-Za-z]+)$", RegexOptions.Multiline)
+                .Cast<Match>().Select(m => m.Groups[1].Value.ToLowerInvariant()).ToArray();
+        }
+
+        /// <summary>Taps the buy button of the shown store row named itemName (every row's button
+        /// is named "BuyBut") and waits for the points service to answer.</summary>
+        public static void Buy(string itemName)
+        {
+            XStoreListItem row = UnityEngine.Object.FindObjectsOfType<XStoreListItem>()
+                .Single(r => r.gameObject.activeInHierarchy && r.m_name.Text == itemName);
+            Host.Tap(row.m_buyBut);
+            Do("wait 0.2");
         }
 
         /// <summary>Ends the program as a phone does (pause, quit, save).</summary>

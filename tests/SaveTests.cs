@@ -239,11 +239,11 @@ namespace Tests
             Run.StartOnSavedData("coin=50000", "curDate=" + date);
             string prefs = Environment.GetEnvironmentVariable("GAME_PREFS");
             Run.Do("tap StoreBut");
-            Buy("Shotgun Ammo");
-            Buy("Grenade");
+            Run.Buy("Shotgun Ammo");
+            Run.Buy("Grenade");
             Run.Do("tap TabUpgradeBut");
-            Buy("Rifle LV2");
-            Buy("Wagon LV2");
+            Run.Buy("Rifle LV2");
+            Run.Buy("Wagon LV2");
             Run.Do("tap MenuBut");
             Run.IntoRun();
             Shoot("ABCD");
@@ -318,16 +318,6 @@ namespace Tests
         {
             string s = (fraction * 100f).ToString("F3");
             return s.Substring(0, s.Length - 1) + "%";
-        }
-
-        /// <summary>Taps the buy button of the shown store row named itemName and waits for the
-        /// points service to answer.</summary>
-        static void Buy(string itemName)
-        {
-            XStoreListItem row = UnityEngine.Object.FindObjectsOfType<XStoreListItem>()
-                .Single(r => r.gameObject.activeInHierarchy && r.m_name.Text == itemName);
-            Host.Tap(row.m_buyBut);
-            Run.Do("wait 0.2");
         }
 
         /// <summary>The weekday bonus belongs to the day the objective is played on: the first

@@ -11,40 +11,19 @@ namespace Tests
     /// <summary>The store of the lobby (J15), the coin shop for real money (J16) and energy (J17).</summary>
     public class StoreTests
     {
-        /// <summary>Starts the game on saved data of these "key=value" lines and waits for the
-        /// lobby.</summary>
-        static void StartOnSavedData(params string[] lines)
-        {
-            string prefs = Path.GetTempFileName();
-            File.WriteAllLines(prefs, lines);
-            Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
-            Run.Start(keepPrefs: true);
-            Run.Do("wait 8");
-        }
-
-        /// <summary>Taps the buy button of the shown store row whose name is itemName (every row's
-        /// button is named "BuyBut"), then waits for the points service to answer.</summary>
-        static void Buy(string itemName)
-        {
-            XStoreListItem row = UnityEngine.Object.FindObjectsOfType<XStoreListItem>()
-                .Single(r => r.gameObject.activeInHierarchy && r.m_name.Text == itemName);
-            Host.Tap(row.m_buyBut);
-            Run.Do("wait 0.2");
-        }
-
         [Fact]
         public void TwoItemsBoughtInTheLobbyStoreTakeTheirPricesAndAreKeptAfterARestart()
         {
             Run.Start();
             Run.Do("wait 8");
             Run.Do("tap StoreBut");
-            Buy("Shotgun Ammo");
+            Run.Buy("Shotgun Ammo");
             string ammo = Run.Do("look");
             Assert.Contains("MenuManager/Pages/StorePage/Coins: 2100", ammo);
             Assert.Contains("StoreListItem(Clone)/Ps: Shotgun[#3799FF] Clips 2/5", ammo);
 
             Run.Do("tap TabUpgradeBut");
-            Buy("Wagon LV2");
+            Run.Buy("Wagon LV2");
             string upgrades = Run.Do("look");
             Assert.Contains("MenuManager/TopBar/Coins: 100", upgrades);
             Assert.Contains("StoreListItem(Clone)/Name: Wagon LV3", upgrades);
@@ -92,9 +71,9 @@ namespace Tests
         [Fact]
         public void TooFewCoinsTakeNothingAndOpenTheCoinShopWithItsMessage()
         {
-            StartOnSavedData("coin=250");
+            Run.StartOnSavedData("coin=250");
             Run.Do("tap StoreBut");
-            Buy("Rifle Ammo");
+            Run.Buy("Rifle Ammo");
 
             string screen = Run.Do("look");
             Assert.Contains("Main/PurchaseWindow/Panel/Message: You don't have enough COINS. / Get more COINS?", screen);
@@ -133,7 +112,7 @@ namespace Tests
         {
             // 50 minutes ago: one period of 40 minutes has passed, the next ends in 30.
             DateTime then = DateTime.Now.AddMinutes(-50);
-            StartOnSavedData("totalEnergy=0", "curDate=" + then.Year + "_" + then.Month + "_" + then.Day + "_" + then.Hour + "_" + then.Minute + "_" + then.Second);
+            Run.StartOnSavedData("totalEnergy=0", "curDate=" + then.Year + "_" + then.Month + "_" + then.Day + "_" + then.Hour + "_" + then.Minute + "_" + then.Second);
             Run.Do("tap StartBut");
 
             string machine = Run.Do("look");
