@@ -350,6 +350,9 @@ namespace Play
             XUnit bossPsy = Enemy<XPsyAI>("BossMad", 3, 5, 7, 1.5f, 5, whip);
 
             XTreasureUnit goldChicken = Treasure("GoldChicken", XTreasureUnit.TreasureType.Money, 1f, 1);
+            // A bonus round lights only the G key (XKeyboard.SetMode(Bonus, "G")): its chickens,
+            // gold or zombie, are shot with that one letter.
+            goldChicken.GetComponentInChildren<XQuestion>().m_specWorld = "g";
             XTreasureUnit cureBox = Treasure("CureBox", XTreasureUnit.TreasureType.Health, 1f, 1);
             XTreasureUnit ammoBox = Treasure("AmmoBox", XTreasureUnit.TreasureType.Ammon, 1f, 1);
             // The check point stands on the ground (the round parents it to the terrain), so it
@@ -374,7 +377,7 @@ namespace Play
                 oil,
                 Enemy<XSprintAI>("ZombieGirl", 2, 4, 6, 1.5f, 3, knife),
                 santa,
-                Enemy<XSprintAI>("ZombieChicken", 1, 3, 4, 2f, 1, GameWeapon("Beak", 10f, 5)),
+                Enemy<XSprintAI>("ZombieChicken", 1, 3, 4, 2f, 1, GameWeapon("Beak", 10f, 5), u => u.GetComponentInChildren<XQuestion>().m_specWorld = "g"),
             };
             string[] names = Enum.GetNames(typeof(XPuzzleAchievement.PuzzleType));
             for (int i = 0; i < names.Length; i++)
