@@ -11,13 +11,6 @@ namespace Tests
     /// (J4), and the enemies wearing the wagon down to the result window (J5).</summary>
     public class GameTests
     {
-        static float Value(string screen, string path)
-        {
-            Match m = Regex.Match(screen, Regex.Escape(path) + @": ([\d.,]+)");
-            Assert.True(m.Success, path + " not on screen");
-            return float.Parse(m.Groups[1].Value.Replace(",", ""), System.Globalization.CultureInfo.InvariantCulture);
-        }
-
         static XUnit EnemyWithWord(string word)
         {
             return GameObject.FindGameObjectsWithTag("Enemy").Select(g => g.GetComponent<XUnit>())
@@ -62,8 +55,8 @@ namespace Tests
             Run.IntoRun();
             string screen = Run.Do("look");
             string word = Run.Words(screen).First();
-            float score = Value(screen, "HUD/Score");
-            float coins = Value(screen, "HUD/CoinBoard/Coins");
+            float score = Run.Value(screen, "HUD/Score");
+            float coins = Run.Value(screen, "HUD/CoinBoard/Coins");
             XUnit enemy = EnemyWithWord(word);
             char wrong = "zq".First(c => c != word[1]);
 
@@ -77,8 +70,8 @@ namespace Tests
             screen = Run.Do("look");
             Assert.Equal(XUnit.DeathType.Death, enemy.deathType);
             Assert.DoesNotContain(word, Run.Words(screen));
-            Assert.True(Value(screen, "HUD/Score") >= score + enemy.score);
-            Assert.True(Value(screen, "HUD/CoinBoard/Coins") > coins);
+            Assert.True(Run.Value(screen, "HUD/Score") >= score + enemy.score);
+            Assert.True(Run.Value(screen, "HUD/CoinBoard/Coins") > coins);
 
             // Six more kills in a row reach the top of the rising notes, where combos count; the
             // revolver is reloaded by a swipe every three shots.
@@ -91,7 +84,7 @@ namespace Tests
                 }
                 Run.Do("type " + Run.Words(Run.Do("look")).First());
             }
-            Assert.Equal(1f, Value(Run.Do("look"), "HUD/Combo/Count"));
+            Assert.Equal(1f, Run.Value(Run.Do("look"), "HUD/Combo/Count"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -103,20 +96,20 @@ namespace Tests
             Run.StartOnSavedData();
             Run.IntoRun();
             XGameRuleManager rule = XGameRuleManager.instance;
-            Assert.Equal(100f, Value(Run.Do("look"), "HUD/HPBoard/HP"));
+            Assert.Equal(100f, Run.Value(Run.Do("look"), "HUD/HPBoard/HP"));
 
             float hp = 100f;
             for (int i = 0; i < 60 && hp == 100f; i++)
             {
                 Run.Do("wait 1");
-                hp = Value(Run.Do("look"), "HUD/HPBoard/HP");
+                hp = Run.Value(Run.Do("look"), "HUD/HPBoard/HP");
             }
             Assert.InRange(hp, 1f, 99f);
             Assert.True(rule.isPlaying);
 
             for (int i = 0; i < 120 && rule.player.hp > 0; i++) Run.Do("wait 1");
             Run.Do("wait 1");
-            Assert.Equal(0f, Value(Run.Do("look"), "HUD/HPBoard/HP"));
+            Assert.Equal(0f, Run.Value(Run.Do("look"), "HUD/HPBoard/HP"));
             Assert.False(rule.isPlaying);
             // The result window opens with its revive offer first; unanswered, the offer runs out
             // and the window's pages show.

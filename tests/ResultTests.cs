@@ -35,13 +35,6 @@ namespace Tests
             Run.Do("wait 4");
         }
 
-        static float Value(string screen, string path)
-        {
-            Match m = Regex.Match(screen, Regex.Escape(path) + @": ([\d.,]+)");
-            Assert.True(m.Success, path + " not on screen");
-            return float.Parse(m.Groups[1].Value.Replace(",", ""), System.Globalization.CultureInfo.InvariantCulture);
-        }
-
         [Fact]
         public void BackKeyPausesWithTheRunsTextsResumeGoesOnAndMenuLeavesForTheLobbyStore()
         {
@@ -50,10 +43,10 @@ namespace Tests
             Run.Do("key escape");
             string paused = Run.Do("look");
             Assert.Contains("GameGUI/PauseWindow/Title: PAUSED", paused);
-            float score = Value(paused, "GameGUI/PauseWindow/Score");
+            float score = Run.Value(paused, "GameGUI/PauseWindow/Score");
             Assert.True(score > 0);
             Assert.Contains("GameGUI/PauseWindow/BestScore: 1.00 Mile", paused);
-            Assert.Equal(XGameRuleManager.instance.result.earnCoin, (int)Value(paused, "GameGUI/PauseWindow/EarnCoins"));
+            Assert.Equal(XGameRuleManager.instance.result.earnCoin, (int)Run.Value(paused, "GameGUI/PauseWindow/EarnCoins"));
             Assert.True(XGameRuleManager.instance.result.earnCoin > 0);
 
             // Frozen: the miles stand still.
@@ -140,7 +133,7 @@ namespace Tests
             Run.Do("tap NextBut");
             Run.Do("wait 1");
             string page = Run.Do("look");
-            float score = Value(page, "GameGUI/ResultWindow/Panel/ScorePanel/Score");
+            float score = Run.Value(page, "GameGUI/ResultWindow/Panel/ScorePanel/Score");
             Assert.Equal(Math.Round(XGameRuleManager.instance.result.score, 2), Math.Round(score, 2));
             Assert.Contains("GameGUI/ResultWindow/Panel/ScorePanel/BestScore: ", page);
 
@@ -149,8 +142,8 @@ namespace Tests
             Run.Do("wait 6");
             string counted = Run.Do("look");
             Assert.Equal(2500 + earned, XMain.instance.commonData.coin);
-            Assert.Equal(2500 + earned, (int)Value(counted, "GameGUI/ResultWindow/Panel/Coins"));
-            Assert.Equal(Math.Round(score, 2), Math.Round(Value(counted, "GameGUI/ResultWindow/Panel/ScorePanel/BestScore"), 2));
+            Assert.Equal(2500 + earned, (int)Run.Value(counted, "GameGUI/ResultWindow/Panel/Coins"));
+            Assert.Equal(Math.Round(score, 2), Math.Round(Run.Value(counted, "GameGUI/ResultWindow/Panel/ScorePanel/BestScore"), 2));
             Assert.Contains("Main/PopUpWindow/Panel/Message: Share your [#FFFF00]BEST SCORE", counted);
             Run.Do("tap NoBut");
             Run.Do("wait 2");
@@ -180,16 +173,16 @@ namespace Tests
             WaitForDeath();
             string offer = Run.Do("look");
             int price = XMain.instance.commonData.store.GetRevevePrice(XGameRuleManager.instance.result.score);
-            Assert.Equal(price, (int)Value(offer, "GameGUI/ReviveWindow/Panel/RevivePanel/Cost"));
-            int left = (int)Value(offer, "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount");
+            Assert.Equal(price, (int)Run.Value(offer, "GameGUI/ReviveWindow/Panel/RevivePanel/Cost"));
+            int left = (int)Run.Value(offer, "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount");
             Run.Do("wait 2");
-            Assert.Equal(left - 2, (int)Value(Run.Do("look"), "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount"));
+            Assert.Equal(left - 2, (int)Run.Value(Run.Do("look"), "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount"));
 
             Run.Do("tap ReviveBut");
             Run.Do("wait 1");
             string shop = Run.Do("look");
             Assert.Equal(2500 - price, XMain.instance.commonData.coin);
-            Assert.Equal(2500 - price, (int)Value(shop, "GameGUI/ReviveWindow/Panel/Coins"));
+            Assert.Equal(2500 - price, (int)Run.Value(shop, "GameGUI/ReviveWindow/Panel/Coins"));
             Assert.Matches(@"ReviveWindow/Panel/StorePanel/WeaponList/StoreListItem[^/]*/Name: Rifle Ammo", shop);
             Run.Do("tap GoOnBut");
             Run.Do("wait 2");
@@ -209,13 +202,13 @@ namespace Tests
             Run.Do("wait 1");
             string window = Run.Do("look");
             Assert.Contains("Main/PurchaseWindow/Panel/Message: You don't have enough COINS. / Get more COINS?", window);
-            int held = (int)Value(window, "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount");
+            int held = (int)Run.Value(window, "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount");
             Run.Do("wait 2");
-            Assert.Equal(held, (int)Value(Run.Do("look"), "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount"));
+            Assert.Equal(held, (int)Run.Value(Run.Do("look"), "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount"));
 
             Run.Do("tap NoBut");
             Run.Do("wait 1");
-            Assert.Equal(held - 1, (int)Value(Run.Do("look"), "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount"));
+            Assert.Equal(held - 1, (int)Run.Value(Run.Do("look"), "GameGUI/ReviveWindow/Panel/RevivePanel/TimeCount"));
             Run.Do("wait 12");
             string result = Run.Do("look");
             Assert.DoesNotContain("ReviveWindow", result);

@@ -11,13 +11,6 @@ namespace Tests
     /// and treasures; and the tutorial of a first run (J11).</summary>
     public class RoundTests
     {
-        static float Value(string screen, string path)
-        {
-            Match m = Regex.Match(screen, Regex.Escape(path) + @": ([\d.,]+)");
-            Assert.True(m.Success, path + " not on screen");
-            return float.Parse(m.Groups[1].Value.Replace(",", ""), System.Globalization.CultureInfo.InvariantCulture);
-        }
-
         static XUnit[] Alive()
         {
             return GameObject.FindGameObjectsWithTag("Enemy").Select(g => g.GetComponent<XUnit>())
@@ -90,7 +83,7 @@ namespace Tests
 
             screen = PlayUntil(s => s.Contains("HUD/Aside/CheckPoint/Text: CHECK POINT"), 120);
             Assert.Equal(first.m_mile, first.mile);
-            Assert.True(Value(screen, "HUD/Score") > first.m_mile);
+            Assert.True(Run.Value(screen, "HUD/Score") > first.m_mile);
             XUnit[] alive = Alive();
             Assert.Single(alive);
             Assert.Equal("CheckPoint(Clone)", alive[0].name);
@@ -133,7 +126,7 @@ namespace Tests
             int coins = rule.result.earnCoin;
             Run.Do("type ggg");
             Assert.Equal(coins + 3, rule.result.earnCoin);
-            Assert.Equal(coins + 3, (int)Value(Run.Do("look"), "HUD/CoinBoard/Coins"));
+            Assert.Equal(coins + 3, (int)Run.Value(Run.Do("look"), "HUD/CoinBoard/Coins"));
 
             // The next round (here the boss round of the second level) opens with its banner.
             WaitUntil(s => rule.curRound != round && s.Contains("HUD/Aside/Warning/Text: WARNING! The boss is coming"), 15);
@@ -183,7 +176,7 @@ namespace Tests
             rule.player.hp = 50;
             Run.Do("type " + cure.qString);
             Assert.Equal(70, rule.player.hp);
-            Assert.Equal(70f, Value(Run.Do("look"), "HUD/HPBoard/HP"));
+            Assert.Equal(70f, Run.Value(Run.Do("look"), "HUD/HPBoard/HP"));
 
             int clips = rule.player.GetTotalClip();
             XUnit ammo = Treasure(XTreasureUnit.TreasureType.Ammon);

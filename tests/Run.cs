@@ -70,6 +70,14 @@ namespace Tests
                 .Cast<Match>().Select(m => m.Groups[1].Value.ToLowerInvariant()).ToArray();
         }
 
+        /// <summary>The number that the screen shows at path (thousands separators left out).</summary>
+        public static float Value(string screen, string path)
+        {
+            Match m = Regex.Match(screen, Regex.Escape(path) + @": ([\d.,]+)");
+            Xunit.Assert.True(m.Success, path + " not on screen");
+            return float.Parse(m.Groups[1].Value.Replace(",", ""), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         /// <summary>Taps the buy button of the shown store row named itemName (every row's button
         /// is named "BuyBut") and waits for the points service to answer.</summary>
         public static void Buy(string itemName)
