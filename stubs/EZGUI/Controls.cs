@@ -14,7 +14,6 @@ public struct POINTER_INFO
     public INPUT_EVENT evt;
     public int id;
     public Vector3 devicePos;
-    public Vector3 origPos;
     public IUIObject targetObj;
     public bool isTap;
     public bool active;
@@ -79,10 +78,8 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
     public void AddInputDelegate(EZInputDelegate del) { m_inputDelegate += del; }
     public void RemoveInputDelegate(EZInputDelegate del) { m_inputDelegate -= del; }
-    public void SetInputDelegate(EZInputDelegate del) { m_inputDelegate = del; }
     public void AddValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate += del; }
     public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate -= del; }
-    public void SetValueChangedDelegate(EZValueChangedDelegate del) { m_changeDelegate = del; }
 
     /// <summary>A pointer event on this control; ignored while the control is disabled.</summary>
     public virtual void OnInput(ref POINTER_INFO ptr)
@@ -110,14 +107,6 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
 public class UIButton : AutoSpriteControlBase
 {
-    public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
-
-    [NonSerialized] private CONTROL_STATE m_state;
-
-    public CONTROL_STATE controlState { get { return m_state; } }
-
-    public void SetControlState(CONTROL_STATE s) { m_state = s; }
-
     protected override void OnTap() { ValueChanged(); }
 }
 
@@ -187,8 +176,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
     [NonSerialized] private int m_state = -1;
 
     public int StateNum { get { return m_state < 0 ? defaultState : m_state; } }
-
-    public string StateName { get { return states[StateNum]; } }
 
     public void SetToggleState(int s)
     {
@@ -267,13 +254,6 @@ public class UIScrollList : AutoSpriteControlBase
         m_items.Insert(index, item);
     }
 
-    public IUIListObject CreateItem(GameObject prefab)
-    {
-        GameObject g = (GameObject)Instantiate(prefab);
-        AddItem(g);
-        return m_items[m_items.Count - 1];
-    }
-
     public void RemoveItem(int index, bool destroy)
     {
         IUIListObject item = m_items[index];
@@ -289,5 +269,4 @@ public class UIScrollList : AutoSpriteControlBase
 
     public void ScrollToItem(int index, float scrollTime) { m_scroll = m_items.Count > 1 ? index / (float)(m_items.Count - 1) : 0f; }
 
-    public void ScrollListTo(float pos) { ScrollPosition = pos; }
 }

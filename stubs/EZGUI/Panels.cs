@@ -27,7 +27,6 @@ public class UIPanelBase : MonoBehaviour, IUIObject
     public int index;
 
     [NonSerialized] private readonly List<TransitionCompleteDelegate> m_tempDelegates = new List<TransitionCompleteDelegate>();
-    [NonSerialized] private TransitionCompleteDelegate m_delegates;
     [NonSerialized] private EZTransition m_running;
     [NonSerialized] private float m_left;
     [NonSerialized] private bool m_controlIsEnabled = true;
@@ -36,7 +35,6 @@ public class UIPanelBase : MonoBehaviour, IUIObject
     public object Data { get; set; }
 
     /// <summary>The transition under way, or null.</summary>
-    public EZTransition RunningTransition { get { return m_running; } }
 
     public virtual void BringIn()
     {
@@ -66,10 +64,6 @@ public class UIPanelBase : MonoBehaviour, IUIObject
 
     public void AddTempTransitionDelegate(TransitionCompleteDelegate del) { m_tempDelegates.Add(del); }
 
-    public void AddTransitionEndDelegate(TransitionCompleteDelegate del) { m_delegates += del; }
-
-    public void RemoveTransitionEndDelegate(TransitionCompleteDelegate del) { m_delegates -= del; }
-
     internal override void Tick(float deltaTime)
     {
         if (m_running == null) return;
@@ -86,7 +80,6 @@ public class UIPanelBase : MonoBehaviour, IUIObject
         TransitionCompleteDelegate[] temp = m_tempDelegates.ToArray();
         m_tempDelegates.Clear();
         foreach (TransitionCompleteDelegate d in temp) d(this, t);
-        if (m_delegates != null) m_delegates(this, t);
     }
 
     public void OnInput(ref POINTER_INFO ptr) { }
@@ -103,8 +96,6 @@ public class UIPanelManager : MonoBehaviour
 {
     public UIPanelBase initialPanel;
     [NonSerialized] private UIPanelBase m_current;
-
-    public UIPanelBase CurrentPanel { get { return m_current; } }
 
     private List<UIPanelBase> Panels()
     {

@@ -48,11 +48,6 @@ public class SpriteRoot : MonoBehaviour
 
     public void SetCamera(Camera c) { m_renderCamera = c; }
 
-    public void SetSize(float w, float h)
-    {
-        width = w;
-        height = h;
-    }
 }
 
 public class SpriteBase : SpriteRoot
@@ -72,10 +67,6 @@ public class SpriteBase : SpriteRoot
     [NonSerialized] private AnimFrameDelegate m_animFrame;
 
     public int CurAnimIndex { get { return m_curAnim; } }
-
-    public UVAnimation GetCurAnim() { return m_curAnim >= 0 && m_curAnim < animations.Length ? animations[m_curAnim] : null; }
-
-    public bool IsAnimating() { return m_animating; }
 
     public void PlayAnim(int index)
     {
@@ -106,10 +97,6 @@ public class SpriteBase : SpriteRoot
     public void DoAnim(string name) { PlayAnim(name); }
 
     public void StopAnim() { m_animating = false; }
-
-    public void PauseAnim() { m_animating = false; }
-
-    public void UnpauseAnim() { if (m_curAnim >= 0) m_animating = true; }
 
     public void SetAnimCompleteDelegate(AnimCompleteDelegate del) { m_animComplete = del; }
 
@@ -159,8 +146,6 @@ public class SpriteText : MonoBehaviour
     public Color color = Color.white;
     public float characterSize = 1f;
     public float characterSpacing = 1f;
-    public float lineSpacing = 1.1f;
-    public float maxWidth;
     internal bool m_hidden;
     [NonSerialized] private Camera m_renderCamera;
 
@@ -190,5 +175,4 @@ public class EZScreenPlacement : MonoBehaviour
 
     public void SetCamera(Camera c) { renderCamera = c; }
 
-    public void PositionOnScreen() { }
 }

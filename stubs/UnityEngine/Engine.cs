@@ -242,7 +242,6 @@ namespace UnityEngine
             foreach (Transform c in t.m_children) Walk(c, all);
         }
 
-        public static IList<GameObject> Roots { get { return s_roots.AsReadOnly(); } }
         #endregion
 
         #region Life cycle

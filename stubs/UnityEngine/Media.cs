@@ -10,12 +10,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public int cullingMask = -1;
         public float depth;
-        public float orthographicSize = 5f;
-        public bool orthographic;
-        public float fieldOfView = 60f;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -27,20 +22,10 @@ namespace UnityEngine
         }
     }
 
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1f;
-    }
-
-    public class Texture : Object { }
-
     public class Material : Object
     {
         private readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
-
-        public Texture mainTexture;
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
@@ -51,12 +36,6 @@ namespace UnityEngine
         }
 
         public void SetColor(string property, Color c) { m_colors[property] = c; }
-
-        public Vector2 GetTextureOffset(string property)
-        {
-            Vector2 v;
-            return m_offsets.TryGetValue(property, out v) ? v : Vector2.zero;
-        }
 
         public void SetTextureOffset(string property, Vector2 offset) { m_offsets[property] = offset; }
     }
@@ -72,8 +51,6 @@ namespace UnityEngine
             get { return m_material ?? (m_material = new Material()); }
             set { m_material = value; }
         }
-
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
@@ -219,7 +196,6 @@ namespace UnityEngine
         public float speed = 1f;
         public bool enabled;
         public WrapMode wrapMode;
-        public float normalizedTime { get { return length > 0 ? time / length : 1f; } set { time = value * length; } }
     }
 
     /// <summary>Legacy animation: clips by name; the playing one runs for its length and calls
@@ -245,14 +221,6 @@ namespace UnityEngine
         }
 
         public AnimationState this[string name] { get { return State(name); } }
-
-        public void AddClip(AnimationClip c, string newName)
-        {
-            c.name = newName;
-            clips.Add(c);
-        }
-
-        public int GetClipCount() { return clips.Count; }
 
         public AnimationClip GetClip(string name)
         {
@@ -282,8 +250,6 @@ namespace UnityEngine
 
         public bool Play(AnimationPlayMode mode) { return Play(); }
 
-        public void CrossFade(string name) { Play(name); }
-
         public void Stop()
         {
             foreach (AnimationState s in m_states.Values) { s.enabled = false; s.time = 0f; }
@@ -294,8 +260,6 @@ namespace UnityEngine
             AnimationState s;
             if (m_states.TryGetValue(name, out s)) { s.enabled = false; s.time = 0f; }
         }
-
-        public void Rewind() { foreach (AnimationState s in m_states.Values) s.time = 0f; }
 
         public IEnumerator GetEnumerator()
         {
@@ -352,10 +316,8 @@ namespace UnityEngine
         public float playbackSpeed = 1f;
         public float startDelay;
         public float startSize = 1f;
-        public Color startColor = Color.white;
 
         public bool isPlaying { get { return m_left > 0f || (loop && m_looping); } }
-        public bool isStopped { get { return !isPlaying; } }
         [NonSerialized] private bool m_looping;
 
         public void Play() { Play(true); }
@@ -378,8 +340,6 @@ namespace UnityEngine
 
         public void Clear() { }
 
-        public void Emit(int count) { }
-
         internal override void Tick(float deltaTime)
         {
             if (m_left > 0f) m_left -= deltaTime * playbackSpeed;
@@ -388,7 +348,7 @@ namespace UnityEngine
 
     /// <summary>A web fetch. No network here: an address is read from the setting GAME_WWW_ROOT
     /// (a local folder or a local server) when it is set; otherwise it fails.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         private readonly string m_url;
         private byte[] m_bytes;
@@ -421,7 +381,5 @@ namespace UnityEngine
         public string text { get { return m_bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_bytes); } }
 
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return WebSource.DecodeAudio(m_bytes); }
-
-        public void Dispose() { }
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
         /// <summary>A component's name is its object's name, as in Unity.</summary>
         public virtual string name { get { return m_name; } set { m_name = value; } }
 
-        public int GetInstanceID() { return m_id; }
-
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -57,8 +55,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
-
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -287,8 +283,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             GameObject[] all = FindGameObjectsWithTag(tag);
@@ -362,8 +356,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -372,8 +364,6 @@ namespace UnityEngine
         internal bool m_started;
         internal bool m_onEnabled;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
@@ -390,8 +380,6 @@ namespace UnityEngine
             IEnumerator routine = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
             return Engine.StartCoroutine(this, routine, methodName);
         }
-
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
         public void StopCoroutine(string methodName)
         {
@@ -411,7 +399,5 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -17,11 +17,9 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get { return s_time; } }
         public static float deltaTime { get { return s_deltaTime; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float realtimeSinceStartup { get { return s_realtime; } }
         public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
         public static int frameCount { get { return s_frameCount; } }
-        public static float fixedDeltaTime = 0.02f;
 
         internal static void Reset()
         {
@@ -49,8 +47,6 @@ namespace UnityEngine
         public static int targetFrameRate = 60;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static bool isEditor { get { return false; } }
-        public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
 
         /// <summary>Loads the scene at the end of this frame, as Unity does.</summary>
         public static void LoadLevel(string name) { Engine.RequestLevel(name); }
@@ -192,8 +188,6 @@ namespace UnityEngine
             File.WriteAllText(FilePath, b.ToString());
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
@@ -253,7 +247,6 @@ namespace UnityEngine
 
         public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
         public static int touchCount { get { return s_touches.Length; } }
-        public static Touch GetTouch(int index) { return s_touches[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
 
@@ -262,8 +255,6 @@ namespace UnityEngine
             KeyCode k;
             return Enum.TryParse(name.Length == 1 ? name.ToUpperInvariant() : name, true, out k) && GetKeyDown(k);
         }
-
-        public static bool anyKeyDown { get { return s_keysDown.Count > 0; } }
 
         /// <summary>The host presses a key for the coming frame.</summary>
         public static void PressKey(KeyCode key) { s_keysDown.Add(key); }
@@ -278,12 +269,8 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         public static void Log(object message) { Engine.Log.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Engine.Log.WriteLine("Warning: " + message); }
@@ -293,6 +280,5 @@ namespace UnityEngine
         public static void LogException(Exception e) { Engine.Log.WriteLine("Exception: " + e); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void Break() { }
     }
 }

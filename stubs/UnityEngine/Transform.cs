@@ -59,11 +59,6 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_children.ToArray()) c.parent = null;
-        }
-
         /// <summary>A child by name, or by a path such as "A/B", active or not.</summary>
         public Transform Find(string name)
         {
@@ -81,14 +76,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name) { return Find(name); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true;
-            return false;
-        }
-
         public Vector3 position
         {
             get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }
@@ -102,7 +89,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -123,8 +109,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
