@@ -33,8 +33,6 @@ public class SpriteRoot : MonoBehaviour
     [NonSerialized] private Camera m_renderCamera;
 
     public Color color = Color.white;
-    public float width = 1f;
-    public float height = 1f;
 
     public Color Color { get { return color; } set { color = value; } }
 

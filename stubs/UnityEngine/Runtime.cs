@@ -29,8 +29,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android = 11 }
-
     public enum SystemLanguage { English = 10 }
 
     public class AsyncOperation : YieldInstruction
@@ -45,7 +43,6 @@ namespace UnityEngine
 
         public static string loadedLevelName { get { return s_loadedLevelName; } }
         public static int targetFrameRate = 60;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
         /// <summary>Loads the scene at the end of this frame, as Unity does.</summary>
@@ -114,13 +111,6 @@ namespace UnityEngine
         {
             return (Object)Engine.LoadPrefab(path) ?? LoadText(path);
         }
-
-        public static Object Load(string path, Type type)
-        {
-            return type == typeof(TextAsset) ? LoadText(path) : Load(path);
-        }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         private static TextAsset LoadText(string path)
         {
