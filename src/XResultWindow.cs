@@ -757,6 +757,18 @@ public class XResultWindow : MonoBehaviour
                 _m_puzzleui.transform.localPosition = new Vector3(0, 0, -3);
                 _m_puzzleui.show = true;
 
+                // The achievements completed this round are listed under the card.
+                foreach (XAchievementSystem.AchievementInfo info in XMain.instance.commonData.achievementSystem.GetAchievementListFinishedThisRound())
+                {
+                    GameObject i1 = Instantiate(Resources.Load(XResourcePaths.m_UI + "AchievementListItem")) as GameObject;
+                    XAchievementListItem item = i1.GetComponent<XAchievementListItem>();
+                    item.icon = (int)info.ID;
+                    item.name = info.Name;
+                    item.desc = info.Description;
+                    item.coin = info.RewardGold;
+                    m_scrollListObjective.AddItem(i1);
+                }
+
                 yield return new WaitForSeconds(1.5f);
                 _m_puzzleui.PlayFillExpValueAnim(OnFinishedFillExpValCallback);
             }

@@ -107,35 +107,27 @@ namespace Tests
             return Run.Do("look");
         }
 
-        /// <summary>J19: the first kill completes "First Blood" (the game's achievements show on no
-        /// screen: nothing lists them or listens for them, so its state is read from the system);
-        /// the saved state keeps it completed after a restart, and it is not completed again.</summary>
+        /// <summary>J19: the first kill completes "First Blood", which the result window lists
+        /// with its reward; the saved state keeps it completed after a restart, so the next run's
+        /// first kill doesn't list it again.</summary>
         [Fact]
         public void AFirstKillCompletesFirstBloodWhichStaysCompletedAfterARestart()
         {
+            const string Row = "GameGUI/ResultWindow/Panel/ObjectivePanel/ObjectiveList/AchievementListItem(Clone)/";
             Run.StartOnSavedData();
-            Assert.False(Finished(XAchievementSystem.Achievement.GamePlayEvent_FirstKill));
             Run.IntoRun();
-            Assert.Empty(Achievements.GetAchievementListFinishedThisRound());
-
             Shoot();
-            XAchievementSystem.AchievementInfo done = Achievements.GetAchievementListFinishedThisRound().Single();
-            Assert.Equal(XAchievementSystem.Achievement.GamePlayEvent_FirstKill, done.ID);
-            Assert.Equal("First Blood", done.Name);
-            Assert.Equal("Kill your first enemy.", done.Description);
-            Assert.True(done.IsFinished);
-            Assert.True(Finished(XAchievementSystem.Achievement.GamePlayEvent_FirstKill));
-            Assert.Empty(Engine.Errors);
+            string result = DieAndSeeTheCard();
+            Assert.Contains(Row + "Name: First Blood", result);
+            Assert.Contains(Row + "Desc: Kill your first enemy.", result);
+            Assert.Contains(Row + "Coin: +100", result);
 
             Run.End();
             Run.Start(keepPrefs: true);
             Run.Do("wait 8");
-            Assert.True(Finished(XAchievementSystem.Achievement.GamePlayEvent_FirstKill));
-            Assert.False(Finished(XAchievementSystem.Achievement.GamePlayEvent_TotalKilled));
-
             Run.IntoRun();
             Shoot();
-            Assert.Empty(Achievements.GetAchievementListFinishedThisRound());
+            Assert.DoesNotContain("Name: First Blood", DieAndSeeTheCard());
             Assert.True(Finished(XAchievementSystem.Achievement.GamePlayEvent_FirstKill));
             Assert.Empty(Engine.Errors);
         }
