@@ -1,8 +1,7 @@
 // GameScene: scene "S101", the game, built as Unity would load it from the game's files: the
 // rule manager with its sounds, rounds and unit prefabs, the player and his six guns, the terrain
 // wheel, the intro cut scene and the game camera; the GUI comes from GameGui. Also the prefabs
-// that a run loads by path: the wagon skins, the puzzle objectives and the result window's
-// achievement rows with their icons. Art is blank.
+// that a run loads by path: the wagon skins and the puzzle objectives. Art is blank.
 using System;
 using UnityEngine;
 
@@ -33,12 +32,6 @@ namespace Play
             {
                 XPuzzleAchievement.PuzzleType type = t;
                 Engine.RegisterPrefab(XResourcePaths.m_puzzlaAchievement + type, () => PuzzleObjective(type));
-            }
-            Engine.RegisterPrefab(XResourcePaths.m_UI + "AchievementListItem", AchievementListItem);
-            for (int i = 0; i < (int)XAchievementSystem.Achievement.ACHIEVEMENT_COUNT; i++)
-            {
-                int id = i;
-                Engine.RegisterPrefab(XResourcePaths.m_AchievementIcon + id, () => Make.Sprite("AchievementIcon" + id, (Component)null).gameObject);
             }
         }
 
@@ -456,19 +449,6 @@ namespace Play
         #endregion
 
         #region puzzle objectives
-        /// <summary>A row of the achievements completed in a round (XAchievementListItem): its
-        /// icon, name, description and reward.</summary>
-        static GameObject AchievementListItem()
-        {
-            XAchievementListItem item = Make.Add<XAchievementListItem>("AchievementListItem", (Component)null);
-            item.m_bk = Make.Sprite("Bk", item);
-            item.m_iconPos = Make.Obj("Icon", item).transform;
-            item.m_name = Make.Text("Name", item);
-            item.m_desc = Make.Text("Desc", item);
-            item.m_coin = Make.Text("Coin", item);
-            return item.gameObject;
-        }
-
         /// <summary>The objective of a puzzle type (prefab "PuzzleAchievement/&lt;type&gt;"): the
         /// letter-group bounds, the weekday bonuses and its card (m_ui), a prefab with a front and a
         /// back panel, one bar per letter group, the flip button and the done mark.</summary>

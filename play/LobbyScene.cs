@@ -2,9 +2,10 @@
 // lobby manager (back key, quit), the menu manager with its coin texts, page buttons and the four
 // pages in a panel manager (menu, scores, store with its help demo of the guns, credits), the
 // level picker and the GUI camera.
-// Also the prefabs that the lobby's pages and the capsule machine load by path: the list rows
-// (UI/StoreListItem, UI/ScoreListItem, UI/EggListItem), their icons (StoreIcon/<id>,
-// ScoreIcon/<rank>, EggIcon/<Name>), the vocabulary cards (VocCard/<Type>) and the buffs
+// Also the prefabs that the lobby's pages, the result window and the capsule machine load by
+// path: the list rows (UI/StoreListItem, UI/ScoreListItem, UI/EggListItem,
+// UI/AchievementListItem), their icons (StoreIcon/<id>, ScoreIcon/<rank>, AchievementIcon/<n>,
+// EggIcon/<Name>), the vocabulary cards (VocCard/<Type>) and the buffs
 // (Buff/<Name>). Art is blank.
 using System;
 using UnityEngine;
@@ -21,6 +22,7 @@ namespace Play
             Engine.RegisterPrefab(XResourcePaths.m_UI + "StoreListItem", StoreListItem);
             Engine.RegisterPrefab(XResourcePaths.m_UI + "ScoreListItem", ScoreListItem);
             Engine.RegisterPrefab(XResourcePaths.m_UI + "EggListItem", EggListItem);
+            Engine.RegisterPrefab(XResourcePaths.m_UI + "AchievementListItem", AchievementListItem);
 
             // XStoreListItem.icon loads a prefab for every listed id but the wagon levels (5-8),
             // which are sprites of the row itself; the energy items are never listed.
@@ -36,6 +38,12 @@ namespace Play
             {
                 int rank = r;
                 Engine.RegisterPrefab(XResourcePaths.m_ScoreIcon + rank, () => ScoreIcon(rank));
+            }
+
+            for (int i = 0; i < (int)XAchievementSystem.Achievement.ACHIEVEMENT_COUNT; i++)
+            {
+                int id = i;
+                Engine.RegisterPrefab(XResourcePaths.m_AchievementIcon + id, () => Make.Sprite("AchievementIcon" + id, (Component)null).gameObject);
             }
 
             foreach (EggInfo egg in Eggs)
@@ -353,6 +361,19 @@ namespace Play
             item.m_score = Make.Text("Score", item);
             Make.Button("ShareBut", item, null, "FBClick", "Share");
             item.m_getCoinsSound = Make.Clip("Coins", 0.5f);
+            return item.gameObject;
+        }
+
+        /// <summary>A row of the achievements completed in a round (XAchievementListItem): its
+        /// icon, name, description and reward.</summary>
+        static GameObject AchievementListItem()
+        {
+            XAchievementListItem item = Make.Add<XAchievementListItem>("AchievementListItem", (Component)null);
+            item.m_bk = Make.Sprite("Bk", item);
+            item.m_iconPos = Make.Obj("Icon", item).transform;
+            item.m_name = Make.Text("Name", item);
+            item.m_desc = Make.Text("Desc", item);
+            item.m_coin = Make.Text("Coin", item);
             return item.gameObject;
         }
 
