@@ -1501,6 +1501,7 @@ public class XGameRuleManager : MonoBehaviour
         num = UnityEngine.Random.Range(1, 3);
         XGun.Type type = (XGun.Type)UnityEngine.Random.Range(1, 5);
         player.EquipWeapon(type, num);
+        XMain.instance.commonData.achievementSystem.GetEquipment(type);
         //For statistics
         XMain.instance.statistics.StatGiftGun(type);
         return type;

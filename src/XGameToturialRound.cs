@@ -292,6 +292,7 @@ public class XGameToturialRound : XGameRound
 		XGameRuleManager.instance.player.isLockSprint = false;
 
 		XMain.instance.commonData.isTutorial = true;
+		XMain.instance.commonData.achievementSystem.TutorialFinished();
 
 		// Completion fires at most once; the delegate is cleared so a later call cannot report it
 		// again.

@@ -455,6 +455,7 @@ public class XMain : MonoBehaviour
 	private void LoginFacebookSuccessCallback()
 	{
 		statistics.StatFacebookState(XStatistics.FacebookState.LogIn);
+		commonData.achievementSystem.LoginFacebook();
 		ShowSuccessLoginFacebook();
 		
 		// Unsubscribing right away stops later session openings from showing the alert again.
@@ -493,6 +494,7 @@ public class XMain : MonoBehaviour
 	private void LoginAndSendScoreToFacebookCallback()
 	{
 		statistics.StatFacebookState(XStatistics.FacebookState.LogIn);
+		commonData.achievementSystem.LoginFacebook();
 		SendScoreToFacebook();
 		FacebookManager.sessionOpenedEvent -= LoginAndSendScoreToFacebookCallback;
 	}
@@ -501,6 +503,7 @@ public class XMain : MonoBehaviour
 	private void LoginAndSendPuzzleArchieveToFacebookCallback()
 	{
 		statistics.StatFacebookState(XStatistics.FacebookState.LogIn);
+		commonData.achievementSystem.LoginFacebook();
 		SendPuzzleArchieveToFacebook();
 		FacebookManager.sessionOpenedEvent -= LoginAndSendPuzzleArchieveToFacebookCallback;
 	}
@@ -572,6 +575,7 @@ public class XMain : MonoBehaviour
             globalSetting.m_scorePostImgURL, "The Faster you TYPE, The Faster we Shoot!", null );
 
         statistics.StatFacebookState(XStatistics.FacebookState.PostScore);
+        commonData.achievementSystem.ShareGame();
 		
 		// Call back to system.
 		if (_m_onPostScoreToFacebookFinished != null)
@@ -601,6 +605,7 @@ public class XMain : MonoBehaviour
 			imgUrl, "TYPE it with SPEED, outlaw's STYLE", null );
 
         statistics.StatFacebookState(XStatistics.FacebookState.PostScore);
+        commonData.achievementSystem.ShareGame();
 		
 		// Call back to system.
 		if (_m_onPostPuzzleAchieveToFacebookFinishedDel != null)
@@ -638,6 +643,7 @@ public class XMain : MonoBehaviour
         // Saved data is loaded in Awake so other components can read it before Start; initial()
         // runs later in Start.
         _m_commonData.Load();
+        _m_commonData.achievementSystem.AddAchievementCompletedListener(OnAchievementCompleted);
 
         // audio
         _m_audio = GetComponent<XAudio>();
@@ -727,6 +733,17 @@ public class XMain : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
         SwitchToScene(Scene.Lobby);
+    }
+
+    //-------------------------------------------------------------
+    void OnAchievementCompleted(XAchievementSystem.AchievementInfo info)
+    {
+        // IsFinished tells an achievement completed before, such as a later new best score,
+        // whose reward was paid then.
+        if (!info.IsFinished)
+        {
+            _m_commonData.coin += info.RewardGold;
+        }
     }
 
     //-------------------------------------------------------------

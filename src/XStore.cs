@@ -426,6 +426,7 @@ public class XStore
                     type,
                     _m_itemTemp.m_num
                 );
+                XMain.instance.commonData.achievementSystem.GetEquipment( type );
                 if ( m_onBuyGunEvent != null )
                     m_onBuyGunEvent( type, _m_itemTemp.m_num );
                 break;

@@ -79,6 +79,7 @@ public class XTerrainGenerate : MonoBehaviour {
 	}
 	
 	public void SwitchTerrain(XTerrainGroup.Type type, bool genIn) {
+		XMain.instance.commonData.achievementSystem.FieldChanged(type);
 		if(_m_curTerrainGroup != null) {
 			// The old theme's exit piece is made now but kept inactive until the next side is
 			// filled.

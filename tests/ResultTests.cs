@@ -137,10 +137,12 @@ namespace Tests
             Assert.Equal(Math.Round(XGameRuleManager.instance.result.score, 2), Math.Round(score, 2));
             Assert.Contains("GameGUI/ResultWindow/Panel/ScorePanel/BestScore: ", page);
 
-            // The coins are counted into the saved ones; a new best score is shown and offered
-            // for sharing, then the store opens.
+            // The coins are counted into the saved ones, beside the rewards of the first kill's
+            // First Blood (100) and the new best's High Score (300); a new best score is shown
+            // and offered for sharing, then the store opens.
             Run.Do("wait 6");
             string counted = Run.Do("look");
+            earned += 100 + 300;
             Assert.Equal(2500 + earned, XMain.instance.commonData.coin);
             Assert.Equal(2500 + earned, (int)Run.Value(counted, "GameGUI/ResultWindow/Panel/Coins"));
             Assert.Equal(Math.Round(score, 2), Math.Round(Run.Value(counted, "GameGUI/ResultWindow/Panel/ScorePanel/BestScore"), 2));

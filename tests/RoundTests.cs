@@ -136,6 +136,8 @@ namespace Tests
             // The wheel now lays pieces of the new terrain.
             Run.Do("wait 10");
             Assert.Contains(Enumerable.Range(0, terrain.childCount).Select(i => terrain.GetChild(i).name), n => n.EndsWith("(Clone)") && !n.StartsWith("Desert"));
+            // The fixed draw's new terrain is the forest, whose first visit is an achievement.
+            Assert.Contains(XMain.instance.commonData.achievementSystem.GetAchievementList(), a => a.ID == XAchievementSystem.Achievement.GamePlayEvent_First_Forest && a.IsFinished);
             Assert.Empty(Engine.Errors);
         }
 
@@ -298,6 +300,7 @@ namespace Tests
             Assert.Equal("", Hint(Run.Do("look")));
             Assert.False(rule.player.isLockEagleEye || rule.player.isLockKeyBoard || rule.player.isLockSprint || rule.player.isLockGrenade);
             Assert.True(XMain.instance.commonData.isTutorial);
+            Assert.Contains(XMain.instance.commonData.achievementSystem.GetAchievementList(), a => a.ID == XAchievementSystem.Achievement.TutorialFinished && a.IsFinished);
             Assert.Empty(Engine.Errors);
 
             Run.End();

@@ -107,9 +107,9 @@ namespace Tests
             return Run.Do("look");
         }
 
-        /// <summary>J19: the first kill completes "First Blood", which the result window lists
-        /// with its reward; the saved state keeps it completed after a restart, so the next run's
-        /// first kill doesn't list it again.</summary>
+        /// <summary>J19: the first kill completes "First Blood", which pays its reward and which
+        /// the result window lists; the saved state keeps it completed after a restart, so the
+        /// next run's first kill neither lists nor pays it again.</summary>
         [Fact]
         public void AFirstKillCompletesFirstBloodWhichStaysCompletedAfterARestart()
         {
@@ -117,6 +117,7 @@ namespace Tests
             Run.StartOnSavedData();
             Run.IntoRun();
             Shoot();
+            Assert.Equal(2500 + 100, XMain.instance.commonData.coin);
             string result = DieAndSeeTheCard();
             Assert.Contains(Row + "Name: First Blood", result);
             Assert.Contains(Row + "Desc: Kill your first enemy.", result);
@@ -126,7 +127,9 @@ namespace Tests
             Run.Start(keepPrefs: true);
             Run.Do("wait 8");
             Run.IntoRun();
+            int coins = XMain.instance.commonData.coin;
             Shoot();
+            Assert.Equal(coins, XMain.instance.commonData.coin);
             Assert.DoesNotContain("Name: First Blood", DieAndSeeTheCard());
             Assert.True(Finished(XAchievementSystem.Achievement.GamePlayEvent_FirstKill));
             Assert.Empty(Engine.Errors);
@@ -186,7 +189,8 @@ namespace Tests
             int coins = XMain.instance.commonData.coin;
             Run.Do("tap YesBut");
             Run.Do("wait 1");
-            Assert.Equal(coins + 500, XMain.instance.commonData.coin);
+            // With the achievements of the login and of the first share, 300 each.
+            Assert.Equal(coins + 500 + 300 + 300, XMain.instance.commonData.coin);
 
             // Next: the next objective's card, empty, then the score page.
             Run.Do("tap NextBut");

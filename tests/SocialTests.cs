@@ -62,7 +62,8 @@ namespace Tests
             Run.Do("wait 4");
             Run.Do("tap GiveUpBut");
 
-            // The objective card's share: the first post logs in first, then +500.
+            // The objective card's share: the first post logs in first, then +500, beside the
+            // achievements of the login (300) and of the first share (300), paid once.
             WaitFor("Share this [#FFFF00]ACHIEVEMENT", 10);
             int coins = XMain.instance.commonData.coin;
             string posted = Run.Do("tap YesBut") + Run.Do("wait 1");
@@ -70,7 +71,7 @@ namespace Tests
             Assert.Contains("[facebook] Yes, I made it!! I reached \"" + objective + " Achievements\" at Wagon Shootout.", posted);
             Assert.Contains("[alert] Announcement: Archieve was posted!", posted);
             Assert.True(FacebookAndroid.isSessionValid());
-            Assert.Equal(coins + 500, XMain.instance.commonData.coin);
+            Assert.Equal(coins + 500 + 300 + 300, XMain.instance.commonData.coin);
 
             // The best score's share: its text and a flat +500.
             Run.Do("wait 3");
@@ -164,11 +165,11 @@ namespace Tests
             Engine.LeaveAndComeBack();
             Assert.Equal(3500, XMain.instance.commonData.coin);
 
-            // The Facebook login, then the fan page.
+            // The Facebook login (and its achievement, 300), then the fan page.
             Assert.Contains("[alert] Facebook: Login Successfuly!", Run.Do("tap FacebookBut") + Run.Do("wait 1"));
-            Assert.Equal(4500, XMain.instance.commonData.coin);
+            Assert.Equal(4800, XMain.instance.commonData.coin);
             Assert.Contains("[open] fb://profile/", Run.Do("tap FanPageBut"));
-            Assert.Equal(5500, XMain.instance.commonData.coin);
+            Assert.Equal(5800, XMain.instance.commonData.coin);
             Run.Do("tap CloseBut");
             Run.Do("wait 1");
             Assert.Empty(Engine.Errors);
@@ -181,7 +182,7 @@ namespace Tests
             Run.Do("tap FreeCoinsBut");
             Run.Do("wait 1");
             Assert.DoesNotContain("GiftWindow", Run.Do("look"));
-            Assert.Equal(5500, XMain.instance.commonData.coin);
+            Assert.Equal(5800, XMain.instance.commonData.coin);
             Assert.Empty(Engine.Errors);
         }
     }

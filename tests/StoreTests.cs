@@ -19,13 +19,14 @@ namespace Tests
             Run.Do("tap StoreBut");
             Run.Buy("Shotgun Ammo");
             string ammo = Run.Do("look");
-            Assert.Contains("MenuManager/Pages/StorePage/Coins: 2100", ammo);
+            // 400, and the first shotgun completes Shotgun Owner (500).
+            Assert.Contains("MenuManager/Pages/StorePage/Coins: 2600", ammo);
             Assert.Contains("StoreListItem(Clone)/Ps: Shotgun[#3799FF] Clips 2/5", ammo);
 
             Run.Do("tap TabUpgradeBut");
             Run.Buy("Wagon LV2");
             string upgrades = Run.Do("look");
-            Assert.Contains("MenuManager/TopBar/Coins: 100", upgrades);
+            Assert.Contains("MenuManager/TopBar/Coins: 600", upgrades);
             Assert.Contains("StoreListItem(Clone)/Name: Wagon LV3", upgrades);
             Assert.DoesNotContain("Wagon LV2", upgrades);
             Assert.DoesNotContain("WaitingAlert", upgrades);
@@ -33,7 +34,7 @@ namespace Tests
             Run.End();
             Run.Start(keepPrefs: true);
             Run.Do("wait 8");
-            Assert.Equal(100, XMain.instance.commonData.coin);
+            Assert.Equal(600, XMain.instance.commonData.coin);
             Assert.Equal(2, XMain.instance.commonData.GetGunClip(XGun.Type.Shotgun));
             Assert.Equal(2, XMain.instance.commonData.carriageLV);
             Run.Do("tap StoreBut");
