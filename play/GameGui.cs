@@ -281,7 +281,7 @@ namespace Play
                 "Type its letters on the keyboard to shoot it.",
                 "Out of bullets! Swipe across the screen to reload.",
                 "Reloaded. Type the next word!",
-                "Swipe any time to reload, it is free.",
+                "Hold a finger still to reload any time, then swipe.",
                 "You got a shotgun! Tap it to switch guns.",
                 "The shotgun also hits the enemies next to your target.",
                 "More bandits are coming...",

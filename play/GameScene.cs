@@ -100,8 +100,8 @@ namespace Play
         }
 
         #region player
-        /// <summary>The player tagged "Player" on top of the track, with the six guns as its
-        /// children: each with its sounds in XGun.Sound order, its level data and hit effect.</summary>
+        /// <summary>The player tagged "Player" on top of the track, with the six whole guns as its
+        /// children.</summary>
         static void GamePlayer(Transform parent)
         {
             GameObject p = Make.Obj("Player", parent);
@@ -111,42 +111,7 @@ namespace Play
 
             foreach (XGun.Type type in GunTypes)
             {
-                GameObject g = Make.Obj(type.ToString(), p);
-                XGun gun = (XGun)g.AddComponent(typeof(XGun).Assembly.GetType("X" + type));
-                gun.m_levelAdditionData = GunLevels(type);
-                XAudio sound = g.GetComponent<XAudio>();
-                sound.m_name = type.ToString();
-                foreach (string s in Enum.GetNames(typeof(XGun.Sound)))
-                {
-                    sound.m_audioClips.Add(Make.Clip(type + s, s == "Reload" || s.StartsWith("SlowMotion") ? 0.8f : 0.2f));
-                }
-                XSFX hit = GameSfx(type + "Hit", 0.3f);
-                switch (type)
-                {
-                    case XGun.Type.Revolver:
-                        ((XRevolver)gun).m_hitSFX = hit;
-                        break;
-                    case XGun.Type.Rifle:
-                        ((XRifle)gun).m_hitSFX = hit;
-                        gun.m_attackRange = 55f;
-                        break;
-                    case XGun.Type.Shotgun:
-                        ((XShotgun)gun).m_hitSFX = hit;
-                        gun.m_attackRange = 40f;
-                        break;
-                    case XGun.Type.MachineGun:
-                        ((XMachineGun)gun).m_hitSFX = hit;
-                        break;
-                    case XGun.Type.SniperRifle:
-                        ((XSniperRifle)gun).m_hitSFX = hit;
-                        gun.m_attackRange = 70f;
-                        break;
-                    case XGun.Type.EagleEye:
-                        ((XEagleEye)gun).m_hitSFX = hit;
-                        ((XEagleEye)gun).m_focusSFXPrefab = GameSfx("EagleEyeFocus", 0.5f);
-                        gun.m_attackRange = 70f;
-                        break;
-                }
+                Gun(type, p.transform);
             }
         }
 

@@ -33,7 +33,8 @@ namespace Play
         }
 
         #region screen
-        /// <summary>Every shown text, in hierarchy order, as "object/path: text".</summary>
+        /// <summary>Every shown text, in hierarchy order, as "object/path: text". A text on the
+        /// object of a sprite is drawn on it, and hidden with it.</summary>
         public static string Look()
         {
             StringBuilder b = new StringBuilder();
@@ -43,7 +44,7 @@ namespace Play
                 foreach (Component c in g.GetComponents<Component>())
                 {
                     string text = null;
-                    if (c is SpriteText t && !t.IsHidden()) text = t.Text;
+                    if (c is SpriteText t && !t.IsHidden() && !(g.GetComponent<SpriteRoot>() is SpriteRoot art && art.IsHidden())) text = t.Text;
                     else if (c is AutoSpriteControlBase ctl && ctl.spriteText == null && !ctl.IsHidden()) text = ctl.text;
                     if (!string.IsNullOrEmpty(text)) b.Append(PathOf(g.transform)).Append(": ").Append(text.Replace("\n", " / ")).Append('\n');
                 }

@@ -124,7 +124,7 @@ namespace Play
             XMenuPanelControl c = page.gameObject.AddComponent<XMenuPanelControl>();
             c.m_butClick = Make.Clip("ButtonClick", 0.2f);
 
-            Make.Text("Title", page, "WAGON SHOOTOUT");
+            Make.Text("Title", page, "TYPING SHOOTER");
             Make.Text("Hint", page, "Type the words on the outlaws to shoot them!");
             Make.Button("StartBut", page, menu, "GoToLoading", "Start");
             Make.Button("OptionsBut", page, c, "OPTClick", "Options");
@@ -301,8 +301,8 @@ namespace Play
             UIPanel page = Page("CreditPage", pages, 3);
             XCreditPanelControl c = page.gameObject.AddComponent<XCreditPanelControl>();
             Make.Text("Title", page, "CREDITS");
-            Make.Text("Game", page, "Wagon Shootout: the faster you type, the faster we shoot!");
-            Make.Text("Team", page, "Design, code, art and sound: the Wagon Shootout team");
+            Make.Text("Game", page, "A typing shooter: the faster you type, the faster we shoot!");
+            Make.Text("Team", page, "Design, code, art and sound: the game's team");
             Make.Text("Thanks", page, "Thanks for playing!");
             return c;
         }

@@ -14,7 +14,7 @@ namespace Play
             foreach (XGun.Type t in GunTypes)
             {
                 XGun.Type type = t;
-                Engine.RegisterPrefab("Gun/" + type, () => GunRef(type).gameObject);
+                Engine.RegisterPrefab("Gun/" + type, () => Gun(type, null).gameObject);
             }
         }
 
@@ -37,13 +37,46 @@ namespace Play
             return Array.ConvertAll(clips, c => new XGun.XLevelAdditionData { m_name = "LV", m_maxClip = c });
         }
 
-        /// <summary>The gun component of a type, with its level data (XMain.gunsRef, "Gun/type").</summary>
-        static XGun GunRef(XGun.Type type)
+        /// <summary>The whole gun of a type: its sounds in XGun.Sound order, its level data, reach
+        /// and hit effect (the player's guns, XMain.gunsRef, and "Gun/type" of the help demo).</summary>
+        static XGun Gun(XGun.Type type, Transform parent)
         {
-            GameObject g = Make.Obj(type.ToString(), (Transform)null);
-            Type component = typeof(XGun).Assembly.GetType("X" + type);
-            XGun gun = (XGun)g.AddComponent(component);
+            GameObject g = Make.Obj(type.ToString(), parent);
+            XGun gun = (XGun)g.AddComponent(typeof(XGun).Assembly.GetType("X" + type));
             gun.m_levelAdditionData = GunLevels(type);
+            XAudio sound = g.GetComponent<XAudio>();
+            sound.m_name = type.ToString();
+            foreach (string s in Enum.GetNames(typeof(XGun.Sound)))
+            {
+                sound.m_audioClips.Add(Make.Clip(type + s, s == "Reload" || s.StartsWith("SlowMotion") ? 0.8f : 0.2f));
+            }
+            XSFX hit = GameSfx(type + "Hit", 0.3f);
+            switch (type)
+            {
+                case XGun.Type.Revolver:
+                    ((XRevolver)gun).m_hitSFX = hit;
+                    break;
+                case XGun.Type.Rifle:
+                    ((XRifle)gun).m_hitSFX = hit;
+                    gun.m_attackRange = 55f;
+                    break;
+                case XGun.Type.Shotgun:
+                    ((XShotgun)gun).m_hitSFX = hit;
+                    gun.m_attackRange = 40f;
+                    break;
+                case XGun.Type.MachineGun:
+                    ((XMachineGun)gun).m_hitSFX = hit;
+                    break;
+                case XGun.Type.SniperRifle:
+                    ((XSniperRifle)gun).m_hitSFX = hit;
+                    gun.m_attackRange = 70f;
+                    break;
+                case XGun.Type.EagleEye:
+                    ((XEagleEye)gun).m_hitSFX = hit;
+                    ((XEagleEye)gun).m_focusSFXPrefab = GameSfx("EagleEyeFocus", 0.5f);
+                    gun.m_attackRange = 70f;
+                    break;
+            }
             return gun;
         }
 
@@ -64,8 +97,8 @@ namespace Play
             // One per XPuzzleAchievement.PuzzleType, in its order.
             string[] objectives = { "Zombie Boy", "Oil Barrel", "Zombie Girl", "Santa", "Zombie Chicken" };
             x.m_globalSetting.m_puzzleAchieveImgURL = Array.ConvertAll(objectives,
-                n => new XGlobalSetting.XPuzzleArchieveImgURL { m_name = n, m_url = "https://images.example/WagonShootout/" + n.Replace(" ", "") + ".png" });
-            x.gunsRef = Array.ConvertAll(GunTypes, t => Engine.Asset(() => GunRef(t).gameObject).GetComponent<XGun>());
+                n => new XGlobalSetting.XPuzzleArchieveImgURL { m_name = n, m_url = "https://images.example/objectives/" + n.Replace(" ", "") + ".png" });
+            x.gunsRef = Array.ConvertAll(GunTypes, t => Engine.Asset(() => Gun(t, null).gameObject).GetComponent<XGun>());
             x.grenadeRef = Engine.Asset(() => Make.Obj("Grenade", (Transform)null)).AddComponent<XGrenade>();
             x.grenadeRef.m_levelAdditionData = Array.ConvertAll(new[] { 3, 4, 5, 6, 8 }, n => new XGrenade.XLevelAdditionData { m_name = "LV", m_maxEquip = n });
 
@@ -91,7 +124,7 @@ namespace Play
             XLogo logo = Make.Add<XLogo>("Logo", parent);
             Make.Sprite("LogoBG", logo);
             Make.Sprite("Logo", logo);
-            Make.Text("Title", logo, "Wagon Shootout");
+            Make.Text("Title", logo, "A typing shooter");
             Make.Add<UIButton>("LogoBut", logo);
         }
 
@@ -225,7 +258,8 @@ namespace Play
             egg.m_eggMessage = Make.Text("EggMessage", egg.m_panel);
             egg.m_buffMessage = Make.Text("BuffMessage", egg.m_panel);
             egg.m_newIcon = Make.Sprite("New", egg.m_panel);
-            Make.Text("Text", egg.m_newIcon, "NEW!");
+            // The word is drawn on the badge, so it goes when the badge is hidden.
+            egg.m_newIcon.gameObject.AddComponent<SpriteText>().Text = "NEW!";
             egg.m_redPos = Make.Obj("EggPos", egg.m_panel).transform;
             egg.m_rankingRefPos = Make.Obj("Stars", egg.m_panel).transform;
             egg.m_rankingStar = Star();

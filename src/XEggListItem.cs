@@ -12,29 +12,23 @@ public class XEggListItem : MonoBehaviour
 	public void AssignEgg(XEggItem itemData)
 	{
 		GameObject icon = (GameObject)GameObject.Instantiate(Resources.Load(XResourcePaths.m_EggIcon+itemData.m_name));
+		// Each egg has its own place in the row of three: its id within the row.
+		int index = itemData.m_id % 3;
 		
 		if (icon != null)
 		{
 			// Hides the slot's placeholder instead of destroying it.
-			if (_m_defaultEgg[_m_index] != null)
+			if (_m_defaultEgg[index] != null)
 			{	
-				_m_defaultEgg[_m_index].gameObject.SetActive(false);
+				_m_defaultEgg[index].gameObject.SetActive(false);
 			}
 			
-			icon.transform.parent = m_eggIconPos[_m_index];
+			icon.transform.parent = m_eggIconPos[index];
 		
 			icon.transform.localPosition = Vector3.zero;
 			
 			XEgg egg = icon.GetComponent<XEgg>();
 			egg.m_data = itemData;
-			
-			_m_index++;
-			// The index wraps at 3, so at most three slots are used regardless of m_eggIconPos
-			// length.
-			if (_m_index >= 3)
-			{
-				_m_index = 0;
-			}
 		}
 	}
 	
@@ -55,6 +49,4 @@ public class XEggListItem : MonoBehaviour
 			}
 		}
 	}
-	
-	int _m_index = 0;
 }

@@ -476,6 +476,7 @@ public class XGameRound : MonoBehaviour
             if (unit != null)
             {
                 unit.tag = "Enemy";
+                unit.invincible = true;
                 XDiscountAI disCountAI = unit.GetComponent<XDiscountAI>();
                 if (disCountAI == null)
                 {

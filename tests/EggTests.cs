@@ -108,6 +108,27 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
+        /// <summary>With every egg but the first owned, the first row of the collection holds the
+        /// second and third eggs in their own places, and a draw of an owned egg isn't NEW!.</summary>
+        [Fact]
+        public void OwnedEggsStandInTheirOwnPlacesAndADrawOfOneIsNotNew()
+        {
+            Run.StartOnSavedData(Enumerable.Range(1, 29).Select(i => "Egg_" + i + "=1").ToArray());
+            Run.Do("tap ScoreBut");
+            Run.Do("tap TabEggBut");
+            Run.Do("wait 1");
+            string row = string.Join("\n", Run.Do("look").Split('\n').Where(l => l.Contains("EggListItem(Clone)/")).Take(3));
+            Assert.Contains("EggListItem(Clone)/Place1/EmptyEgg(Clone)", row);
+            Assert.Contains("EggListItem(Clone)/Place2/CowboyHat(Clone)", row);
+            Assert.Contains("EggListItem(Clone)/Place3/Horseshoe(Clone)", row);
+
+            Run.Do("tap MenuBut");
+            Run.Do("tap StartBut");
+            Assert.NotEqual("SheriffStar", Spin());
+            Assert.DoesNotContain("NEW!", Run.Do("look"));
+            Assert.Empty(Engine.Errors);
+        }
+
         [Fact]
         public void EveryDrawGivesAnEggAndABuffAndOnlyTheLastBuffIsKept()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -71,6 +72,9 @@ namespace Tests
             string both = Run.Do("look");
             Assert.Contains(Question + "[#ff0000]He[#ffffff]llo\n", both);
             Assert.Contains(Question2 + "[#ff0000]He[#ffffff]llo\n", both);
+            // The lent gun is the whole gun: its hit effect stays on the dummy, its shot is heard.
+            Assert.NotNull(Find("Help/Stage/Dummy/ShotgunHit(Clone)"));
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<XShotgun>().GetComponent<AudioSource>().played, c => c.name == "ShotgunFire1");
 
             // The machine gun's word is its first letter over and over.
             Run.Do("tap HelpMachineGunBut");
@@ -87,29 +91,31 @@ namespace Tests
             TextWriter stderr = Engine.Log;
             StringWriter log = new StringWriter();
             Engine.Log = log;
+            // What the services printed, without the sounds that the audio stand-in prints.
+            Func<string> said = () => Regex.Replace(log.ToString(), @"^\[audio\] .*\n", "", RegexOptions.Multiline);
             try
             {
                 // Ads on: the banner in the lobby, away while playing, up in the pause.
                 Run.StartOnSavedData();
-                Assert.Contains("[flurry] session started\n[admob] banner smartBanner at TopCenter\n", log.ToString());
+                Assert.Contains("[flurry] session started\n[admob] banner smartBanner at TopCenter\n", said());
                 Assert.True(AdMobAndroid.bannerShown);
                 Run.Do("tap TapjoyBut");
                 Run.Do("tap StoreBut");
-                Assert.EndsWith("[tapjoy] offer wall\n[flurry] EntryStore From=Lobby\n", log.ToString());
+                Assert.EndsWith("[tapjoy] offer wall\n[flurry] EntryStore From=Lobby\n", said());
 
                 Run.Do("tap MenuBut");
                 Run.Do("tap StartBut");
                 Run.Do("tap RotateBut");
                 Run.Do("wait 5");
                 Run.Do("tap GoBut");
-                Assert.Contains("[flurry] Gacha StoreAndCollection=EntryGachaStore\n", log.ToString());
-                Assert.Contains("[flurry] Gacha GachaItem=", log.ToString());
+                Assert.Contains("[flurry] Gacha StoreAndCollection=EntryGachaStore\n", said());
+                Assert.Contains("[flurry] Gacha GachaItem=", said());
                 Run.Do("wait 9");
                 Run.Do("tap PlayBut");
                 Assert.False(AdMobAndroid.bannerShown);
                 Run.Do("wait 10");
                 Run.Do("key escape");
-                Assert.EndsWith("[admob] banner hidden\n[admob] banner smartBanner at BottomCenter\n", log.ToString());
+                Assert.EndsWith("[admob] banner hidden\n[admob] banner smartBanner at BottomCenter\n", said());
                 Assert.True(AdMobAndroid.bannerShown);
                 Run.Do("tap ResumeBut");
                 Assert.False(AdMobAndroid.bannerShown);
@@ -119,7 +125,7 @@ namespace Tests
                 Run.Do("tap MenuBut");
                 Run.Do("tap YesBut");
                 Run.Do("wait 1");
-                Assert.Contains("[tapjoy] full-screen ad\n[admob] banner smartBanner at TopCenter\n", log.ToString());
+                Assert.Contains("[tapjoy] full-screen ad\n[admob] banner smartBanner at TopCenter\n", said());
                 Assert.True(AdMobAndroid.bannerShown);
                 Assert.Empty(Engine.Errors);
                 Run.End();
@@ -132,8 +138,8 @@ namespace Tests
                 Run.Do("wait 10");
                 Run.Do("key escape");
                 Assert.Contains("GameGUI/PauseWindow/Title: PAUSED", Run.Do("look"));
-                Assert.Contains("[flurry] Gacha GachaItem=", log.ToString());
-                Assert.DoesNotContain("[admob]", log.ToString());
+                Assert.Contains("[flurry] Gacha GachaItem=", said());
+                Assert.DoesNotContain("[admob]", said());
                 Assert.Empty(Engine.Errors);
             }
             finally

@@ -15,7 +15,7 @@ namespace Tests
         public void BootShowsTheLogoThenTheLobbyMenuWithTheCoins()
         {
             Run.Start();
-            Assert.Contains("Main/Logo/Title: Wagon Shootout", Run.Do("wait 0.5") + Run.Do("look"));
+            Assert.Contains("Main/Logo/Title: A typing shooter", Run.Do("wait 0.5") + Run.Do("look"));
 
             Run.Do("wait 8");
             string screen = Run.Do("look");

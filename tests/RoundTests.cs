@@ -66,8 +66,8 @@ namespace Tests
         }
 
         /// <summary>J10: the miles count up to the round's mile; there the enemies are cleared, the
-        /// check point stands by the track with the CHECK POINT banner, and the next round of the
-        /// first level comes with its ReadyGo and counts its own miles.</summary>
+        /// check point stands by the track with its word and the CHECK POINT banner, and the next
+        /// round of the first level comes with its ReadyGo and counts its own miles.</summary>
         [Fact]
         public void AtTheRoundsMileTheEnemiesAreClearedTheCheckPointShowsAndTheNextRoundComes()
         {
@@ -87,6 +87,7 @@ namespace Tests
             XUnit[] alive = Alive();
             Assert.Single(alive);
             Assert.Equal("CheckPoint(Clone)", alive[0].name);
+            Assert.Matches(@"Terrain/CheckPoint\(Clone\)/Ref/Question/text: \w+", Run.Do("look"));
 
             // No one shoots now: the next round still comes.
             screen = WaitUntil(s => s.Contains("HUD/Aside/ReadyGo/Text: Ready... GO!"), 10);
@@ -265,7 +266,7 @@ namespace Tests
             Run.Do("wait 3.5");
             Assert.Equal("Reloaded. Type the next word!", Hint(Run.Do("look")));
             KillABandit();
-            Assert.Equal("Swipe any time to reload, it is free.", Hint(Run.Do("look")));
+            Assert.Equal("Hold a finger still to reload any time, then swipe.", Hint(Run.Do("look")));
             Run.Do("hold 1");
             Run.Do("swipe");
             Run.Do("wait 3.5");

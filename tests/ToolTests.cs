@@ -114,11 +114,15 @@ namespace Tests
                 foreach (short s in pcm) w.Write(s);
             }
             Environment.SetEnvironmentVariable("GAME_WWW_ROOT", root);
+            TextWriter stderr = Engine.Log;
+            StringWriter log = new StringWriter();
+            Engine.Log = log;
             try
             {
                 StartScene("TextToSpeak");
                 Run.Do("wait 0.5");
                 Assert.Empty(Engine.Errors);
+                Assert.Contains("[audio] www, 2205 samples, peak 1\n", log.ToString());
 
                 AudioSource source = GameObject.Find("TextToSpeak").GetComponent<AudioSource>();
                 AudioClip clip = Assert.Single(source.played);
@@ -132,6 +136,7 @@ namespace Tests
             finally
             {
                 Environment.SetEnvironmentVariable("GAME_WWW_ROOT", null);
+                Engine.Log = stderr;
             }
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's cameras, renderers, sound, animation and particles (Unity itself can't be
 // had here): no pixels and no sound, but their state is real. A sound plays for its clip's
-// length, an animation clip runs for its length, calls its events by SendMessage and stops,
-// a particle system plays for its duration.
+// length and is printed on standard error through Debug.Log (its name, samples and peak), an
+// animation clip runs for its length, calls its events by SendMessage and stops, a particle
+// system plays for its duration.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,6 +82,17 @@ namespace UnityEngine
         public int frequency { get { return m_frequency; } }
         public bool isReadyToPlay { get { return true; } }
 
+        /// <summary>The loudest sample, as a magnitude.</summary>
+        internal float peak
+        {
+            get
+            {
+                float p = 0f;
+                foreach (float f in m_data) p = Math.Max(p, Math.Abs(f));
+                return p;
+            }
+        }
+
         public bool GetData(float[] data, int offsetSamples)
         {
             Array.Copy(m_data, offsetSamples * m_channels, data, 0, Math.Min(data.Length, m_data.Length - offsetSamples * m_channels));
@@ -124,7 +136,7 @@ namespace UnityEngine
         {
             m_paused = false;
             if (clip == null) return;
-            played.Add(clip);
+            Heard(clip);
             m_left = clip.length > 0f ? clip.length : Engine.FrameTime;
         }
 
@@ -135,8 +147,14 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
             if (c == null) return;
-            played.Add(c);
+            Heard(c);
             m_oneShots.Add(c.length > 0f ? c.length : Engine.FrameTime);
+        }
+
+        private void Heard(AudioClip c)
+        {
+            played.Add(c);
+            Debug.Log("[audio] " + c.name + ", " + c.samples + " samples, peak " + c.peak.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void Stop()
