@@ -23,14 +23,14 @@ public class XAnimMark : MonoBehaviour
 	}
 		
 	/// <summary>
-	/// Unity Color channels are in the 0 to 1 range, so restoring with 128 saturates every channel
-	/// rather than giving mid grey.
+	/// Restores the mid grey 128 of 255 on each channel, as Unity Color channels are in the 0 to 1
+	/// range.
 	/// </summary>
 	IEnumerator FlashingColor()
 	{
 		_m_packedSprite.Color = _m_flashingColor;
 		yield return new WaitForSeconds(_m_flashingTime);
-        _m_packedSprite.Color = new Color(128f, 128f, 128f);
+        _m_packedSprite.Color = new Color(128f / 255f, 128f / 255f, 128f / 255f);
 		yield return null;
 	}
 	

@@ -177,8 +177,6 @@ public class XComboCount : MonoBehaviour
 				
 				_m_countText.Color = temp0;
 				
-				_m_bk.Color = temp0;
-				
 				Vector3 scale = _m_countText.transform.localScale;
 				scale.x += 0.25f;
 				scale.y += 0.25f;

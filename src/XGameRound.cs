@@ -261,14 +261,13 @@ public class XGameRound : MonoBehaviour
         }
         if (m_enemys.Length > 0)
         {
+            // With fog the first spawn waits 3 seconds, while the fog comes in.
+            if (m_bringInFog)
+            {
+                yield return new WaitForSeconds(3f);
+            }
             while (true)
             {
-                // With fog the 3 second wait repeats on every pass, not only the first, so foggy
-                // rounds spawn much more slowly.
-                if (m_bringInFog)
-                {
-                    yield return new WaitForSeconds(3f);
-                }
                 // Only enemies spawned here carry OnEnemyDeathDel, so only they count toward
                 // m_maxEnemysOnScene; puzzle units, bosses and treasures do not.
                 if (_m_countEnemy < m_maxEnemysOnScene)
@@ -415,6 +414,8 @@ public class XGameRound : MonoBehaviour
         }
         else
         {
+            // Without a zombie chicken unit the round is an ordinary gold chicken one.
+            isZombieChicken = false;
             unit = XGameRuleManager.instance.m_treasureUnitSet.m_GoldChecken;
             tran = XGameRuleManager.instance.m_entryPointB;
             maxChicken = XGameRuleManager.instance.difficulyTreasureCount;
@@ -502,8 +503,9 @@ public class XGameRound : MonoBehaviour
     {
         _m_zombieChickenDeathCount++;
         // Equality, not at least, so extra deaths past the threshold do not start ClaerChicken a
-        // second time.
-        if (_m_zombieChickenDeathCount == (int)(XGameRuleManager.instance.difficulyTreasureCount * 1.5f))
+        // second time. Deaths during Stop's forced suicides do not end the round, since Stop
+        // clears _m_isPlaying first.
+        if (_m_isPlaying && _m_zombieChickenDeathCount == (int)(XGameRuleManager.instance.difficulyTreasureCount * 1.5f))
         {
             StartCoroutine("ClaerChicken");
         }

@@ -624,6 +624,8 @@ public class XGameRuleManager : MonoBehaviour
         if (_m_isPlaying)
         {
             StopAllCoroutines();
+            // A speed ramp stopped here never clears its own flag.
+            _m_isInSpeedUp = false;
             _m_isPlaying = false;
             gui.resultWindow.Show(true, OnResultWindwBringInCompleteCallback);
         }
@@ -674,8 +676,9 @@ public class XGameRuleManager : MonoBehaviour
     public void Reset(bool isInGameReset)
     {
         // Stops every coroutine, including speed ramps and puzzle polls, before the polls are
-        // restarted just below.
+        // restarted just below; a stopped ramp never clears its own flag.
         StopAllCoroutines();
+        _m_isInSpeedUp = false;
 
         //Bring Fog In or Out
         if (RenderSettings.fog)
@@ -1089,11 +1092,11 @@ public class XGameRuleManager : MonoBehaviour
 
         terrainGenerate.SwitchTerrain(XTerrainGroup.Type.DESERT, false);
 
+        _m_toSpeed = m_speed_mile_per_30sec;
         if (XMain.instance.m_standAlone)
         {
             PlayWithCutScene();
         }
-        _m_toSpeed = m_speed_mile_per_30sec;
 
         //puzzle achievement
         for (int i = 0; i < Enum.GetValues(typeof(XPuzzleAchievement.PuzzleType)).Length; ++i)

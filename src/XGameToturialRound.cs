@@ -78,6 +78,8 @@ public class XGameToturialRound : XGameRound
 		XGameRuleManager.instance.player.curWeapon.RemoveOnReloadDel(this.OnFreeReloadCallback);
 		XGameRuleManager.instance.player.RemoveOnKeyDownDel(this.OnKeyDownCallback);
 		XGameRuleManager.instance.player.RemoveOnKeyDownDel(this.OnKeyDownCallbackForStep1);
+		XGameRuleManager.instance.player.RemoveOnSkillDel(this.OnSkillCallback);
+		XGameRuleManager.instance.player.RemoveOnSwitchWeapon(this.OnSwitchWeaponCallback);
 
 		XGameRuleManager.instance.gui.toturialWindow.ShowArrow(XToturialWindow.Arrow.Non);
 
@@ -485,7 +487,7 @@ public class XGameToturialRound : XGameRound
 				_m_keyDownIndex++;
 			}
 		}
-		else if (key == "C" || key == "V" || key == "X")
+		else if (key == "C" || key == "Z" || key == "X")
 		{
 			if (_m_keyDownIndex == 2)
 			{

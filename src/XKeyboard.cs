@@ -194,8 +194,7 @@ public class XKeyboard : MonoBehaviour {
         {
             if (b.m_butEnum != XButtonEnum.SPACE && b.m_butEnum != XButtonEnum.SWITCH && b.m_butEnum != XButtonEnum.SHIFT && b.m_butEnum != XButtonEnum.CONT)
             {
-                // This checks m_buttonFire, not m_buttonFireLoop, before creating a loop effect.
-                if (b.m_butEnum.ToString() == c.ToUpper() && m_buttonFire != null)
+                if (b.m_butEnum.ToString() == c.ToUpper() && m_buttonFireLoop != null)
                 {
                     // Only one loop effect per key; calling again while it runs does nothing.
                     if(b.m_sfx==null)
@@ -220,6 +219,11 @@ public class XKeyboard : MonoBehaviour {
             {
                 if (m_keyboardBomb != null)
                 {
+                    // The bomb takes the key's place of a loop effect still running there.
+                    if (b.m_sfx != null)
+                    {
+                        Object.Destroy(b.m_sfx.gameObject);
+                    }
                     XSFX s = Instantiate(m_keyboardBomb) as XSFX;
                     s.transform.parent = b.transform;
                     s.transform.localPosition = new Vector3(0, 0, -10f);

@@ -123,9 +123,9 @@ public class XProcessWordTable : MonoBehaviour
 						bool _is_have = false;
 						foreach(string n in _m_words)
 						{
-							// Duplicates are checked before lowercasing, so "Apple" and "apple"
-							// can both stay in the list.
-							if(s == n)
+							// Checked in lower case, as stored, so "Apple" after "apple" is a
+							// duplicate.
+							if(s.ToLower() == n)
 							{
 								_is_have = true;
 								break;
@@ -262,11 +262,11 @@ public class XProcessWordTable : MonoBehaviour
 		{
 			
 			string WordsInOneLine = string.Empty;
-			foreach(string word in words)
+			for(int i = 0;i < words.Count;i++)
 			{ 
-				// The last word is found by value, so a repeated copy of the final word also loses
-				// its trailing comma.
-				if(words[words.Count - 1] == word)
+				string word = words[i];
+				// Only the last word goes without a trailing comma.
+				if(i == words.Count - 1)
 				{
 					WordsInOneLine += word;
 				}

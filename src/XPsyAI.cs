@@ -354,10 +354,12 @@ public class XPsyAI : XBaseAI
 		{
             _m_ai       = ai as XPsyAI;
             // A repeat hit keeps the original previous state and cuts 25% off the elapsed hit
-            // time, so 0.8 seconds becomes 0.6 and the stun lasts longer.
+            // time, so 0.8 seconds becomes 0.6 and the stun lasts longer. A new hit starts the
+            // whole hit time, even after a hit left early by a world change.
             if (_m_ai.curState.state != XAIState.State.Hit)
             {
                 _m_preState = _m_ai.curState.state;
+                _m_onHitTimeCountDown = 0;
             }
             else
             {

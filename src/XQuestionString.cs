@@ -217,6 +217,8 @@ public class XQuestionString : MonoBehaviour
 		// The wrong letter is drawn at 1.75 times the base size, and m_scale is not applied here.
 		m_textAnim.SetCharacterSize( m_text.characterSize * 1.75f);
 		
+		// Each wrong letter shows for the whole time.
+		m_showWrongTimeCount = 0.0f;
 		m_startWrongAnim = true;
 	}
 	

@@ -58,6 +58,11 @@ public class XTerrainGenerate : MonoBehaviour {
 				_m_curTerrains[i] = null;
 			}
 		}
+		// An exit piece not yet placed belongs to the old game.
+		if(_m_preTerrainOut != null) {
+			Destroy (_m_preTerrainOut.gameObject);
+			_m_preTerrainOut = null;
+		}
 		
 		transform.rotation = Quaternion.identity;
 		// The wheel starts tilted 45 degrees so switches happen at the 90-degree marks.

@@ -396,15 +396,8 @@ public class XUnit : MonoBehaviour
                 }
 
                 Flashing(Color.red, 0.1f);
+                // Plays the weapon's hit effect too.
                 PlayOnHitSFX();
-                XSFX sfx = XGameRuleManager.instance.player.curWeapon.GetHitSFX();
-                if (sfx != null)
-                {
-                    Vector3 p = sfx.transform.position;
-                    sfx.transform.parent = refPos;
-                    sfx.transform.localPosition = p;
-                    sfx.Play(null);
-                }
                 // Reading isCheckmate here may advance to the next word rather than kill.
                 if (isCheckmate)
                 {

@@ -74,7 +74,8 @@ public class XWordsFile {
     public bool LoadFromFile(ref List<string>[] wordsTable, string tableName) {
         UnityEngine.TextAsset txt = UnityEngine.Resources.Load("Table/" + tableName) as UnityEngine.TextAsset;
         if (txt != null) {
-            string[] lines = txt.text.Split('\n');
+            // Windows line ends are split off as well, and the empty pieces they leave skipped.
+            string[] lines = txt.text.Split('\n', '\r');
             foreach (string line in lines) {
 				if(line.Length > 0){
 	                // A line whose first character is not a to z gives an index outside the 26
@@ -3435,44 +3436,44 @@ public class XWordsFile {
             WordsTable[24].Add("yellowsomes");
 
             WordsTable[25].Add("z");
-            WordsTable[24].Add("za");
+            WordsTable[25].Add("za");
             WordsTable[25].Add("zip");
             WordsTable[25].Add("zoe");
-            WordsTable[24].Add("zag");
-            WordsTable[24].Add("zee");
-            WordsTable[24].Add("zoo");
-            WordsTable[24].Add("zin");
-            WordsTable[24].Add("zig");
-            WordsTable[24].Add("zill");
+            WordsTable[25].Add("zag");
+            WordsTable[25].Add("zee");
+            WordsTable[25].Add("zoo");
+            WordsTable[25].Add("zin");
+            WordsTable[25].Add("zig");
+            WordsTable[25].Add("zill");
             WordsTable[25].Add("zest");
             WordsTable[25].Add("zeus");
             WordsTable[25].Add("zing");
             WordsTable[25].Add("ziti");
             WordsTable[25].Add("zone");
-            WordsTable[24].Add("zoon");
-            WordsTable[24].Add("zoos");
+            WordsTable[25].Add("zoon");
+            WordsTable[25].Add("zoos");
             WordsTable[25].Add("zebra");
             WordsTable[25].Add("zilch");
             WordsTable[25].Add("zippy");
-            WordsTable[24].Add("zaire");
-            WordsTable[24].Add("zests");
-            WordsTable[24].Add("zebus");
-            WordsTable[24].Add("zlote");
-            WordsTable[24].Add("zippy");
+            WordsTable[25].Add("zaire");
+            WordsTable[25].Add("zests");
+            WordsTable[25].Add("zebus");
+            WordsTable[25].Add("zlote");
+            WordsTable[25].Add("zippy");
             WordsTable[25].Add("zephyr");
             WordsTable[25].Add("zombie");
-            WordsTable[24].Add("zaffer");
-            WordsTable[24].Add("zoning");
-            WordsTable[24].Add("zizzle");
-            WordsTable[24].Add("zinger");
-            WordsTable[24].Add("zombis");
+            WordsTable[25].Add("zaffer");
+            WordsTable[25].Add("zoning");
+            WordsTable[25].Add("zizzle");
+            WordsTable[25].Add("zinger");
+            WordsTable[25].Add("zombis");
             WordsTable[25].Add("zachary");
             WordsTable[25].Add("zippers");
-            WordsTable[24].Add("zelkova");
-            WordsTable[24].Add("zebroid");
-            WordsTable[24].Add("zappier");
-            WordsTable[24].Add("zesting");
-            WordsTable[24].Add("zillion");
+            WordsTable[25].Add("zelkova");
+            WordsTable[25].Add("zebroid");
+            WordsTable[25].Add("zappier");
+            WordsTable[25].Add("zesting");
+            WordsTable[25].Add("zillion");
             WordsTable[25].Add("zwieback");
             WordsTable[25].Add("zigzagging");
             WordsTable[25].Add("zwitterion");
@@ -3547,12 +3548,13 @@ public class XWordsFile {
 
     /// <summary>
     /// Returns a random word from letter idx whose length falls in the requested range, or
-    /// string.Empty when either bound could not be found. A successful pick marks the letter as in
-    /// use.
+    /// string.Empty when either bound could not be found or no length lies between them. A
+    /// successful pick marks the letter as in use.
     /// </summary>
     private string _GetWordFromCollection(int idx, int MinLen, int MaxLen) {
         pair p = _GetAvalibleIndexRange(idx, MinLen, MaxLen);
-        if (p.first < 0 || p.second < 0) {
+        // An empty range means no word has a length inside the bounds.
+        if (p.first < 0 || p.second < 0 || p.first >= p.second) {
             return string.Empty;
         }
         // Any value of 0 or more marks the letter as taken, so GetWord skips it until ReleaseWord

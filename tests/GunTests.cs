@@ -266,6 +266,46 @@ namespace Tests
             float m2 = Miles(Run.Do("look"));
             Run.Do("wait 1.5");
             Assert.InRange(Miles(Run.Do("look")) - m2, normal * 0.8f, normal * 1.2f);
+
+            // A restart while a round's speed-up ramps the speed (as a round with a speed-up
+            // starts it) leaves the dash working in the new run.
+            Rule.SpeedUp(1.25f, false);
+            Run.RestartWith(Rule.m_roundLevel[0].m_roundData[0].m_round);
+            Run.Do("wait 10");
+            Assert.Equal(1f, bar.Value);
+            Run.Do("tap CONT");
+            Assert.True(bar.Value < 0.1f, "the horse power was not spent");
+            Assert.False(sign.m_top.IsHidden());
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>A madman whose first word is shot goes back, then comes on with its second;
+        /// a letter of that one stops it for the held gun's whole hit time.</summary>
+        [Fact]
+        public void AMadmanHitOnItsSecondWordIsStoppedForTheWholeHitTime()
+        {
+            Run.StartRun();
+            // Town1 has madmen.
+            Run.RestartWith(Rule.m_roundLevel[1].m_roundData[0].m_round);
+            XUnit madman = PlayUntil(u => u.GetComponent<XPsyAI>() != null);
+            XBaseAI ai = madman.GetComponent<XBaseAI>();
+            ShootOne(u => u == madman);
+            Assert.Equal(1, madman.m_numOfWorld);
+
+            for (int i = 0; i < 100 && (madman.invincible || ai.curState.state != XAIState.State.Run); i++) Run.Do("wait 0.1");
+            if (Player.curWeapon.state == XGun.State.Reload)
+            {
+                Run.Do("swipe");
+                Run.Do("wait 3.5");
+            }
+            Run.Do("type " + madman.qString.Substring(0, 1).ToLowerInvariant());
+            int frames = 0;
+            while (ai.curState.state == XAIState.State.Hit)
+            {
+                Run.Do("wait " + (1 / 60f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                frames++;
+            }
+            Assert.InRange(frames / 60f, Player.curWeapon.onHitEffectTime - 0.05f, Player.curWeapon.onHitEffectTime + 0.05f);
             Assert.Empty(Engine.Errors);
         }
 

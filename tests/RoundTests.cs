@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -139,6 +140,46 @@ namespace Tests
             Assert.Contains(Enumerable.Range(0, terrain.childCount).Select(i => terrain.GetChild(i).name), n => n.EndsWith("(Clone)") && !n.StartsWith("Desert"));
             // The fixed draw's new terrain is the forest, whose first visit is an achievement.
             Assert.Contains(XMain.instance.commonData.achievementSystem.GetAchievementList(), a => a.ID == XAchievementSystem.Achievement.GamePlayEvent_First_Forest && a.IsFinished);
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>Again in the pause window just after a switch of terrain, before the wheel has
+        /// laid the old terrain's exit piece, starts the new run on the desert without it.</summary>
+        [Fact]
+        public void AgainRightAfterATerrainSwitchLeavesTheOldExitPieceBehind()
+        {
+            Run.StartOnSavedData();
+            Run.IntoRun();
+            XGameRuleManager rule = XGameRuleManager.instance;
+            int factor = rule.m_switchTerrainFactor;
+            rule.m_switchTerrainFactor = 1;
+            Transform terrain = rule.terrainGenerate.transform;
+            PlayUntil(s => s.Contains("HUD/Aside/BonusReadyGo/Text: BONUS ROUND! Ready... GO!"), 120);
+            Assert.DoesNotContain(Enumerable.Range(0, terrain.childCount), i => terrain.GetChild(i).name == "DesertOut(Clone)");
+
+            rule.m_switchTerrainFactor = factor;
+            Run.RestartWith(rule.m_roundLevel[0].m_roundData[0].m_round);
+            Run.Do("wait 10");
+            Assert.DoesNotContain(Enumerable.Range(0, terrain.childCount), i => terrain.GetChild(i).name == "DesertOut(Clone)");
+            Assert.All(Enumerable.Range(0, terrain.childCount), i => Assert.StartsWith("Desert", terrain.GetChild(i).name));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>A foggy round waits 3 seconds for its fog before its first enemy, and then
+        /// sends them at its own pace.</summary>
+        [Fact]
+        public void AFoggyRoundWaitsForItsFogOnlyBeforeItsFirstEnemy()
+        {
+            Run.StartRun();
+            XGameRuleManager rule = XGameRuleManager.instance;
+            Run.RestartWith(rule.m_roundLevel[2].m_roundData[1].m_round);
+            Assert.Equal("CanyonFog(Clone)", rule.curRound.name);
+            WaitUntil(s => s.Contains("HUD/Aside/ReadyGo/Text: Ready... GO!"), 10);
+            WaitUntil(s => !s.Contains("HUD/Aside/ReadyGo/Text"), 5);
+            Run.Do("wait 2.5");
+            Assert.Empty(Alive());
+            Run.Do("wait 3");
+            Assert.True(Alive().Length >= 5, Alive().Length + " enemies");
             Assert.Empty(Engine.Errors);
         }
 
@@ -312,6 +353,49 @@ namespace Tests
             string screen = Run.Do("look");
             Assert.DoesNotContain("ToturialWindow/Panel/Hint", screen);
             Assert.Matches(@"Bandit\(Clone\)/Ref/Question/text: \w+", screen);
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>Again in the pause window at the tutorial's dash lesson ends the tutorial
+        /// round wholly: the dash of the new run reaches nothing of it.</summary>
+        [Fact]
+        public void AgainAtTheTutorialsDashLessonLeavesTheNewRunsDashToItself()
+        {
+            Run.Start();
+            Run.Do("wait 8");
+            Run.IntoRun();
+            KillABandit();
+            KillABandit();
+            KillABandit();
+            Run.Do("swipe");
+            Run.Do("wait 3.5");
+            KillABandit();
+            Run.Do("hold 1");
+            Run.Do("swipe");
+            Run.Do("wait 3.5");
+            Run.Do("tap Shotgun");
+            KillABandit();
+            KillABandit();
+            WaitUntil(s => Hint(s) == "Too many! Tap Dash to make the horses run.", 15);
+
+            XGameRuleManager rule = XGameRuleManager.instance;
+            Run.RestartWith(rule.m_roundLevel[0].m_roundData[0].m_round);
+            Run.Do("wait 10");
+            Assert.Equal("Intro1(Clone)", rule.curRound.name);
+            TextWriter stderr = Engine.Log;
+            StringWriter log = new StringWriter();
+            Engine.Log = log;
+            try
+            {
+                Run.Do("tap CONT");
+                Run.Do("wait 3");
+            }
+            finally
+            {
+                Engine.Log = stderr;
+            }
+            Assert.DoesNotContain("Coroutine couldn't be started", log.ToString());
+            Assert.Equal("", Hint(Run.Do("look")));
             Assert.Empty(Engine.Errors);
         }
     }

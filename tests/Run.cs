@@ -63,6 +63,16 @@ namespace Tests
             Xunit.Assert.True(XGameRuleManager.instance.isPlaying);
         }
 
+        /// <summary>Puts round (one of the scene's rounds) first in the intro level and starts the
+        /// run again from the pause window, so that the new run begins with it.</summary>
+        public static void RestartWith(XGameRound round)
+        {
+            XGameRuleManager.instance.m_roundLevel[0].m_roundData[0].m_round = round;
+            Do("key escape");
+            Do("tap AgainBut");
+            Do("tap YesBut");
+        }
+
         /// <summary>The words shown over the living enemies, as the screen shows them.</summary>
         public static string[] Words(string screen)
         {

@@ -25,5 +25,27 @@ namespace Tests
             words.ReleaseWord("kite");
             Assert.StartsWith("k", words.GetWord(3, 5));
         }
+
+        /// <summary>A table saved with Windows line ends and a blank line reads as the same
+        /// words.</summary>
+        [Fact]
+        public void ATableWithWindowsLineEndsGivesTheSameWords()
+        {
+            Run.Start();
+            string root = UnityEngine.Resources.Root + "/Table/";
+            string[] lines = System.IO.File.ReadAllLines(root + "Level1.txt");
+            System.IO.File.WriteAllText(root + "WindowsLevel1.txt", string.Join("\r\n", lines[0], "", string.Join("\r\n", lines, 1, lines.Length - 1)) + "\r\n");
+            try
+            {
+                XWordsFile words = new XWordsFile();
+                words.Init("WindowsLevel1");
+                HashSet<string> table = new HashSet<string>(string.Join(",", lines).Split(','));
+                for (int i = 0; i < 26; i++) Assert.Contains(words.GetWord(3, 5), table);
+            }
+            finally
+            {
+                System.IO.File.Delete(root + "WindowsLevel1.txt");
+            }
+        }
     }
 }
