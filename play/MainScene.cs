@@ -264,6 +264,8 @@ namespace Play
             egg.m_rankingRefPos = Make.Obj("Stars", egg.m_panel).transform;
             egg.m_rankingStar = Star();
             egg.m_goBut = Make.Button("GoBut", egg.m_panel, w, "OnGoClick", "Go!");
+            egg.m_showSound = Make.Clip("EggWindowShow", 0.3f);
+            egg.m_popSound = Make.Clip("EggPop", 0.3f);
             return w;
         }
 

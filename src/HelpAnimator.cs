@@ -157,8 +157,9 @@ public class HelpAnimator : MonoBehaviour {
 				sfx.Play(null);
 			}
 			break;
+		case XGun.Type.Revolver:
 		case XGun.Type.EagleEye:
-			// EagleEye has no gun of its own and borrows the revolver's hit effect from slot 0.
+			// The revolver's hit effect, from slot 0; EagleEye has no gun of its own and borrows it.
 			sfx = _m_weapons[0].GetComponent<XRevolver>().GetHitSFX();
 			if(sfx != null) {
 				sfx.transform.parent = gameObject.transform;

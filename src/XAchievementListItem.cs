@@ -13,7 +13,8 @@ public class XAchievementListItem : MonoBehaviour {
 	public int icon {
 		set {
 			// The icon prefab is loaded by number; if missing, nothing is attached.
-			GameObject icon = Instantiate( Resources.Load(XResourcePaths.m_AchievementIcon+value) ) as GameObject;
+			Object prefab = Resources.Load(XResourcePaths.m_AchievementIcon+value);
+			GameObject icon = prefab != null ? Instantiate( prefab ) as GameObject : null;
 			if(icon != null) {
 				icon.transform.parent = m_iconPos;
 				icon.transform.localPosition = Vector3.zero;

@@ -96,8 +96,8 @@ public class XAchievementSystem
 
         /// <summary>
         /// Each element's attributes fill an entry and the element's text becomes its description,
-        /// which stores the entry. An element with no text is stored only when the next element
-        /// begins, and then without a description.
+        /// which stores the entry. An element with no text is stored without a description when
+        /// the next element begins, or at the end of the table.
         /// </summary>
         private void _DoLoadTable(string TablePath)
         {
@@ -143,6 +143,11 @@ public class XAchievementSystem
                     Info = new AchievementInfo();
                     Info.ID = (Achievement)(-1);
                 }
+            }
+            // A last element with no text is stored here, as no element follows it.
+            if (Info.ID != (Achievement)(-1))
+            {
+                _Map[Info.ID] = Info;
             }
 
             textfile.Close();

@@ -99,8 +99,8 @@ public class XEggWindow : MonoBehaviour
                 }
             }
             XMain.instance.statistics.StatGacha(XStatistics.GachaState.GacgaItem, egg.m_data.m_name);
-            // The extra buff is drawn only after an egg was drawn; with no buff the buff text
-            // keeps whatever it held before.
+            // The extra buff is drawn only after an egg was drawn; with no buff the buff text is
+            // cleared.
             XBuff buff = XMain.instance.GenBuff();
             if(buff != null) 
             {
@@ -110,6 +110,10 @@ public class XEggWindow : MonoBehaviour
                 }
                 XMain.instance.statistics.StatGacha(XStatistics.GachaState.AdditionEffectItem, buff.m_data.m_name);
             }          
+            else if(m_buffMessage != null) 
+            {
+                m_buffMessage.Text = string.Empty;
+            }
         }
         else
         {
@@ -127,10 +131,10 @@ public class XEggWindow : MonoBehaviour
         {
             m_goBut.controlIsEnabled = true;
         }
-        // When both sounds are set, Show plays this clip a second time after this call returns.
-        if(m_showSound != null)
+        // The draw pops; Show plays its own clip after this call returns.
+        if(m_popSound != null)
         {
-            XMain.instance.soundEffect.PlayWithClip(m_showSound);
+            XMain.instance.soundEffect.PlayWithClip(m_popSound);
         }
     }
 }

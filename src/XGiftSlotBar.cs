@@ -23,6 +23,8 @@ public class XGiftSlotBar : MonoBehaviour
         }
         _m_giftIndex = giftIndex;
         m_showAnim.Play("GiftSlotBarShow");
+        // A reel still spinning starts again for the new gift.
+        StopCoroutine("PlaySlotAnim");
         StartCoroutine("PlaySlotAnim");
     }
 

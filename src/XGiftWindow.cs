@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class XGiftWindow : MonoBehaviour {
 
@@ -37,6 +38,7 @@ public class XGiftWindow : MonoBehaviour {
 	private bool _m_isOnRantingGift = false;
 	private bool _m_isOnJointFanPage = false;
     private bool _m_isOnLogFacebook = false;
+    private bool _m_isLeft = false;
 
     /// <summary>
     /// False only once all three rewards are claimed.
@@ -125,17 +127,20 @@ public class XGiftWindow : MonoBehaviour {
 		// loads even if the player never returns.
 		XMain.instance.commonData.isGotJointFanPage = true;
 
-        float loadTime = 0f;
-
-        loadTime = Time.timeSinceLevelLoad;
+        this._m_isLeft = false;
 		Application.OpenURL ( "fb://profile/000000000000000"  );
-        // Time is read just before and after the first OpenURL; if under one second passes, the
-        // web page is opened as well.
-        if ( Time.timeSinceLevelLoad - loadTime <= 1f ) {
-            Application.OpenURL ( "https://www.facebook.com/ExampleFanPage" );
-        }
+        // The app link leaves the game when the app is there; if the game has not left a second
+        // later, the web page is opened instead.
+        StartCoroutine ( "OpenURLIfNotLeft", "https://www.facebook.com/ExampleFanPage" );
 
 		this._m_isOnJointFanPage = true;
+	}
+
+	IEnumerator OpenURLIfNotLeft ( string url ) {
+		yield return new WaitForSeconds ( 1f );
+		if ( ! this._m_isLeft ) {
+			Application.OpenURL ( url );
+		}
 	}
 
 	public void OnGetFreeCoins () {
@@ -180,7 +185,7 @@ public class XGiftWindow : MonoBehaviour {
     /// </summary>
     void OnApplicationPause ( bool pause ) {
         if ( pause ) {
-
+            this._m_isLeft = true;
         } else {
             if ( this._m_isOnLogFacebook ) {
                 m_buy01But.controlIsEnabled = false;

@@ -268,7 +268,7 @@ public class XMain : MonoBehaviour
 						}
 						else if (reader.Name == "Probability")
 						{
-							eggItem.m_probability = Convert.ToSingle(reader.Value);
+							eggItem.m_probability = Convert.ToSingle(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 						}
 						else if (reader.Name == "Name")
 						{
@@ -323,7 +323,7 @@ public class XMain : MonoBehaviour
 						}
 						else if (reader.Name == "Probability")
 						{
-							buffItem.m_probability = Convert.ToSingle(reader.Value);
+							buffItem.m_probability = Convert.ToSingle(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
 						}
 						else if (reader.Name == "Name")
 						{
@@ -363,18 +363,19 @@ public class XMain : MonoBehaviour
 			_total += item.m_probability;
 		}
 		
-		// A whole number in [1, total], so it falls in exactly one of the whole-number slices.
+		// A whole number in [1, total]; the slices meet, so it falls in exactly one of them.
 		float _rand = UnityEngine.Random.Range(1, (int)_total + 1);
 		
 		float _pre = 0;
 		float _up  = 0;
 		foreach (XEggItem item in eggTable.Values)
 		{
-			// Example: weights 10 and 30 give a total of 40, and the items own [1,10] and [11,40].
-			_pre = _up + 1;
+			// Example: weights 10 and 30 give a total of 40, and the items own (0,10] and (10,40];
+			// weights 10.5 and 29.5 own (0,10.5] and (10.5,40].
+			_pre = _up;
 			_up += item.m_probability;
 			
-			if ((_rand >= _pre) && (_rand <= _up))
+			if ((_rand > _pre) && (_rand <= _up))
 			{
 				Debug.Log(XResourcePaths.m_EggIcon + item.m_name);
 				// The item's Name picks the prefab under the egg icon path; if it is missing, the
@@ -420,10 +421,10 @@ public class XMain : MonoBehaviour
 		float _up  = 0;
 		foreach (XBuffItem item in buffTable.Values)
 		{
-			_pre = _up + 1;
+			_pre = _up;
 			_up += item.m_probability;
 			
-			if ((_rand >= _pre) && (_rand <= _up))
+			if ((_rand > _pre) && (_rand <= _up))
 			{
 				// Only one buff lives at a time: the previous one is destroyed before a new one is
 				// created.
@@ -475,7 +476,8 @@ public class XMain : MonoBehaviour
 		{
 			FacebookAndroid.login();
 			// The subscription is added after login() is called; the handler removes itself once
-			// it has run.
+			// it has run, and one left by a login given up is taken off first.
+			FacebookManager.sessionOpenedEvent -= LoginFacebookSuccessCallback;
 			FacebookManager.sessionOpenedEvent += LoginFacebookSuccessCallback;
 		}
         else
@@ -512,13 +514,15 @@ public class XMain : MonoBehaviour
 	public void PostScoreToFacebook(float score, OnPostScoreToFacebookFinishedDel del)
 	{
 		_m_scoreReadyForPosting = score;
-		// The score is overwritten by each call, so only the latest value is posted.
+		// The score and the caller are overwritten by each call, so only the latest value is
+		// posted and only its caller told; a login given up leaves no handler to fire twice.
 		if (del != null)
-			_m_onPostScoreToFacebookFinished += del;
+			_m_onPostScoreToFacebookFinished = del;
 		
         if (!IsLoginFacebook())
 		{
 			FacebookAndroid.login();
+			FacebookManager.sessionOpenedEvent -= LoginAndSendScoreToFacebookCallback;
 			FacebookManager.sessionOpenedEvent += LoginAndSendScoreToFacebookCallback;
 		}
         else
@@ -534,11 +538,12 @@ public class XMain : MonoBehaviour
 		// sent.
 		_m_puzzleTypeIndex = (int)type;
 		if (del != null)
-			_m_onPostPuzzleAchieveToFacebookFinishedDel += del;
+			_m_onPostPuzzleAchieveToFacebookFinishedDel = del;
 		
         if (!IsLoginFacebook())
 		{
 			FacebookAndroid.login();
+			FacebookManager.sessionOpenedEvent -= LoginAndSendPuzzleArchieveToFacebookCallback;
 			FacebookManager.sessionOpenedEvent += LoginAndSendPuzzleArchieveToFacebookCallback;
 		}
         else
@@ -589,9 +594,11 @@ public class XMain : MonoBehaviour
     private void SendPuzzleArchieveToFacebook()
     {
         string message = "Yes, I made it!!\n";
-        // This line indexes the table without the length check that the image lookup below
-        // performs.
-        message += "I reached \"" + globalSetting.m_puzzleAchieveImgURL[_m_puzzleTypeIndex].m_name + " Achievements\" at Wagon Shootout.";
+        // A type index past the table's end is named by the type itself.
+        string achieveName = ((XPuzzleAchievement.PuzzleType)_m_puzzleTypeIndex).ToString();
+        if (_m_puzzleTypeIndex < globalSetting.m_puzzleAchieveImgURL.Length)
+            achieveName = globalSetting.m_puzzleAchieveImgURL[_m_puzzleTypeIndex].m_name;
+        message += "I reached \"" + achieveName + " Achievements\" at Wagon Shootout.";
 		
 		string imgUrl = string.Empty;
 		// A type index past the table's end falls back to the score image.
@@ -712,6 +719,7 @@ public class XMain : MonoBehaviour
 	    }
 	    else
 	    {
+		    FlurryAndroid.onStartSession(m_globalSetting.m_flurryAndroidKey, false, false);
 	    }
     }
 

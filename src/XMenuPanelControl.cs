@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Menu page with the options toggles, social links and leaderboard and offer buttons.
@@ -14,6 +15,7 @@ public class XMenuPanelControl : XLobbyPanelControlBase
 	public AudioClip			m_butClick;
 
 	private bool				_m_isOpenOPT = false;
+	private bool				_m_isLeft = false;
 
     /// <summary>
     /// Options start collapsed; OPTClick shows them.
@@ -107,13 +109,27 @@ public class XMenuPanelControl : XLobbyPanelControlBase
 			XMain.instance.soundEffect.PlayWithClip(m_butClick);
 		}
 
-		// If the app opens, focus leaves and time moves on; if under a second passes, the app is
-		// taken as missing and the web page opens.
-		float timer = Time.timeSinceLevelLoad;
+		// If the app opens, the game leaves; if it has not left a second later, the app is taken
+		// as missing and the web page opens.
+		_m_isLeft = false;
 		Application.OpenURL("fb://profile/000000000000000");
-		if(Time.timeSinceLevelLoad - timer <= 1.0f)
+		StartCoroutine("OpenURLIfNotLeft", "https://www.facebook.com/ExampleGamePage");
+	}
+
+	IEnumerator OpenURLIfNotLeft(string url)
+	{
+		yield return new WaitForSeconds(1.0f);
+		if(!_m_isLeft)
 		{
-			Application.OpenURL("https://www.facebook.com/ExampleGamePage");
+			Application.OpenURL(url);
+		}
+	}
+
+	void OnApplicationPause(bool pause)
+	{
+		if(pause)
+		{
+			_m_isLeft = true;
 		}
 	}
 
@@ -156,23 +172,35 @@ public class XMenuPanelControl : XLobbyPanelControlBase
 			Vibration.Hide(false);
 			UpperCase.Hide(false);
 
-			// Only off settings are pushed to state 1; on settings are left as they are, so the
-			// button must already be in state 0.
+			// Off settings show state 1 and on settings state 0, as they may have changed
+			// elsewhere, such as in the pause window.
 			if(XMain.instance.globalSetting.musicSound == false)
 			{
 				Music.SetToggleState(1);
+			}else
+			{
+				Music.SetToggleState(0);
 			}
 			if(XMain.instance.globalSetting.sfxSound == false)
 			{
 				Sound.SetToggleState(1);
+			}else
+			{
+				Sound.SetToggleState(0);
 			}
 			if(XMain.instance.globalSetting.vibration == false)
 			{
 				Vibration.SetToggleState(1);
+			}else
+			{
+				Vibration.SetToggleState(0);
 			}
 			if(XMain.instance.globalSetting.upperCase == false)
 			{
 				UpperCase.SetToggleState(1);
+			}else
+			{
+				UpperCase.SetToggleState(0);
 			}
 		}else
 		{

@@ -64,13 +64,14 @@ public class XScore
 	public override string ToString ()
 	{
 		string str = string.Empty;
-		// Assumes exactly ten entries; fewer would throw.
+		// Assumes exactly ten entries; fewer would throw. Written with a point whatever the
+		// phone's language, as the comma parts the scores.
 		for (int i = 0; i < 10; ++i)
 		{
 			if( i == 9)
-				str += _m_localScoreList[i].ToString( "F2");
+				str += _m_localScoreList[i].ToString( "F2", System.Globalization.CultureInfo.InvariantCulture);
 			else
-				str += _m_localScoreList[i].ToString( "F2") + ",";
+				str += _m_localScoreList[i].ToString( "F2", System.Globalization.CultureInfo.InvariantCulture) + ",";
 		}
 		return str;
 	}
@@ -85,7 +86,7 @@ public class XScore
 		{
 			if( score != string.Empty)
 			{
-				_m_localScoreList.Add( System.Convert.ToSingle( score));
+				_m_localScoreList.Add( System.Convert.ToSingle( score, System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 		

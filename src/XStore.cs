@@ -315,7 +315,7 @@ public class XStore
             {
                 // The handlers are added with +=, so they pile up if BuyRevive is called again
                 // before a callback fires. The callbacks run every stored handler and then clear
-                // the list.
+                // both lists.
                 XMain.instance.tapjoy.SetSpendTapPoinsCallback( SuccessBuyReviveCallback, FailedBuyReviveCallback );
                 if ( delOnBuyReviveSuccess != null )
                 { this._m_onBuyReviveSuccessDel += delOnBuyReviveSuccess; }
@@ -346,9 +346,10 @@ public class XStore
         { XMain.instance.m_waitingAlert.Close(); }
         if ( _m_onBuyReviveSuccessDel != null )
         { _m_onBuyReviveSuccessDel(); }
-        // Cleared after the call so handlers from this purchase don't fire again on the next one.
-        // Only the success list is cleared here; the fail list keeps its handlers.
+        // Both lists are cleared after the call so handlers from this purchase don't fire again
+        // on the next one.
         _m_onBuyReviveSuccessDel = null;
+        _m_onBuyReviveFailDel = null;
     }
     void FailedBuyReviveCallback()
     {
@@ -358,9 +359,9 @@ public class XStore
         XMain.instance.commonData.SetCoins( XMain.instance.commonData.coin + _m_revivePrice );
         if ( _m_onBuyReviveFailDel != null )
         { _m_onBuyReviveFailDel(); }
-        // Only the fail list is cleared here; success handlers added for this purchase stay
-        // registered.
+        // The success handlers of this purchase go with it.
         _m_onBuyReviveFailDel = null;
+        _m_onBuyReviveSuccessDel = null;
         // Show Error.
         XCocosPlayPlugin.ShowAlertBox( "Error", "Failed to connect server!" );
     }
@@ -501,6 +502,7 @@ public class XStore
         if ( _m_onBuySuccessDel != null )
         { _m_onBuySuccessDel(); }
         _m_onBuySuccessDel = null;
+        _m_onBuyFailDel = null;
     }
     void FaileBuyCallback()
     {
@@ -511,6 +513,7 @@ public class XStore
         if ( _m_onBuyFailDel != null )
         { _m_onBuyFailDel(); }
         _m_onBuyFailDel = null;
+        _m_onBuySuccessDel = null;
         // Show Error.
         XCocosPlayPlugin.ShowAlertBox( "Error", "Failed to connect server!" );
     }

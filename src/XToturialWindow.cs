@@ -79,11 +79,12 @@ public class XToturialWindow : MonoBehaviour
 
 	/// <summary>
 	/// Steps the index back by one and returns it, so a following NextWord shows the previous
-	/// string again; this can go negative if called before any word was shown.
+	/// string again; before any word was shown it stays at the first string.
 	/// </summary>
 	public int ShowCustomWord(string words){
 		m_text.Text = words;
-		return -- _m_wordsIndex;
+		_m_wordsIndex = Mathf.Max(0, _m_wordsIndex - 1);
+		return _m_wordsIndex;
 	}
 
 	public void ShowReloadHand(bool enable){

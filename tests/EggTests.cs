@@ -55,6 +55,10 @@ namespace Tests
 
             string first = Spin();
             Assert.Equal(1, EnergyIcons(Run.Do("look")));
+            // The window comes with its sound and the egg with its pop, each once.
+            string[] played = XMain.instance.GetComponents<AudioSource>().SelectMany(a => a.played).Select(c => c.name).ToArray();
+            Assert.Single(played, "EggWindowShow");
+            Assert.Single(played, "EggPop");
             string buff = XMain.instance.commonData.currentBuff.m_data.m_desc;
 
             // Go starts the run, which opens with the buff.

@@ -51,6 +51,11 @@ namespace Tests
 
             Run.Do("tap MenuBut");
             Assert.Contains("MenuPage/StartBut/Label: Start", Run.Do("look"));
+            // The fan page opens in the Facebook app, which takes the player away: no web page
+            // besides.
+            string opened = Run.Do("tap FBPageBut") + Run.Do("wait 1.5");
+            Assert.Contains("[open] fb://profile/", opened);
+            Assert.DoesNotContain("[open] https://", opened);
 
             Run.Do("key escape");
             Assert.Contains("Main/QuitWindow/Panel/Message: Are you sure you want to quit the game?", Run.Do("look"));
@@ -105,6 +110,30 @@ namespace Tests
             Assert.Equal(3, rows.Count);
             Assert.Equal(new[] { "No.1 7.50", "No.2 3.00", "No.3 1.25" },
                 new[] { rows[0], rows[1], rows[2] }.Select(m => m.Groups[2].Value + " " + m.Groups[3].Value));
+        }
+
+        /// <summary>On a phone whose language writes a decimal comma the saved scores read as
+        /// they were written, and are written back the same.</summary>
+        [Fact]
+        public void SavedScoresReadAndWriteTheSameInALanguageWithADecimalComma()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            System.Globalization.CultureInfo.CurrentCulture = comma;
+            try
+            {
+                string scores = "0.10,0.20,0.30,0.40,0.50,0.60,0.70,1.25,3.00,7.50";
+                Run.StartOnSavedData("lscore=" + scores);
+                Assert.Equal(7.5f, XMain.instance.commonData.score.bestScore);
+                Run.End();
+                Assert.Contains("lscore=" + scores + "\n", File.ReadAllText(Environment.GetEnvironmentVariable("GAME_PREFS")));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -113,6 +113,25 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
+        /// <summary>A score posted again while its first login is still open (as after a login
+        /// given up) goes out once, and only the last caller is told.</summary>
+        [Fact]
+        public void AScorePostedAgainBeforeItsLoginEndsGoesOutOnce()
+        {
+            StartOnSavedData();
+            int first = 0, second = 0;
+            int posts = Facebook.instance.posts.Count;
+            XMain.instance.PostScoreToFacebook(1.5f, () => first++);
+            XMain.instance.PostScoreToFacebook(2.5f, () => second++);
+            string said = Run.Do("wait 1");
+            Assert.Equal(posts + 1, Facebook.instance.posts.Count);
+            Assert.Contains("I got SCORE: 2.50Mile", Facebook.instance.posts.Last());
+            Assert.Single(Regex.Matches(said, "Score was posted!"));
+            Assert.Equal(0, first);
+            Assert.Equal(1, second);
+            Assert.Empty(Engine.Errors);
+        }
+
         [Fact]
         public void RatePromptAsksAgainAfterThreeReturnsWhenPutOffAndNeverAfterAnAnswer()
         {
@@ -168,8 +187,12 @@ namespace Tests
             // The Facebook login (and its achievement, 300), then the fan page.
             Assert.Contains("[alert] Facebook: Login Successfuly!", Run.Do("tap FacebookBut") + Run.Do("wait 1"));
             Assert.Equal(4800, XMain.instance.commonData.coin);
-            Assert.Contains("[open] fb://profile/", Run.Do("tap FanPageBut"));
+            string opened = Run.Do("tap FanPageBut");
             Assert.Equal(5800, XMain.instance.commonData.coin);
+            // The Facebook app took the player there: no web page besides.
+            opened += Run.Do("wait 1.5");
+            Assert.Contains("[open] fb://profile/", opened);
+            Assert.DoesNotContain("[open] https://", opened);
             Run.Do("tap CloseBut");
             Run.Do("wait 1");
             Assert.Empty(Engine.Errors);

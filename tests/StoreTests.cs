@@ -69,6 +69,49 @@ namespace Tests
             Assert.Equal(2, XMain.instance.commonData.grenade);
         }
 
+        /// <summary>The points service's answer to a purchase reaches that purchase's handlers
+        /// only: a refused one after a paid one, and a paid one after a refused one, tell only
+        /// their own caller, for items and revives alike.</summary>
+        [Fact]
+        public void EachAnswerOfThePointsServiceTellsOnlyItsOwnPurchase()
+        {
+            Run.StartOnSavedData("coin=50000");
+            XStore store = XMain.instance.commonData.store;
+            int[] told = new int[8];
+            try
+            {
+                store.Buy(XStore.XItemID.Rifle, () => told[0]++, () => told[1]++);
+                store.BuyRevive(10f, () => told[4]++, () => told[5]++);
+                Run.Do("wait 0.2");
+                TapjoyPlugin.refuseSpends = true;
+                store.Buy(XStore.XItemID.Rifle, () => told[2]++, () => told[3]++);
+                store.BuyRevive(10f, () => told[6]++, () => told[7]++);
+                Run.Do("wait 0.2");
+            }
+            finally
+            {
+                TapjoyPlugin.refuseSpends = false;
+            }
+            Assert.Equal(new[] { 1, 0, 0, 1, 1, 0, 0, 1 }, told);
+
+            told = new int[8];
+            TapjoyPlugin.refuseSpends = true;
+            try
+            {
+                store.Buy(XStore.XItemID.Rifle, () => told[0]++, () => told[1]++);
+                store.BuyRevive(10f, () => told[4]++, () => told[5]++);
+                Run.Do("wait 0.2");
+            }
+            finally
+            {
+                TapjoyPlugin.refuseSpends = false;
+            }
+            store.Buy(XStore.XItemID.Rifle, () => told[2]++, () => told[3]++);
+            store.BuyRevive(10f, () => told[6]++, () => told[7]++);
+            Run.Do("wait 0.2");
+            Assert.Equal(new[] { 0, 1, 1, 0, 0, 1, 1, 0 }, told);
+        }
+
         [Fact]
         public void TooFewCoinsTakeNothingAndOpenTheCoinShopWithItsMessage()
         {
