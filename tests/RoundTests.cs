@@ -148,8 +148,7 @@ namespace Tests
         [Fact]
         public void AgainRightAfterATerrainSwitchLeavesTheOldExitPieceBehind()
         {
-            Run.StartOnSavedData();
-            Run.IntoRun();
+            Run.StartRun();
             XGameRuleManager rule = XGameRuleManager.instance;
             int factor = rule.m_switchTerrainFactor;
             rule.m_switchTerrainFactor = 1;
