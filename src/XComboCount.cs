@@ -76,9 +76,9 @@ public class XComboCount : MonoBehaviour
 	{
 		// Children are found by name, so "Count", "Clip", "Combo", "BK" and "SlotBar" must exist
 		// with those names.
-		SpriteText[] list0 = GetComponentsInChildren<SpriteText>();
+		SpriteText[] spriteTexts = GetComponentsInChildren<SpriteText>();
 		
-		foreach(SpriteText one in list0)
+		foreach(SpriteText one in spriteTexts)
 		{
 			if (one.name == "Count")
 			{
@@ -86,10 +86,10 @@ public class XComboCount : MonoBehaviour
 				
 				_m_countText.Text = string.Empty;
 				
-				Color temp0 = _m_countText.Color;
+				Color countColor = _m_countText.Color;
 				// Everything starts fully transparent and fades in on the first combo.
-				temp0.a = 0;
-				_m_countText.Color = temp0;
+				countColor.a = 0;
+				_m_countText.Color = countColor;
 				
 				_m_backUpCountPos = _m_countText.transform.localPosition;
 			}
@@ -98,23 +98,23 @@ public class XComboCount : MonoBehaviour
 			{
 				_m_clipText = one;
 				
-				Color temp1 = _m_clipText.Color;
-				temp1.a = 0;
-				_m_clipText.Color = temp1;
+				Color clipColor = _m_clipText.Color;
+				clipColor.a = 0;
+				_m_clipText.Color = clipColor;
 			}
 		}
 		
-		PackedSprite[] list1 = GetComponentsInChildren<PackedSprite>();
+		PackedSprite[] sprites = GetComponentsInChildren<PackedSprite>();
 		
-		foreach(PackedSprite one in list1)
+		foreach(PackedSprite one in sprites)
 		{
 			if (one.name == "Combo")
 			{
 				_m_combo = one;
 				
-				Color temp = _m_combo.Color;
-				temp.a = 0;
-				_m_combo.Color = temp;
+				Color comboColor = _m_combo.Color;
+				comboColor.a = 0;
+				_m_combo.Color = comboColor;
 				
 				_m_backUpComboPos = _m_combo.transform.localPosition;
 			}
@@ -123,9 +123,9 @@ public class XComboCount : MonoBehaviour
 			{
 				_m_bk = one;
 				
-				Color temp = Color.green;
-				temp.a = 0;
-				_m_bk.Color = temp;
+				Color bkColor = Color.green;
+				bkColor.a = 0;
+				_m_bk.Color = bkColor;
 			}
 			else
 				if (one.name == "SlotBar")
@@ -139,23 +139,23 @@ public class XComboCount : MonoBehaviour
 	
 	IEnumerator Appear()
 	{
-		Color temp0 = _m_countText.Color;
+		Color countColor = _m_countText.Color;
 		
   		// Fades in by 0.1 every 0.05 s, about half a second from zero.
-  		if (temp0.a < 1.0f)
+  		if (countColor.a < 1.0f)
 		{
-			while(temp0.a < 1.0f)
+			while(countColor.a < 1.0f)
 			{
-				temp0.a += 0.1f;
+				countColor.a += 0.1f;
 			
-				_m_countText.Color = temp0;
+				_m_countText.Color = countColor;
 			
 				Color bkColor = Color.green;
-				bkColor.a = temp0.a;
+				bkColor.a = countColor.a;
 				_m_bk.Color = bkColor;
 				
 				Color comboColor = _m_combo.Color;
-				comboColor.a = temp0.a;
+				comboColor.a = countColor.a;
 				_m_combo.Color = comboColor;
 				
 				yield return new WaitForSeconds(0.05f);
@@ -167,15 +167,15 @@ public class XComboCount : MonoBehaviour
 	
 	IEnumerator DisappearFlashing()
 	{
-		Color temp0 = _m_countText.Color;
+		Color countColor = _m_countText.Color;
 		
-  		if (temp0.a > 0)
+  		if (countColor.a > 0)
 		{
-			while(temp0.a > 0)
+			while(countColor.a > 0)
 			{
-				temp0.a -= 0.1f;
+				countColor.a -= 0.1f;
 				
-				_m_countText.Color = temp0;
+				_m_countText.Color = countColor;
 				
 				Vector3 scale = _m_countText.transform.localScale;
 				scale.x += 0.25f;
@@ -192,11 +192,11 @@ public class XComboCount : MonoBehaviour
 				{
 					bkColor = Color.green;
 				}
-				bkColor.a = temp0.a;
+				bkColor.a = countColor.a;
 				_m_bk.Color = bkColor;
 				
 				Color comboColor = _m_combo.Color;
-				comboColor.a = temp0.a;
+				comboColor.a = countColor.a;
 				_m_combo.Color = comboColor;
 				
 				yield return new WaitForSeconds(0.025f);
@@ -218,24 +218,24 @@ public class XComboCount : MonoBehaviour
 	
 	IEnumerator Disappear()
 	{
-		Color temp0 = _m_countText.Color;
+		Color countColor = _m_countText.Color;
 		
   		// Only plays the break sound and animation if the counter is visible.
-  		if (temp0.a > 0)
+  		if (countColor.a > 0)
 		{
 			XMain.instance.soundEffect.PlayWithClip(m_comboFaile);
 			
 			_m_combo.PlayAnim(1);
 			
-			while(temp0.a > 0)
+			while(countColor.a > 0)
 			{
-				temp0.a -= 0.1f;
+				countColor.a -= 0.1f;
 				
-				_m_countText.Color = temp0;
+				_m_countText.Color = countColor;
 				
-				_m_bk.Color = temp0;
+				_m_bk.Color = countColor;
 				
-				_m_combo.Color = temp0;
+				_m_combo.Color = countColor;
 				
 				// Each fade step also slides the counter down 2.5 units; the saved positions undo
 				// this afterwards.
