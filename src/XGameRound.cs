@@ -230,15 +230,15 @@ public class XGameRound : MonoBehaviour
         if (isRandom)
         {
             Vector2 factor = Random.insideUnitCircle;
-            float flag = factor.x >= 0 ? 1 : -1;
+            float side = factor.x >= 0 ? 1 : -1;
             // Each random spawn jumps 7 to 12 units sideways from the previous spawn, on the side
             // picked by the sign of factor.x. If that lands outside [-12.5, 12.5] it flips to the
             // other side with a 4 to 9 unit offset. Example: previous x 8, factor.x 0.4 gives 8 +
             // 9 = 17, out of range, so x becomes 8 - 6 = 2.
-            pos.x = _m_preXPos + (7f + Mathf.Abs(factor.x) * 5f) * flag;
+            pos.x = _m_preXPos + (7f + Mathf.Abs(factor.x) * 5f) * side;
             if (pos.x < -12.5f || pos.x > 12.5f)
             {
-                pos.x = _m_preXPos - (4f + Mathf.Abs(factor.x) * 5f) * flag;
+                pos.x = _m_preXPos - (4f + Mathf.Abs(factor.x) * 5f) * side;
             }
             // The last x is kept across all callers (enemies, treasures, bosses, puzzle units), so
             // consecutive spawns of any kind stay apart.
