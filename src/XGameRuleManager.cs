@@ -370,13 +370,13 @@ public class XGameRuleManager : MonoBehaviour
         {
             if (_m_instance == null)
             {
-                XGameRuleManager obj = FindObjectOfType(typeof(XGameRuleManager)) as XGameRuleManager;
-                if (obj != null)
+                XGameRuleManager existing = FindObjectOfType(typeof(XGameRuleManager)) as XGameRuleManager;
+                if (existing != null)
                 {
                     // Awake runs by hand here so the fields are set even if the instance is asked
                     // for before Unity calls Awake. Awake also sets _m_instance.
-                    obj.Awake();
-                    _m_instance = obj;
+                    existing.Awake();
+                    _m_instance = existing;
                 }
                 else
                 {
