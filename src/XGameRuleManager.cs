@@ -1060,8 +1060,7 @@ public class XGameRuleManager : MonoBehaviour
         GameObject gameGUI1Cam = GameObject.FindGameObjectWithTag("GameGUI1Camera");
         if (gameGUI1Cam != null)
         {
-            Camera cGameGUI1Cam = gameGUI1Cam.GetComponent<Camera>();
-            XMain.instance.SwitchMainGUICamera(cGameGUI1Cam, XCommonData.GUI1);
+            XMain.instance.SwitchMainGUICamera(gameGUI1Cam.GetComponent<Camera>(), XCommonData.GUI1);
         }
         if (_m_player != null)
         {
