@@ -119,18 +119,18 @@ public class XKeyboard : MonoBehaviour {
                     if (b.m_butEnum != XButtonEnum.SPACE && b.m_butEnum != XButtonEnum.SWITCH && b.m_butEnum != XButtonEnum.SHIFT && b.m_butEnum != XButtonEnum.CONT)
                     {
                         // Split is done again for every button; the result is the same each time.
-                        string[] ss = show.Split(',');
-                        bool turn = false;
-                        foreach (string s in ss)
+                        string[] shownLetters = show.Split(',');
+                        bool turnedOn = false;
+                        foreach (string letter in shownLetters)
                         {
-                            if (b.m_butEnum.ToString() == s.ToUpper())
+                            if (b.m_butEnum.ToString() == letter.ToUpper())
                             {
                                 b.turnOn = true;
-                                turn = true;
+                                turnedOn = true;
                                 break;
                             }
                         }
-                        if (!turn)
+                        if (!turnedOn)
                         {
                             b.turnOn = false;
                         }
@@ -164,10 +164,10 @@ public class XKeyboard : MonoBehaviour {
                         Object.Destroy(b.m_sfx.gameObject);
                         b.m_sfx = null;
                     }
-                    XSFX s = Instantiate(m_buttonFire) as XSFX;
-                    s.transform.parent = b.transform;
-                    s.transform.localPosition = new Vector3(0, 0, -10f);
-                    s.Play();
+                    XSFX sfx = Instantiate(m_buttonFire) as XSFX;
+                    sfx.transform.parent = b.transform;
+                    sfx.transform.localPosition = new Vector3(0, 0, -10f);
+                    sfx.Play();
                     break;
                 }
             }
@@ -199,11 +199,11 @@ public class XKeyboard : MonoBehaviour {
                     // Only one loop effect per key; calling again while it runs does nothing.
                     if(b.m_sfx==null)
                     {
-                        XSFX s = Instantiate(m_buttonFireLoop) as XSFX;
-                        s.transform.parent = b.transform;
-                        s.transform.localPosition = new Vector3(0, 0, -10f);
-                        s.Play();
-                        b.m_sfx = s;
+                        XSFX sfx = Instantiate(m_buttonFireLoop) as XSFX;
+                        sfx.transform.parent = b.transform;
+                        sfx.transform.localPosition = new Vector3(0, 0, -10f);
+                        sfx.Play();
+                        b.m_sfx = sfx;
                     }
                     break;
                 }
@@ -224,11 +224,11 @@ public class XKeyboard : MonoBehaviour {
                     {
                         Object.Destroy(b.m_sfx.gameObject);
                     }
-                    XSFX s = Instantiate(m_keyboardBomb) as XSFX;
-                    s.transform.parent = b.transform;
-                    s.transform.localPosition = new Vector3(0, 0, -10f);
-                    s.Play();
-                    b.m_sfx = s;
+                    XSFX sfx = Instantiate(m_keyboardBomb) as XSFX;
+                    sfx.transform.parent = b.transform;
+                    sfx.transform.localPosition = new Vector3(0, 0, -10f);
+                    sfx.Play();
+                    b.m_sfx = sfx;
                 }
                 break;
             }
