@@ -81,11 +81,11 @@ public class XProcessWordTable : MonoBehaviour
 			// Each pass rebuilds its text from the same queues, and ConvertToString dequeues what
 			// it takes, so file 0 gets the first m_lengthOfWordsCount words of each length, file 1
 			// the next ones, and so on.
-			for(int ni = 0; ni < m_numOfSplitedFile;ni++)
+			for(int fileIndex = 0; fileIndex < m_numOfSplitedFile;fileIndex++)
 			{
 				Dictionary<int,List<string>> dicSplited = new Dictionary<int, List<string>>();
 				ConvertToDictionary(dicSplited,ConvertToString(table));
-				SaveToFile(dicSplited,m_ProcessedFileName + "_" + ni);
+				SaveToFile(dicSplited,m_ProcessedFileName + "_" + fileIndex);
 			}
 		}
 	}
@@ -113,34 +113,34 @@ public class XProcessWordTable : MonoBehaviour
 				// and a repeated first letter makes dic.Add throw.
 				int index = lines[i][0] - 97;	
 				string[] words = lines[i].Split(new char[]{','});
-				List<string> _m_words = new List<string>();
+				List<string> keptWords = new List<string>();
 				foreach(string s in words)
 				{
 					// Keeps words of at most m_oneWordLimitedLength characters; with 7, "abcdefg"
 					// is kept and "abcdefgh" is dropped.
 					if(s != string.Empty && s.Length < m_oneWordLimitedLength+1)
 					{
-						bool _is_have = false;
-						foreach(string n in _m_words)
+						bool isDuplicate = false;
+						foreach(string keptWord in keptWords)
 						{
 							// Checked in lower case, as stored, so "Apple" after "apple" is a
 							// duplicate.
-							if(s.ToLower() == n)
+							if(s.ToLower() == keptWord)
 							{
-								_is_have = true;
+								isDuplicate = true;
 								break;
 							}
 						}
-						if(!_is_have)
+						if(!isDuplicate)
 						{
-							_m_words.Add(s.ToLower());
+							keptWords.Add(s.ToLower());
 						}
 					}
 				}
-				//sort the _m_words
-				_m_words.Sort(_m_wordComparer);
-				dic.Add(index,_m_words);
-				total += _m_words.Count;
+				//sort the keptWords
+				keptWords.Sort(_m_wordComparer);
+				dic.Add(index,keptWords);
+				total += keptWords.Count;
 			}
 		}
 		Debug.Log("Total:" + total);
@@ -186,17 +186,17 @@ public class XProcessWordTable : MonoBehaviour
 		
 		// Dictionary values are read in insertion order here because entries are only ever added,
 		// so the lines come out a..z.
-		foreach(List<string> chars in classWordsToTable.Values)
+		foreach(List<string> letterWords in classWordsToTable.Values)
 		{
-			for(int i = 0;i < chars.Count;i++)
+			for(int i = 0;i < letterWords.Count;i++)
 			{
-				if(i == chars.Count - 1)
+				if(i == letterWords.Count - 1)
 				{
-					processedWords += chars[i] + "\n";
+					processedWords += letterWords[i] + "\n";
 				}
 				else
 				{
-					processedWords += chars[i] + ",";
+					processedWords += letterWords[i] + ",";
 				}
 			}
 		}
@@ -238,15 +238,15 @@ public class XProcessWordTable : MonoBehaviour
 				}
 			}
 			
-			for(int i2 = 0;i2 < classWordsToTable.Count;i2++)
+			for(int wordIndex = 0;wordIndex < classWordsToTable.Count;wordIndex++)
 			{
-				if(i2 == classWordsToTable.Count - 1)
+				if(wordIndex == classWordsToTable.Count - 1)
 				{
-					processedText = processedText + classWordsToTable[i2] + '\n';
+					processedText = processedText + classWordsToTable[wordIndex] + '\n';
 				}
 				else
 				{
-					processedText = processedText + classWordsToTable[i2] + ",";
+					processedText = processedText + classWordsToTable[wordIndex] + ",";
 				}
 			}
 		}
