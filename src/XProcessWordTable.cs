@@ -232,8 +232,7 @@ public class XProcessWordTable : MonoBehaviour
 					// the letter itself.
 					for(int m = 0 ;wordsInSameLength.Count > 0 && m < m_lengthOfWordsCount; m++)
 					{
-						string s = wordsInSameLength.Dequeue();
-						classWordsToTable.Add(s);
+						classWordsToTable.Add(wordsInSameLength.Dequeue());
 					}
 				}
 			}
