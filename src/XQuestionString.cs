@@ -10,11 +10,11 @@ public class XQuestionString : MonoBehaviour
 	public string m_t		= string.Empty;
 	public float m_scale		= 2.0f;
 	public float m_speed	= 12.0f;
-	private float m_scale1		= 1.0f;
+	private float _m_animScale		= 1.0f;
 	
 	private SpriteText m_text;
 	private SpriteText m_textAnim;
-	private string m_temp_t = string.Empty;
+	private string _m_pendingText = string.Empty;
 	
 	private bool m_startAnim = false;
 	private int m_index = 0;
@@ -41,7 +41,7 @@ public class XQuestionString : MonoBehaviour
 	{
 		set
 		{
-			// A new word set during the pop animation is held in m_temp_t and applied once the
+			// A new word set during the pop animation is held in _m_pendingText and applied once the
 			// animation ends, so the animation never indexes into a changed string.
 			if( m_startAnim == false)
 			{
@@ -51,7 +51,7 @@ public class XQuestionString : MonoBehaviour
 			}
 			else
 			{
-				m_temp_t = value;
+				_m_pendingText = value;
 			}
 		}
 		
@@ -180,8 +180,8 @@ public class XQuestionString : MonoBehaviour
 			
 			m_textAnim.Text = two;
 			
-			m_scale1 = m_scale;
-			m_textAnim.SetCharacterSize( m_text.characterSize * m_scale1);
+			_m_animScale = m_scale;
+			m_textAnim.SetCharacterSize( m_text.characterSize * _m_animScale);
 			
 			m_startAnim = true;
 		}
@@ -213,7 +213,7 @@ public class XQuestionString : MonoBehaviour
 		
 		m_textAnim.Text = two;
 		
-		m_scale1 = m_scale;
+		_m_animScale = m_scale;
 		// The wrong letter is drawn at 1.75 times the base size, and m_scale is not applied here.
 		m_textAnim.SetCharacterSize( m_text.characterSize * 1.75f);
 		
@@ -248,22 +248,22 @@ public class XQuestionString : MonoBehaviour
 	{
 		if( m_startAnim == true)
 		{
-			if( m_scale1 > 1.0f)
+			if( _m_animScale > 1.0f)
 			{
 				// Shrinks by m_speed per second; with a scale of 2 and a speed of 12 the pop lasts
 				// about 1/12 s.
-				m_scale1 -= m_speed * Time.deltaTime;
-				m_textAnim.SetCharacterSize( m_text.characterSize * m_scale1);
+				_m_animScale -= m_speed * Time.deltaTime;
+				m_textAnim.SetCharacterSize( m_text.characterSize * _m_animScale);
 			}
 			else
 			{
 				m_startAnim = false;
 				m_text.Text = GetResultString();
 				m_textAnim.Text = string.Empty;
-				if( m_temp_t != string.Empty)
+				if( _m_pendingText != string.Empty)
 				{
-					Text = m_temp_t;
-					m_temp_t = string.Empty;
+					Text = _m_pendingText;
+					_m_pendingText = string.Empty;
 				}
 			}
 		}
