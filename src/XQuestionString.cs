@@ -27,14 +27,14 @@ public class XQuestionString : MonoBehaviour
 	{
 		// The colour tag after the current letter turns the rest of the word white, so letters up
 		// to and including m_index stay red.
-		string one = m_t[m_index].ToString() + "[#FFFFFFFF]";
+		string result = m_t[m_index].ToString() + "[#FFFFFFFF]";
 		if( m_index == 0)
 		{
-			one = "[#FF0000FF]" + one + m_t.Substring( m_index + 1);
+			result = "[#FF0000FF]" + result + m_t.Substring( m_index + 1);
 		}
 		else
-			one = "[#FF0000FF]" + m_t.Substring( 0, m_index) + one + m_t.Substring( m_index + 1);
-		return one;
+			result = "[#FF0000FF]" + m_t.Substring( 0, m_index) + result + m_t.Substring( m_index + 1);
+		return result;
 	}
 	
 	public string Text
@@ -154,31 +154,31 @@ public class XQuestionString : MonoBehaviour
 			string t = m_t;
 			// The typed letter is drawn transparent in the base text while textAnim draws it
 			// enlarged in red. The two texts swap which part is visible.
-			string one = transparent + t[index] + "[#FFFFFFFF]";
-			string two;
+			string baseText = transparent + t[index] + "[#FFFFFFFF]";
+			string animText;
 			if( index == 0)
 			{
-				one = one + t.Substring( index + 1);
+				baseText = baseText + t.Substring( index + 1);
 			}
 			else
 			{
-				one = visible + t.Substring( 0, index) + one + t.Substring( index + 1);
+				baseText = visible + t.Substring( 0, index) + baseText + t.Substring( index + 1);
 			}
 			
-			m_text.Text = one;
+			m_text.Text = baseText;
 			
-			two = visible + t[index].ToString() + transparent;
+			animText = visible + t[index].ToString() + transparent;
 			
 			if( index == 0)
 			{
-				two = two + t.Substring( index + 1);
+				animText = animText + t.Substring( index + 1);
 			}
 			else
 			{
-				two = transparent + t.Substring( 0, index) + two + t.Substring( index + 1);
+				animText = transparent + t.Substring( 0, index) + animText + t.Substring( index + 1);
 			}
 			
-			m_textAnim.Text = two;
+			m_textAnim.Text = animText;
 			
 			_m_animScale = m_scale;
 			m_textAnim.SetCharacterSize( m_text.characterSize * _m_animScale);
