@@ -194,24 +194,21 @@ public class XQuestionString : MonoBehaviour
 	
 	public void GoWrongAnim( int index, string s)
 	{
-		string transparent = "[#FF000080]";
-		string visible = "[#FFFFFF00]";
+		string wrongColor = "[#FF000080]";
+		string transparent = "[#FFFFFF00]";
 		
 		string t = m_t;
-		string one = transparent + s + visible;
-		string two;
+		string animText = wrongColor + s + transparent;
 		if( index == 0)
 		{
-			one = one + t.Substring( index + 1);
+			animText = animText + t.Substring( index + 1);
 		}
 		else
 		{
-			one = visible + t.Substring( 0, index) + one + t.Substring( index + 1);
+			animText = transparent + t.Substring( 0, index) + animText + t.Substring( index + 1);
 		}
 		
-		two = one;
-		
-		m_textAnim.Text = two;
+		m_textAnim.Text = animText;
 		
 		_m_animScale = m_scale;
 		// The wrong letter is drawn at 1.75 times the base size, and m_scale is not applied here.
