@@ -393,8 +393,8 @@ public class XQuestion : MonoBehaviour
 		}
 		
 		float total = Time.time - _m_time;
-		float ref_ = _m_ans.Length * XGameRuleManager.instance.m_rankRefTime;
-		float value = 1.0f - (total / ref_);
+		float refTime = _m_ans.Length * XGameRuleManager.instance.m_rankRefTime;
+		float value = 1.0f - (total / refTime);
 		
 		_m_speed = total;
 		return value;
