@@ -440,8 +440,7 @@ public class XQuestion : MonoBehaviour
 			_m_question = string.Empty;
 			if( dist > far)
 			{
-				string frontOne = _m_questionTemp[0].ToString();
-				_m_question = frontOne;
+				_m_question = _m_questionTemp[0].ToString();
 			}
 			else if( dist >= near && dist < far)
 			{
@@ -450,8 +449,7 @@ public class XQuestion : MonoBehaviour
 					if( i >= _m_questionTemp.Length)
 						break;
 					
-					string one = _m_questionTemp[i].ToString();
-					_m_question += one;
+					_m_question += _m_questionTemp[i].ToString();
 				}
 			}
 			else if( dist < near)
