@@ -36,16 +36,16 @@ public class XDiscountAI : XBaseAI
 		{
 			float curDistance = XGameRuleManager.instance.player.GetDistanceWithPlayer(unit);
 			curDistance = Mathf.Clamp(curDistance,m_slowDownRangeMin,m_slowDownRangeMax);
-			float timeNormalized = (curDistance - m_slowDownRangeMin)/(m_slowDownRangeMax - m_slowDownRangeMin);
+			float distance01 = (curDistance - m_slowDownRangeMin)/(m_slowDownRangeMax - m_slowDownRangeMin);
 			// When enemySlowDown is not positive, the unit moves backwards at 30 * multiplier /
 			// speed, capped at 5; speed 10 at 1x gives -3.
 			if(XGameRuleManager.instance.enemySlowDown > 0)
 			{
-				return base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,timeNormalized);
+				return base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,distance01);
 			}
 			else
 			{
-				return -1 * Mathf.Min(5,1 / base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,timeNormalized) * 30) ;
+				return -1 * Mathf.Min(5,1 / base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,distance01) * 30) ;
 			}
 
 		}

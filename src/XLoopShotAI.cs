@@ -34,16 +34,16 @@ public class XLoopShotAI : XBaseAI
 		{
 			float curDistance = XGameRuleManager.instance.player.GetDistanceWithPlayer(unit);
 			curDistance = Mathf.Clamp(curDistance,m_slowDownRangeMin,m_slowDownRangeMax);
-			float timeNormalized = (curDistance - m_slowDownRangeMin)/(m_slowDownRangeMax - m_slowDownRangeMin);
+			float distance01 = (curDistance - m_slowDownRangeMin)/(m_slowDownRangeMax - m_slowDownRangeMin);
 			if(XGameRuleManager.instance.enemySlowDown > 0)
 			{
-				return base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,timeNormalized);
+				return base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,distance01);
 			}
 			else
 			{
 				// Same distance-scaled speed as XDiscountAI: 1x at 30 or less, 2x at 40 or more,
 				// and backwards, capped at 5, when enemySlowDown is not positive.
-				return -1 * Mathf.Min(5,1 / base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,timeNormalized) * 30) ;
+				return -1 * Mathf.Min(5,1 / base.unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,distance01) * 30) ;
 			}
 
 		}

@@ -35,19 +35,19 @@ public class XMissSprintAI : XBaseAI
         {
             float distance = XGameRuleManager.instance.player.GetDistanceWithPlayer(unit);
             distance = Mathf.Clamp(distance,m_slowDownRangeMin,m_slowDownRangeMax);
-            // val runs from 0 at m_slowDownRangeMin to 1 at m_slowDownRangeMax. With the defaults,
-            // 35 units away gives 0.5, a multiplier of 1.5.
-            float val = (distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin);
+            // distance01 runs from 0 at m_slowDownRangeMin to 1 at m_slowDownRangeMax. With the
+            // defaults, 35 units away gives 0.5, a multiplier of 1.5.
+            float distance01 = (distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin);
             if(XGameRuleManager.instance.enemySlowDown > 0)
             {
-                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,val);
+                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,distance01);
             }
             else
             {
                 // When enemySlowDown is not positive the speed is negative, so the unit moves
                 // backward. The magnitude is inversely proportional to unit.speed and capped at 5.
                 // Example: speed 6 and multiplier 2 give 1/6*2*30 = 10, capped to 5, so -5.
-                return -1 * Mathf.Min(5,((1 / (unit.speed)) * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,val) * 30));
+                return -1 * Mathf.Min(5,((1 / (unit.speed)) * Mathf.Lerp(m_slowDownRangeMinSpeedMul,m_slowDownRangeMaxSpeedMul,distance01) * 30));
             }
         }
         else

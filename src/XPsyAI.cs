@@ -40,15 +40,15 @@ public class XPsyAI : XBaseAI
             distance = Mathf.Clamp(distance, m_slowDownRangeMin, m_slowDownRangeMax);
             // Normalised position in the range, 0 at or inside the minimum and 1 at or beyond the
             // maximum; with 30 to 40, a distance of 35 gives 0.5.
-            float curMul = (distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin);
+            float distance01 = (distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin);
             if (XGameRuleManager.instance.enemySlowDown > 0)
             {
-                // With the default multipliers 1 and 2, curMul 0.5 gives 1.5 times unit.speed.
-                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, curMul);
+                // With the default multipliers 1 and 2, distance01 0.5 gives 1.5 times unit.speed.
+                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, distance01);
             }
             else
             {
-                return -1 * Mathf.Min(5, (1.0f / unit.speed) * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, curMul) * 30); 
+                return -1 * Mathf.Min(5, (1.0f / unit.speed) * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, distance01) * 30); 
             }
         }
         else

@@ -35,18 +35,18 @@ public class XSprintAI : XBaseAI
         {
             float distance = (XGameRuleManager.instance.player.GetDistanceWithPlayer(unit));
             distance = Mathf.Clamp(distance, m_slowDownRangeMin, m_slowDownRangeMax);
-            float mul = ((distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin));
+            float distance01 = ((distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin));
             // When enemySlowDown is zero or less the result is negative, so the unit backs away;
-            // 30/unit.speed times the multiplier is capped at 5, e.g. speed 3 at mul 1 gives -5.
+            // 30/unit.speed times the multiplier is capped at 5: speed 3 at distance01 1 gives -5.
             if (XGameRuleManager.instance.enemySlowDown <= 0)
             {
                 // A unit.speed of zero makes 1/unit.speed infinite, and Min then caps the retreat
                 // at 5.
-                return -1f * Mathf.Min(5f, (1f / unit.speed) * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, mul) * 30);
+                return -1f * Mathf.Min(5f, (1f / unit.speed) * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, distance01) * 30);
             }
             else
             {
-                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, mul);
+                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, distance01);
             }
         }
         else

@@ -29,14 +29,14 @@ public class XToturialAI : XBaseAI
         {
             float distance = (XGameRuleManager.instance.player.GetDistanceWithPlayer(unit));
             distance = Mathf.Clamp(distance, m_slowDownRangeMin, m_slowDownRangeMax);
-            float mul = ((distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin));
+            float distance01 = ((distance - m_slowDownRangeMin) / (m_slowDownRangeMax - m_slowDownRangeMin));
             if (XGameRuleManager.instance.enemySlowDown <= 0)
             {
-                return -1f * Mathf.Min(5f, (1f / unit.speed) * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, mul) * 30);
+                return -1f * Mathf.Min(5f, (1f / unit.speed) * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, distance01) * 30);
             }
             else
             {
-                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, mul);
+                return unit.speed * Mathf.Lerp(m_slowDownRangeMinSpeedMul, m_slowDownRangeMaxSpeedMul, distance01);
             }
         }
         else
