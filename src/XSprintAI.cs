@@ -316,9 +316,9 @@ public class XSprintAI : XBaseAI
         }
         public override void Execute()
         {
-            XPlayer p = XGameRuleManager.instance.player;
+            XPlayer player = XGameRuleManager.instance.player;
 
-            if (_m_onHitTimeCountDown >= p.curWeapon.onHitEffectTime)
+            if (_m_onHitTimeCountDown >= player.curWeapon.onHitEffectTime)
             {
                 _m_onHitTimeCountDown = 0;
 
@@ -341,7 +341,7 @@ public class XSprintAI : XBaseAI
                 }
 
                 //击中效果
-                p.curWeapon.OnHitEffect(_m_ai, _m_preState);
+                player.curWeapon.OnHitEffect(_m_ai, _m_preState);
 
                 // A unit pushed out of attack range returns to Run, not ReadyAttack.
                 if (_m_ai.unit.IsInAttackRange(XGameRuleManager.instance.player) == false)
