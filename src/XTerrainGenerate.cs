@@ -72,15 +72,15 @@ public class XTerrainGenerate : MonoBehaviour {
 	}
 	
 	public void SwitchTerrain() {
-		int val = 0;
+		int typeIndex = 0;
 		if(_m_curTerrainGroup != null) {
 			// Picks a theme other than the current one.
-			val = XMath.RandomRangeExclusive(0, System.Enum.GetValues(typeof(XTerrainGroup.Type)).Length, (int)_m_curTerrainGroup.m_type);
+			typeIndex = XMath.RandomRangeExclusive(0, System.Enum.GetValues(typeof(XTerrainGroup.Type)).Length, (int)_m_curTerrainGroup.m_type);
 		}
 		else {
-			val = UnityEngine.Random.Range(0, System.Enum.GetValues(typeof(XTerrainGroup.Type)).Length);
+			typeIndex = UnityEngine.Random.Range(0, System.Enum.GetValues(typeof(XTerrainGroup.Type)).Length);
 		}
-		SwitchTerrain((XTerrainGroup.Type)val, true);
+		SwitchTerrain((XTerrainGroup.Type)typeIndex, true);
 	}
 	
 	public void SwitchTerrain(XTerrainGroup.Type type, bool genIn) {
