@@ -131,8 +131,7 @@ public class XTerrainGenerate : MonoBehaviour {
 				_m_switchAng -= 90f;
 			}
 			else if(_m_switchAng <= -90f) {
-				int nindex = _m_current - 1 < 0 ? 3 : _m_current-1;
-				SetCurTerrain(nindex, null);
+				SetCurTerrain(_m_current - 1 < 0 ? 3 : _m_current-1, null);
 				// Adds 90 to bring the angle back inside (-90, 90).
 				_m_switchAng -= -90f;
 			}

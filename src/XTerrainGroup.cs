@@ -44,7 +44,6 @@ public class XTerrainGroup {
 		
 		// Random.Range with ints excludes the top, so any filler index is valid; an empty array
 		// fails here.
-		int outidx = UnityEngine.Random.Range(0, m_terrains.Length);
-		return UnityEngine.Object.Instantiate(m_terrains[outidx]) as XTerrain;
+		return UnityEngine.Object.Instantiate(m_terrains[UnityEngine.Random.Range(0, m_terrains.Length)]) as XTerrain;
 	}
 }
