@@ -54,15 +54,15 @@ public class XTreasureUnit : XUnit
 			XGameRuleManager.instance.ForceRanking(XQuestion.Rank.RankD, this);
 			GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
 			foreach(GameObject go in objs){
-				XTreasureUnit x_tu = go.GetComponent<XTreasureUnit>();
+				XTreasureUnit otherTreasure = go.GetComponent<XTreasureUnit>();
 				// Ordinary enemies are always caught in the blast; other pickups only when they
 				// are marked to be hit by bombs.
-				if(x_tu == null || x_tu.m_hitByBomb){
-					XUnit xu = go.GetComponent<XUnit>();
+				if(otherTreasure == null || otherTreasure.m_hitByBomb){
+					XUnit otherUnit = go.GetComponent<XUnit>();
 					// Only living units inside m_rangeForBomb, default 10, are killed; units
 					// already dying are skipped.
-					if(IsOthersInRange(xu) && xu.deathType == DeathType.Alife){
-						xu.OnBombDeath();
+					if(IsOthersInRange(otherUnit) && otherUnit.deathType == DeathType.Alife){
+						otherUnit.OnBombDeath();
 					}
 				}
 			}
