@@ -236,24 +236,24 @@ public class XUnit : MonoBehaviour
             sfx.Play(null);
         }
 
-        XSFX sfx2 = null;
+        XSFX sideSfx = null;
         if (_m_isPlayRightOnHitSFX && m_onHitSFXRight != null)
         {
-            sfx2 = Instantiate(m_onHitSFXRight) as XSFX;
+            sideSfx = Instantiate(m_onHitSFXRight) as XSFX;
         }
         else if (!_m_isPlayRightOnHitSFX && m_onHitSFXLeft != null)
         {
-            sfx2 = Instantiate(m_onHitSFXLeft) as XSFX;
+            sideSfx = Instantiate(m_onHitSFXLeft) as XSFX;
         }
         // Alternates right and left hit effects on every call, even when the chosen prefab is
         // missing.
         _m_isPlayRightOnHitSFX = !_m_isPlayRightOnHitSFX;
-        if (sfx2 != null)
+        if (sideSfx != null)
         {
-            Vector3 p = sfx2.transform.position;
-            sfx2.transform.parent = refPos;
-            sfx2.transform.localPosition = p;
-            sfx2.Play(null);
+            Vector3 p = sideSfx.transform.position;
+            sideSfx.transform.parent = refPos;
+            sideSfx.transform.localPosition = p;
+            sideSfx.Play(null);
         }
     }
 
