@@ -95,8 +95,7 @@ public class XUnit : MonoBehaviour
             // With no question attached the unit counts as already finished.
             if (_m_question != null)
             {
-                bool ret = _m_question.IsCheckmate();
-                if (ret)
+                if (_m_question.IsCheckmate())
                 {
                     // Example: starting at 2, the first completed word leaves 1 and loads a new
                     // word; the second leaves 0 and reports true.
