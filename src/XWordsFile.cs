@@ -3592,15 +3592,15 @@ public class XWordsFile {
             float seed = (float)list.Count / (float)AllWordsCount;
             // The lower bound is the sum of all weights added so far. Because _m_wordConditionList
             // is never cleared, a second Init would append a new set of intervals above the first.
-            float maxVal = 0.0f;
+            float lowBound = 0.0f;
             // Calculate the start point of current word string
             foreach (WordCondition wc in _m_wordConditionList) {
-                maxVal += wc.m_seed;
+                lowBound += wc.m_seed;
             }
             // Generate an word condition and add to the list
             WordCondition oneWordCondition = new WordCondition();
-            oneWordCondition.m_lowBound = maxVal;
-            oneWordCondition.m_upperBound = maxVal + seed;
+            oneWordCondition.m_lowBound = lowBound;
+            oneWordCondition.m_upperBound = lowBound + seed;
             oneWordCondition.m_seed = seed;
             // The letter comes from the list's first word, not from its position in the array.
             oneWordCondition.m_index = (int)(list[0][0] - 'a');
