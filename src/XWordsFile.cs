@@ -80,7 +80,7 @@ public class XWordsFile {
 				if(line.Length > 0){
 	                // A line whose first character is not a to z gives an index outside the 26
 	                // buckets.
-	                int idx = (int)(line[0] - 'a');
+	                int idx = line[0] - 'a';
 	                string[] tokens = line.Split(',');
 	                foreach (string t in tokens) {
 	                    wordsTable[idx].Add(t);
@@ -3603,7 +3603,7 @@ public class XWordsFile {
             oneWordCondition.m_upperBound = lowBound + seed;
             oneWordCondition.m_seed = seed;
             // The letter comes from the list's first word, not from its position in the array.
-            oneWordCondition.m_index = (int)(list[0][0] - 'a');
+            oneWordCondition.m_index = list[0][0] - 'a';
             _m_wordConditionList.Add(oneWordCondition);
         }
     }
