@@ -14,7 +14,7 @@ public abstract class XBaseAI : MonoBehaviour
 
 	XAIState _m_curState;
 
-	bool _m_ExecuteState;
+	bool _m_isExecutingState;
 
 	public XUnit unit{
 		get{
@@ -73,9 +73,9 @@ public abstract class XBaseAI : MonoBehaviour
 	/// </summary>
 	protected void Update()
 	{
-		if(!_m_ExecuteState)
+		if(!_m_isExecutingState)
 		{
-			_m_ExecuteState = true;
+			_m_isExecutingState = true;
 			StartCoroutine("__Coroutine_ExecuteState");
 		}
 	}
@@ -86,7 +86,7 @@ public abstract class XBaseAI : MonoBehaviour
 		{
             _m_curState.Execute();
         }
-        _m_ExecuteState = false;
+        _m_isExecutingState = false;
 
 		yield break;
 	}
