@@ -7,15 +7,15 @@ using UnityEngine;
 public class XCarriageUI : MonoBehaviour
 {
 	XShake _m_shake = null;
-	XCarriage _m_bonusHP = null;
+	XCarriage _m_carriage = null;
 	
 	public XShake shake{get{return _m_shake;}}
 	
 	public int bonusHP{
 		get{
-			if (_m_bonusHP != null)
+			if (_m_carriage != null)
 			{
-				return _m_bonusHP.m_bonusHP;
+				return _m_carriage.m_bonusHP;
 			}
 			
 			return 0;
@@ -24,9 +24,9 @@ public class XCarriageUI : MonoBehaviour
 	
 	public int maxHP{
 		get{
-			if (_m_bonusHP != null)
+			if (_m_carriage != null)
 			{
-				return _m_bonusHP.m_maxHP;
+				return _m_carriage.m_maxHP;
 			}
 			
 			// With no carriage equipped the charge bar still has a nonzero maximum of 100.
@@ -36,27 +36,27 @@ public class XCarriageUI : MonoBehaviour
 	
 	public float horsePower{
 		get{
-			if (_m_bonusHP != null)
+			if (_m_carriage != null)
 			{
-				return _m_bonusHP.horsePower;
+				return _m_carriage.horsePower;
 			}
 					
 			return 0;
 		}
 		
 		set{
-			if (_m_bonusHP != null)
+			if (_m_carriage != null)
 			{
-				_m_bonusHP.horsePower = value;
+				_m_carriage.horsePower = value;
 			}
 		}
 	}
 	
 	public void PowerUp()
 	{
-		if (_m_bonusHP != null)
+		if (_m_carriage != null)
 		{
-			_m_bonusHP.PowerUp();
+			_m_carriage.PowerUp();
 		}
 	}
 
@@ -71,41 +71,41 @@ public class XCarriageUI : MonoBehaviour
 		
 		if (newCarriage != null)
 		{
-			if (_m_bonusHP != null)
+			if (_m_carriage != null)
 			{
 				// Unhook before destroying so the old carriage cannot drive the bar after the
 				// swap.
-				_m_bonusHP.RemoveOnChargingPowerDelegate(OnChargingPowerCallback);
+				_m_carriage.RemoveOnChargingPowerDelegate(OnChargingPowerCallback);
 				
-				GameObject.Destroy(_m_bonusHP.gameObject);
+				GameObject.Destroy(_m_carriage.gameObject);
 				
-				_m_bonusHP = null;
+				_m_carriage = null;
 			}
 			
 			newCarriage.transform.parent = transform;
 		
 			newCarriage.transform.localPosition = Vector3.zero;
 			
-			_m_bonusHP = newCarriage.GetComponent<XCarriage>();
+			_m_carriage = newCarriage.GetComponent<XCarriage>();
 				
-			PackedSprite[] list0 = newCarriage.GetComponentsInChildren<PackedSprite>();
+			PackedSprite[] sprites = newCarriage.GetComponentsInChildren<PackedSprite>();
 		
-			foreach(PackedSprite one in list0)
+			foreach(PackedSprite one in sprites)
 			{
 				// Child sprites must render through the GUI camera or they are drawn by the wrong
 				// camera.
 				one.RenderCamera = XGameRuleManager.instance.gui.m_cameraGUI1;
 			}
 			
-			EZScreenPlacement[] list1 = newCarriage.GetComponentsInChildren<EZScreenPlacement>();
+			EZScreenPlacement[] placements = newCarriage.GetComponentsInChildren<EZScreenPlacement>();
 		
-			foreach(EZScreenPlacement one in list1)
+			foreach(EZScreenPlacement one in placements)
 			{
 				one.RenderCamera = XGameRuleManager.instance.gui.m_cameraGUI1;
 			}
 			
 			// Subscribe last, once the new carriage is fully placed and retargeted.
-			_m_bonusHP.AddOnChargingPowerDelegate(OnChargingPowerCallback);
+			_m_carriage.AddOnChargingPowerDelegate(OnChargingPowerCallback);
 		}
 	}
 	
