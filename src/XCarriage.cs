@@ -41,8 +41,8 @@ public class XCarriage : MonoBehaviour
 
 	protected void Start()
 	{
-		EZScreenPlacement[] arry = GetComponentsInChildren<EZScreenPlacement>();
-		foreach (EZScreenPlacement screenPlacement in arry)
+		EZScreenPlacement[] placements = GetComponentsInChildren<EZScreenPlacement>();
+		foreach (EZScreenPlacement screenPlacement in placements)
 		{
 			Vector3 pos = screenPlacement.transform.localPosition;
 			// Flattens z on every screen-placed child so that they share one depth plane.
