@@ -85,10 +85,10 @@ public class HelpAnimator : MonoBehaviour {
 	public void ChangeQuestion(int Hitidx) {
 		if(Hitidx>0) {
 			// Needs _m_text set by an earlier call with Hitidx <= 0 and Hitidx no longer than it.
-			string st1 = _m_text.Substring(0, Hitidx);
-			string st2 = _m_text.Substring(Hitidx, _m_text.Length-Hitidx);
+			string hitPart = _m_text.Substring(0, Hitidx);
+			string restPart = _m_text.Substring(Hitidx, _m_text.Length-Hitidx);
 			
-			_m_question.Text = "[#ff0000]"+st1 +"[#ffffff]"+st2;
+			_m_question.Text = "[#ff0000]"+hitPart +"[#ffffff]"+restPart;
 		} else {
 			//generate _m_text
 			switch(_m_wtype) {
@@ -98,12 +98,12 @@ public class HelpAnimator : MonoBehaviour {
 				_m_text = string.Empty + TestString[0];
 				break;
 			case XGun.Type.MachineGun:
-				string temp2 = string.Empty;
+				string repeated = string.Empty;
 				// Machine gun repeats the first letter for the full length, e.g. "HHHHH".
 				for(int i = 0; i < TestString.Length; i ++) {
-					temp2 += TestString[0];
+					repeated += TestString[0];
 				}
-				_m_text = temp2;
+				_m_text = repeated;
 				break;
 			default:
 				_m_text = TestString;
