@@ -69,9 +69,9 @@ public class HelpAnimator : MonoBehaviour {
 		// EagleEye reuses the weapon in slot 0 for its sound; other types use their own slot, as
 		// OnHit does.
 		if(_m_wtype != XGun.Type.EagleEye)
-		    _m_weapons[(int)_m_wtype].GetComponent<XAudio>().PlayWithIndex(3);
+		    _m_weapons[(int)_m_wtype].GetComponent<XAudio>().PlayWithIndex((int)XGun.Sound.Loaded);
 		else
-			_m_weapons[0].GetComponent<XAudio>().PlayWithIndex(3);
+			_m_weapons[(int)XGun.Type.Revolver].GetComponent<XAudio>().PlayWithIndex((int)XGun.Sound.Loaded);
 	}
 	
 	public void RestoreQuestion() {
@@ -160,7 +160,7 @@ public class HelpAnimator : MonoBehaviour {
 		case XGun.Type.Revolver:
 		case XGun.Type.EagleEye:
 			// The revolver's hit effect, from slot 0; EagleEye has no gun of its own and borrows it.
-			sfx = _m_weapons[0].GetComponent<XRevolver>().GetHitSFX();
+			sfx = _m_weapons[(int)XGun.Type.Revolver].GetComponent<XRevolver>().GetHitSFX();
 			if(sfx != null) {
 				sfx.transform.parent = gameObject.transform;
 				sfx.transform.localPosition = new Vector3(0, 10, -10);
@@ -171,9 +171,9 @@ public class HelpAnimator : MonoBehaviour {
 		}
 		
 		if(_m_wtype != XGun.Type.EagleEye)
-		    _m_weapons[(int)_m_wtype].GetComponent<XAudio>().PlayWithIndex(0);
+		    _m_weapons[(int)_m_wtype].GetComponent<XAudio>().PlayWithIndex((int)XGun.Sound.Fire1);
 		else
-			_m_weapons[0].GetComponent<XAudio>().PlayWithIndex(0);
+			_m_weapons[(int)XGun.Type.Revolver].GetComponent<XAudio>().PlayWithIndex((int)XGun.Sound.Fire1);
 		ChangeQuestion(Hitidx);
 	}
 }
