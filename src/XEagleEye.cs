@@ -221,7 +221,7 @@ public class XEagleEye : XGun
         _m_enableAttackProcess = false;
         Time.timeScale = 1;
         RenderSettings.ambientLight = new Color(1f, 1f, 1f);
-        sound.PlayWithIndex(7);
+        sound.PlayWithIndex((int)Sound.SlowMotionOut);
         yield return new WaitForSeconds(0.25f);
         this.clip--;
 
@@ -253,11 +253,11 @@ public class XEagleEye : XGun
             }
             ai.unit.Flashing(Color.red, 0.1f);
             ai.unit.PlayOnHitSFX();
-            sound.PlayWithIndex(UnityEngine.Random.Range(0, 2));
+            sound.PlayWithIndex(UnityEngine.Random.Range((int)Sound.Fire1, (int)Sound.Fire2 + 1));
 
             XGameRuleManager.instance.gui.keyboard.gunGroup.curGun.Fire();
             yield return new WaitForSeconds(m_fireSpeed);
-            sound.PlayWithIndex(UnityEngine.Random.Range(0, 2));
+            sound.PlayWithIndex(UnityEngine.Random.Range((int)Sound.Fire1, (int)Sound.Fire2 + 1));
             XGameRuleManager.instance.gui.keyboard.gunGroup.curGun.Fire();            
             yield return new WaitForSeconds(m_fireSpeed);
         }
@@ -278,7 +278,7 @@ public class XEagleEye : XGun
         Time.timeScale = m_SlowScale; 
         StartCoroutine("DisactiveEagleEye");
         _m_enableAttackProcess = true;
-        sound.PlayWithIndex(6);
+        sound.PlayWithIndex((int)Sound.SlowMotionIn);
         XGameRuleManager.instance.gui.keyboard.gunGroup.LockSelected();
         _m_progressTime = 0;
     }
