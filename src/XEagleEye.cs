@@ -122,8 +122,7 @@ public class XEagleEye : XGun
     {
         if (m_hitSFX != null)
         {
-            XSFX sfx = Instantiate(m_hitSFX) as XSFX;
-            return sfx;
+            return Instantiate(m_hitSFX) as XSFX;
         }
         return null;
     }

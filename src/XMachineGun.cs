@@ -11,9 +11,7 @@ public class XMachineGun : XGun
     {
         if (m_hitSFX != null)
         {
-            XSFX ret = Instantiate(m_hitSFX) as XSFX;
-
-            return ret;
+            return Instantiate(m_hitSFX) as XSFX;
         }
 
         return null;

@@ -8,9 +8,7 @@ public class XRevolver : XGun
     {
         if (m_hitSFX != null)
         {
-            XSFX ret = Instantiate(m_hitSFX) as XSFX;
-
-            return ret;
+            return Instantiate(m_hitSFX) as XSFX;
         }
 
         return null;

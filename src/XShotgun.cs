@@ -19,9 +19,7 @@ public class XShotgun : XGun
     {
         if (m_hitSFX != null)
         {
-            XSFX ret = Instantiate(m_hitSFX) as XSFX;
-
-            return ret;
+            return Instantiate(m_hitSFX) as XSFX;
         }
 
         return null;

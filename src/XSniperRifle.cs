@@ -15,9 +15,7 @@ public class XSniperRifle : XGun
     {
         if (m_hitSFX != null)
         {
-            XSFX ret = Instantiate(m_hitSFX) as XSFX;
-
-            return ret;
+            return Instantiate(m_hitSFX) as XSFX;
         }
 
         return null;
