@@ -44,9 +44,9 @@ public class XEagleEyeUI : MonoBehaviour
 				}	
 				
 				m_icon.Color = Color.white;
-				Color temp = m_bloodFlashingBk.Color;
-				temp.a = 0;
-				m_bloodFlashingBk.Color = temp;
+				Color bloodFlashingColor = m_bloodFlashingBk.Color;
+				bloodFlashingColor.a = 0;
+				m_bloodFlashingBk.Color = bloodFlashingColor;
 				
 				m_count.gameObject.SetActiveRecursively(false);
 				m_countBk.gameObject.SetActiveRecursively(false);
@@ -92,13 +92,13 @@ public class XEagleEyeUI : MonoBehaviour
 	IEnumerator Flashing()
 	{
 		float t = 0;
-		Color A = Color.black;
-		Color B = Color.yellow;
+		Color colorA = Color.black;
+		Color colorB = Color.yellow;
 		float alphaA = 0;
 		float alphaB = 1;
 		while(true)
 		{
-			Color curColor = Color.Lerp(A, B, t);
+			Color curColor = Color.Lerp(colorA, colorB, t);
 			
 			m_icon.Color = curColor;
 			
@@ -111,9 +111,9 @@ public class XEagleEyeUI : MonoBehaviour
 			if (t >= 1)
 			{
 				t = 0;
-				Color tempColor = A;
-				A = B;
-				B = tempColor;
+				Color tempColor = colorA;
+				colorA = colorB;
+				colorB = tempColor;
 				
 				float alphaTemp = alphaA;
 				alphaA = alphaB;
