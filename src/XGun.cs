@@ -128,8 +128,8 @@ public abstract class XGun : MonoBehaviour
                 maxClip = m_levelAdditionData[level - 1].m_maxClip;
             }
 
-            // True when the new value is lower, i.e. a clip is being spent, despite the name.
-            bool isInc = value - _m_clip < 0;
+            // True when the new value is lower, i.e. a clip is being spent.
+            bool isSpending = value - _m_clip < 0;
             if (type != Type.Revolver)
             {
                 _m_clip = Mathf.Min(maxClip, value);
@@ -159,7 +159,7 @@ public abstract class XGun : MonoBehaviour
                     XGameRuleManager.instance.player.SwitchWeapon(Type.Revolver);
                 }
             }
-            else if (isInc)
+            else if (isSpending)
             {
                 ammo--;
             }
