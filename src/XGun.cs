@@ -241,10 +241,10 @@ public abstract class XGun : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name this is the square of the range, for comparing against squared distances
+    /// The square of the range, for comparing against squared distances
     /// without a root.
     /// </summary>
-    public float sqrtAttackRange
+    public float sqrAttackRange
     {
         get { return m_attackRange * m_attackRange; }
     }

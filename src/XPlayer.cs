@@ -360,7 +360,7 @@ public class XPlayer : MonoBehaviour
     /// </summary>
     public bool IsInAttackRange(XUnit unit)
     {
-        return GetSqrDistanceWithPlayer(unit) <= _m_curWeapon.sqrtAttackRange;
+        return GetSqrDistanceWithPlayer(unit) <= _m_curWeapon.sqrAttackRange;
     }
 
     private float GetSqrDistanceWithPlayer(XUnit unit)
