@@ -299,8 +299,8 @@ public class XGunGroup : MonoBehaviour
                 int charpos = btn.Text.IndexOf('/');
                 if (charpos != -1)
                 {
-                    string str = btn.Text.Substring(0, charpos);
-                    if (str != "0")
+                    string clipText = btn.Text.Substring(0, charpos);
+                    if (clipText != "0")
                         btn.controlIsEnabled = true;
                 }
                 else
