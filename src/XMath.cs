@@ -29,12 +29,12 @@ public class XMath {
     /// </summary>
     public static int[] RandomRange(int min, int max, int count)
     {
-        List<int> counts = new List<int>();
+        List<int> values = new List<int>();
         if(min == max)
         {
             for(int i = 0; i < count;++i)
             {
-                counts.Add(min);
+                values.Add(min);
             }
         }
         else
@@ -46,11 +46,11 @@ public class XMath {
                 do
                 {
                     num = r.Next(min, max);
-                } while (counts.IndexOf(num) != -1);
-                counts.Add(num);
+                } while (values.IndexOf(num) != -1);
+                values.Add(num);
             }
         }
 
-        return counts.ToArray();
+        return values.ToArray();
     }
 }
