@@ -18,9 +18,9 @@ public class XWeaponRadioBut : MonoBehaviour
 
 	private void ValueChangedDelegate(IUIObject obj){
 		// Assumes a SpriteText child exists.
-		UIRadioBtn a = (UIRadioBtn)obj;
+		UIRadioBtn radioBut = (UIRadioBtn)obj;
 		Vector3 pos = _m_text.transform.localPosition;
-		if(a.Value){
+		if(radioBut.Value){
 			pos.y -= 3;
 		}else{
 			pos.y += 3;
