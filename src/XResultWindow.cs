@@ -760,13 +760,13 @@ public class XResultWindow : MonoBehaviour
                 // The achievements completed this round are listed under the card.
                 foreach (XAchievementSystem.AchievementInfo info in XMain.instance.commonData.achievementSystem.GetAchievementListFinishedThisRound())
                 {
-                    GameObject i1 = Instantiate(Resources.Load(XResourcePaths.m_UI + "AchievementListItem")) as GameObject;
-                    XAchievementListItem item = i1.GetComponent<XAchievementListItem>();
+                    GameObject itemObject = Instantiate(Resources.Load(XResourcePaths.m_UI + "AchievementListItem")) as GameObject;
+                    XAchievementListItem item = itemObject.GetComponent<XAchievementListItem>();
                     item.icon = (int)info.ID;
                     item.name = info.Name;
                     item.desc = info.Description;
                     item.coin = info.RewardGold;
-                    m_scrollListObjective.AddItem(i1);
+                    m_scrollListObjective.AddItem(itemObject);
                 }
 
                 yield return new WaitForSeconds(1.5f);
