@@ -717,7 +717,7 @@ public class XResultWindow : MonoBehaviour
             m_bkTop.gameObject.active = false;
 
             m_panel.BringIn();
-            m_panel.AddTempTransitionDelegate(TransitionCompleteDelegate2);
+            m_panel.AddTempTransitionDelegate(PanelTransitionCompleteDelegate);
 
 			if (XMain.instance.globalSetting.musicSound)
                 XAudio.m_g_backgroundSourceVolume = 1;
@@ -877,7 +877,7 @@ public class XResultWindow : MonoBehaviour
     /// <summary>
     /// Once the panel has fully come in, the leaderboard button's object is turned off.
     /// </summary>
-    private void TransitionCompleteDelegate2(UIPanelBase panel, EZTransition transition)
+    private void PanelTransitionCompleteDelegate(UIPanelBase panel, EZTransition transition)
     {
         if (transition.name == "Bring In Forward")
         {
