@@ -153,11 +153,11 @@ public class XEagleEye : XGun
 
         if (focusEnemy == null)
         {
-            GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
-            for (int i = 0; i < objs.Length; i++)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            for (int i = 0; i < enemies.Length; i++)
             {
                 // Every object tagged Enemy must have an XBaseAI component, otherwise this throws.
-                XBaseAI ai = objs[i].GetComponent<XBaseAI>();
+                XBaseAI ai = enemies[i].GetComponent<XBaseAI>();
 
                 if (ai.unit.OnEagleEyeHit(inputArray[0]))
                 {

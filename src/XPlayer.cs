@@ -430,8 +430,8 @@ public class XPlayer : MonoBehaviour
     private void OnGrenadeFireCallback()
     {
         _m_isThrowingGrenade = false;
-        GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
-        foreach (GameObject go in objs)
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        foreach (GameObject go in enemies)
         {
             XTreasureUnit treasure = go.GetComponent<XTreasureUnit>();
             if (treasure == null || treasure.m_hitByBomb)

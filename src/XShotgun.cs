@@ -37,8 +37,8 @@ public class XShotgun : XGun
         if (focusEnemy == null)
         {
             bool firstHit = false;
-            GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject enemy in objs)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            foreach (GameObject enemy in enemies)
             {
                 XUnit it = enemy.GetComponent<XUnit>();
                 for (int i = 0; i < inputArray.Length; ++i)
@@ -51,7 +51,7 @@ public class XShotgun : XGun
                         {
                             focusEnemy = it;
                             XGameRuleManager.instance.gui.keyboard.ShowButtonFireLoop(it.GetNextAnsChar());
-                            foreach (GameObject other in objs)
+                            foreach (GameObject other in enemies)
                             {
                                 XUnit unit = other.GetComponent<XUnit>();
                                 if (unit != focusEnemy)
@@ -91,7 +91,7 @@ public class XShotgun : XGun
             // Spread only when a lock was made; a checkmate first hit leaves no spread.
             if (focusEnemy != null)
             {
-                foreach (GameObject enemy in objs)
+                foreach (GameObject enemy in enemies)
                 {
                     XUnit it = enemy.GetComponent<XUnit>();
                     if (it != focusEnemy)
@@ -142,8 +142,8 @@ public class XShotgun : XGun
                     // The main target counts toward the cap in this branch only.
                     ++_m_curFocusEnemies;
                     isHited = true;
-                    GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
-                    foreach (GameObject enemy in objs)
+                    GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+                    foreach (GameObject enemy in enemies)
                     {
                         XUnit it = enemy.GetComponent<XUnit>();
                         if (it != oldFocusEnemy)

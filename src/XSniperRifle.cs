@@ -42,8 +42,8 @@ public class XSniperRifle : XGun
     {
         if (focusEnemy == null)
         {
-            GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject enemy in objs)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            foreach (GameObject enemy in enemies)
             {
                 XUnit it = enemy.GetComponent<XUnit>();
                 // Count before the hit; a change means the hit finished a word, so no lock is
