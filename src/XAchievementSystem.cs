@@ -66,15 +66,15 @@ public class XAchievementSystem
         {
             // The language switch has only a default branch, so the suffix is always empty and the
             // table path is used as given.
-            string Platform = UnityEngine.Application.systemLanguage.ToString();
+            string LanguageSuffix = UnityEngine.Application.systemLanguage.ToString();
             switch (UnityEngine.Application.systemLanguage.ToString())
             {
                 default:
-                    Platform = string.Empty;
+                    LanguageSuffix = string.Empty;
                     break;
             }
 
-            _DoLoadTable(string.Format("{0}{1}", TablePath, Platform));
+            _DoLoadTable(string.Format("{0}{1}", TablePath, LanguageSuffix));
         }
 
         public AchievementInfo this[Achievement Key]
@@ -354,12 +354,12 @@ public class XAchievementSystem
         _GameStateChanged(Info);
     }
 
-    public void FieldChanged(XTerrainGroup.Type OldTerrainType)
+    public void FieldChanged(XTerrainGroup.Type NewTerrainType)
     {
         System.Collections.Generic.Dictionary<string, object> Info = new System.Collections.Generic.Dictionary<string, object>();
         Info["Type"] = InfoType.GamePlay;
         Info["GamePlayType"] = GamePlayType.FieldChanged;
-        Info["NewField"] = OldTerrainType;
+        Info["NewField"] = NewTerrainType;
 
         _GameStateChanged(Info);
     }
