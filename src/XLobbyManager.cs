@@ -28,11 +28,11 @@ public class XLobbyManager: MonoBehaviour
 	{
 		if (YesOrNo)
 		{
-			GameObject GO = GameObject.FindGameObjectWithTag("GameGUI1Camera");
+			GameObject guiCameraObj = GameObject.FindGameObjectWithTag("GameGUI1Camera");
 			
-			if (GO != null)
+			if (guiCameraObj != null)
 			{
-				GO.SetActive(false);
+				guiCameraObj.SetActive(false);
 			}
 
 			_m_appQuit = true;

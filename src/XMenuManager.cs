@@ -133,10 +133,10 @@ public class XMenuManager : MonoBehaviour
 		
 		// The resource path is the prefix plus the enum name, so prefab names must match the type
 		// names.
-		GameObject obj = Instantiate(Resources.Load(XResourcePaths.m_VocCard + ((XVocCard.XVocCardData.Type)type).ToString())) as GameObject;
-		if(obj != null)
+		GameObject vocCardObj = Instantiate(Resources.Load(XResourcePaths.m_VocCard + ((XVocCard.XVocCardData.Type)type).ToString())) as GameObject;
+		if(vocCardObj != null)
 		{
-			XVocCard vc = obj.GetComponent<XVocCard>();
+			XVocCard vc = vocCardObj.GetComponent<XVocCard>();
 			
 			XMain.instance.selectedLevel = vc.m_data;
 
