@@ -87,20 +87,20 @@ public class XScorePanelControl : XLobbyPanelControlBase
         }
 
         // Capped at LocalScoreNum. No stored scores gives an empty list.
-        int num = scoreArray.Length > LocalScoreNum ? LocalScoreNum : scoreArray.Length;
+        int itemCount = scoreArray.Length > LocalScoreNum ? LocalScoreNum : scoreArray.Length;
 
         _m_scrollLists[0].ClearList(true);
-        for (int i = 0; i < num; i++ )
+        for (int i = 0; i < itemCount; i++ )
         {
-            GameObject i1 = Instantiate(Resources.Load(XResourcePaths.m_UI + "ScoreListItem")) as GameObject;
+            GameObject itemObj = Instantiate(Resources.Load(XResourcePaths.m_UI + "ScoreListItem")) as GameObject;
 
-            if (i1 != null)
+            if (itemObj != null)
             {
-                XScoreListItem item = i1.GetComponent<XScoreListItem>();
+                XScoreListItem item = itemObj.GetComponent<XScoreListItem>();
                 // The icon index is the rank, so first place always gets icon 0.
                 item.icon = i;
                 item.score = scoreArray[i];
-                _m_scrollLists[0].AddItem(i1);
+                _m_scrollLists[0].AddItem(itemObj);
             }
         }
     }
@@ -123,11 +123,11 @@ public class XScorePanelControl : XLobbyPanelControlBase
         // each egg keeps its slot. A got id must exist in eggInfoTable.
         for (int i = 0; i < 10; i++)
         {
-            GameObject i1 = Instantiate(Resources.Load(XResourcePaths.m_UI + "EggListItem")) as GameObject;
+            GameObject itemObj = Instantiate(Resources.Load(XResourcePaths.m_UI + "EggListItem")) as GameObject;
 
-            if (i1 != null)
+            if (itemObj != null)
             {
-                XEggListItem item = i1.GetComponent<XEggListItem>();
+                XEggListItem item = itemObj.GetComponent<XEggListItem>();
 
                 for (int j = 0; j < 3; j++ )
                 {
@@ -139,7 +139,7 @@ public class XScorePanelControl : XLobbyPanelControlBase
                     id++;
                 }
 
-                _m_scrollLists[1].AddItem(i1);
+                _m_scrollLists[1].AddItem(itemObj);
             }
         }
     }
