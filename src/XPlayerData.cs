@@ -60,28 +60,28 @@ public class XPlayerData
 	public int GetRecoverEnergy()
 	{
 		// 處理恢復體力
-		string[] str = _m_curDate.Split('_');
-		int year = System.Convert.ToInt32(str[0]);
-		int month = System.Convert.ToInt32(str[1]);
-		int day = System.Convert.ToInt32(str[2]);
-		int hour = System.Convert.ToInt32(str[3]);
-		int min = System.Convert.ToInt32(str[4]);
-		int sec = System.Convert.ToInt32(str[5]);
-		System.DateTime temp = new System.DateTime(year, month, day, hour, min, sec);
+		string[] dateParts = _m_curDate.Split('_');
+		int year = System.Convert.ToInt32(dateParts[0]);
+		int month = System.Convert.ToInt32(dateParts[1]);
+		int day = System.Convert.ToInt32(dateParts[2]);
+		int hour = System.Convert.ToInt32(dateParts[3]);
+		int min = System.Convert.ToInt32(dateParts[4]);
+		int sec = System.Convert.ToInt32(dateParts[5]);
+		System.DateTime curDate = new System.DateTime(year, month, day, hour, min, sec);
 		
 		
 		System.DateTime now = System.DateTime.Now;
-		long nowTicks = (now.Ticks-temp.Ticks);
-		TimeSpan nowSpan = new TimeSpan(nowTicks);
+		long elapsedTicks = (now.Ticks-curDate.Ticks);
+		TimeSpan elapsed = new TimeSpan(elapsedTicks);
 		
 		// Counts the whole charging periods elapsed since the stored time. For example, 65 minutes
 		// with a 30 minute period gives 2.
-		int curRecoverE = (int)(nowSpan.TotalMinutes/XMain.instance.globalSetting.m_energyChargingTimeInMins);
+		int curRecoverE = (int)(elapsed.TotalMinutes/XMain.instance.globalSetting.m_energyChargingTimeInMins);
 		if (curRecoverE > 0)
 		{
 			// Moves on by the whole periods only, so the part of a period already waited counts
 			// toward the next energy.
-			now = temp.AddMinutes(curRecoverE * XMain.instance.globalSetting.m_energyChargingTimeInMins);
+			now = curDate.AddMinutes(curRecoverE * XMain.instance.globalSetting.m_energyChargingTimeInMins);
 			_m_curDate = now.Year.ToString() + "_" + now.Month.ToString() + "_" + now.Day.ToString() + "_" + now.Hour.ToString() + "_" + now.Minute.ToString() + "_" + now.Second.ToString();	
 		}
 		return System.Math.Min(_m_curMaxEnergys, curRecoverE);
@@ -90,22 +90,22 @@ public class XPlayerData
 	public int GetLeftTimeForChargingEnergy()
 	{
 		// 處理恢復體力
-		string[] str = _m_curDate.Split('_');
-		int year = System.Convert.ToInt32(str[0]);
-		int month = System.Convert.ToInt32(str[1]);
-		int day = System.Convert.ToInt32(str[2]);
-		int hour = System.Convert.ToInt32(str[3]);
-		int min = System.Convert.ToInt32(str[4]);
-		int sec = System.Convert.ToInt32(str[5]);
-		System.DateTime temp = new System.DateTime(year, month, day, hour, min, sec);
+		string[] dateParts = _m_curDate.Split('_');
+		int year = System.Convert.ToInt32(dateParts[0]);
+		int month = System.Convert.ToInt32(dateParts[1]);
+		int day = System.Convert.ToInt32(dateParts[2]);
+		int hour = System.Convert.ToInt32(dateParts[3]);
+		int min = System.Convert.ToInt32(dateParts[4]);
+		int sec = System.Convert.ToInt32(dateParts[5]);
+		System.DateTime curDate = new System.DateTime(year, month, day, hour, min, sec);
 		
 		System.DateTime now = System.DateTime.Now;
-		long nowTicks = (now.Ticks-temp.Ticks);
-		TimeSpan leftTime = new TimeSpan(nowTicks);
+		long elapsedTicks = (now.Ticks-curDate.Ticks);
+		TimeSpan elapsed = new TimeSpan(elapsedTicks);
 		// Gives the seconds left in the current period, floored at 0 once a full period has
 		// passed.
 		float totalSec = XMain.instance.globalSetting.m_energyChargingTimeInMins * 60;
-        return System.Math.Max(0, (int)(totalSec - leftTime.TotalSeconds));
+        return System.Math.Max(0, (int)(totalSec - elapsed.TotalSeconds));
 	}
 
     public void Save()
@@ -133,13 +133,13 @@ public class XPlayerData
             PlayerPrefs.SetInt(gun.m_type.ToString() + "Level", gun.m_level);
         }
 
-        foreach (XVocCard.XVocCardData.Type vocCardCard in _m_vocCardDatas.Keys)
+        foreach (XVocCard.XVocCardData.Type vocCardType in _m_vocCardDatas.Keys)
         {
             XVocCard.XVocCardData.XCumulativeData data = null;
-            if (_m_vocCardDatas.TryGetValue(vocCardCard, out data))
+            if (_m_vocCardDatas.TryGetValue(vocCardType, out data))
             {
-                PlayerPrefs.SetInt(vocCardCard.ToString() + "CPlay", data.m_cumulativePlay);
-                PlayerPrefs.SetFloat(vocCardCard.ToString() + "CScore", data.m_cumulativeScore);
+                PlayerPrefs.SetInt(vocCardType.ToString() + "CPlay", data.m_cumulativePlay);
+                PlayerPrefs.SetFloat(vocCardType.ToString() + "CScore", data.m_cumulativeScore);
             }
         }
 
@@ -209,8 +209,8 @@ public class XPlayerData
         _m_gunDataList.Clear();
         // The last XGun.Type value is excluded, and the rest are assumed to run from 0 upward. A
         // gun with no saved clip or level starts with a clip of 0 at level 1.
-        int gunTypeCount = Enum.GetValues(typeof(XGun.Type)).Length - 1;
-        for (int i = 0; i < gunTypeCount; ++i)
+        int typeCount = Enum.GetValues(typeof(XGun.Type)).Length - 1;
+        for (int i = 0; i < typeCount; ++i)
         {
             string type = ((XGun.Type)i).ToString();
             int clip = PlayerPrefs.GetInt(type, -1);
@@ -229,8 +229,8 @@ public class XPlayerData
         }
 
         _m_vocCardDatas.Clear();
-        gunTypeCount = Enum.GetValues(typeof(XVocCard.XVocCardData.Type)).Length;
-        for (int i = 0; i < gunTypeCount; ++i)
+        typeCount = Enum.GetValues(typeof(XVocCard.XVocCardData.Type)).Length;
+        for (int i = 0; i < typeCount; ++i)
         {
             string type = ((XVocCard.XVocCardData.Type)i).ToString();
             int cumulativePlay = PlayerPrefs.GetInt(type + "CPlay", -1);
@@ -240,10 +240,10 @@ public class XPlayerData
             // handle a missing key.
             if (cumulativePlay != -1 && cumulativeScore != -1)
             {
-                XVocCard.XVocCardData.XCumulativeData gun = new XVocCard.XVocCardData.XCumulativeData();
-                gun.m_cumulativePlay = cumulativePlay;
-                gun.m_cumulativeScore = cumulativeScore;
-                _m_vocCardDatas.Add((XVocCard.XVocCardData.Type)i, gun);
+                XVocCard.XVocCardData.XCumulativeData cumulativeData = new XVocCard.XVocCardData.XCumulativeData();
+                cumulativeData.m_cumulativePlay = cumulativePlay;
+                cumulativeData.m_cumulativeScore = cumulativeScore;
+                _m_vocCardDatas.Add((XVocCard.XVocCardData.Type)i, cumulativeData);
             }
         }
 
