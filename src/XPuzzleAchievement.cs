@@ -76,16 +76,16 @@ public class XPuzzleAchievement : MonoBehaviour
         public float m_QtoTExp = 0;
         public float m_UtoZExp = 0;
 		
-        public void Copy(XPuzzleAchievementData l)
+        public void Copy(XPuzzleAchievementData other)
         {
-            m_id      = l.m_id;
+            m_id      = other.m_id;
 
-            m_AtoDExp = l.m_AtoDExp;
-            m_EtoHExp = l.m_EtoHExp;
-            m_ItoLExp = l.m_ItoLExp;
-            m_MtoPExp = l.m_MtoPExp;
-            m_QtoTExp = l.m_QtoTExp;
-            m_UtoZExp = l.m_UtoZExp;
+            m_AtoDExp = other.m_AtoDExp;
+            m_EtoHExp = other.m_EtoHExp;
+            m_ItoLExp = other.m_ItoLExp;
+            m_MtoPExp = other.m_MtoPExp;
+            m_QtoTExp = other.m_QtoTExp;
+            m_UtoZExp = other.m_UtoZExp;
         }
 		
 		public void ClearExp()
@@ -293,11 +293,11 @@ public class XPuzzleAchievement : MonoBehaviour
 	{
 		// Because each group is clamped, the sum reaches the bound sum only when every group is
 		// full.
-		float aa = _m_data.m_AtoDExp + _m_data.m_EtoHExp + _m_data.m_ItoLExp + _m_data.m_MtoPExp + _m_data.m_QtoTExp + _m_data.m_UtoZExp;
-		float bb = m_AtoDExpUpbound + m_EtoHExpUpbound + m_ItoLExpUpbound + m_MtoPExpUpbound + m_QtoTExpUpbound + m_UtoZExpUpbound;
+		float totalExp = _m_data.m_AtoDExp + _m_data.m_EtoHExp + _m_data.m_ItoLExp + _m_data.m_MtoPExp + _m_data.m_QtoTExp + _m_data.m_UtoZExp;
+		float totalUpbound = m_AtoDExpUpbound + m_EtoHExpUpbound + m_ItoLExpUpbound + m_MtoPExpUpbound + m_QtoTExpUpbound + m_UtoZExpUpbound;
 		
 		// The flag is never reset here, so once accomplished it stays true for this instance.
-		if (aa >= bb)
+		if (totalExp >= totalUpbound)
 		{
             _m_isAccomplished = true;
 		}
