@@ -236,8 +236,7 @@ public class XPuzzleAchievementUI : MonoBehaviour
 		{
 			for (int i = 0; i < Enum.GetValues(typeof(ExpValBar)).Length; ++i)
 			{
-				float val = _m_deltaExpVals[i] * (1 / maxCount);
-				m_expValBar[i].expVal += val;
+				m_expValBar[i].expVal += _m_deltaExpVals[i] * (1 / maxCount);
 			}
 			count++;
 			yield return new WaitForSeconds(0.03f);
