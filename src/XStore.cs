@@ -831,9 +831,9 @@ public class XStore
         {
             XGun.Type gun_type = MapItemIDtoGunType( id );
             int cur_level = MapItemIDtoLevel( id );
-            int level_1 = XMain.instance.commonData.GetGunMaxClip( gun_type, cur_level - 1 );
-            int level_2 = XMain.instance.commonData.GetGunMaxClip( gun_type, cur_level );
-            storeItem.desc = item.m_desc + level_1 + " -> " + level_2;
+            int oldMaxClip = XMain.instance.commonData.GetGunMaxClip( gun_type, cur_level - 1 );
+            int newMaxClip = XMain.instance.commonData.GetGunMaxClip( gun_type, cur_level );
+            storeItem.desc = item.m_desc + oldMaxClip + " -> " + newMaxClip;
             storeItem.ps = item.m_ps;
             // The top level is the literal 5 here, which matches LV5 for every gun line in this
             // range.
@@ -843,9 +843,9 @@ public class XStore
         {
             int cur_level = MapItemIDtoLevel( id );
             // Level 2 compares against GetGrenadeMaxEquip(1), the maximum of the base level.
-            int level_1 = XMain.instance.commonData.GetGrenadeMaxEquip( cur_level - 1 );
-            int level_2 = XMain.instance.commonData.GetGrenadeMaxEquip( cur_level );
-            storeItem.desc = item.m_desc + level_1 + " -> " + level_2;
+            int oldMaxEquip = XMain.instance.commonData.GetGrenadeMaxEquip( cur_level - 1 );
+            int newMaxEquip = XMain.instance.commonData.GetGrenadeMaxEquip( cur_level );
+            storeItem.desc = item.m_desc + oldMaxEquip + " -> " + newMaxEquip;
             storeItem.ps = item.m_ps;
             if ( cur_level == MapItemIDtoLevel( XItemID.GrenadeLV5 ) && cur_level == XMain.instance.commonData.grenadeLV ) { storeItem.soldout = true; }
         }
