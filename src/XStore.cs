@@ -296,8 +296,7 @@ public class XStore
         // Revive cost grows with the square of the score, rounded up to whole steps of 100 coins
         // on top of a base of 300. For example, score 10 gives 100/25 = 4 and costs 700, and score
         // 12 gives 144/25 = 5.76, which rounds up to 6 and costs 900.
-        int RevevePrice = (int)( 300 + Mathf.Ceil( curScore * curScore / 25 ) * 100 );
-        return RevevePrice;
+        return (int)( 300 + Mathf.Ceil( curScore * curScore / 25 ) * 100 );
     }
     /// <summary>
     /// Coins are taken at once, before the reward-point service answers. A failure reported later
