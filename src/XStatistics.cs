@@ -117,11 +117,11 @@ public class XStatistics : MonoBehaviour
 		
 	}
 	
-	private void SendEvent( string e, string key, string val)
+	private void SendEvent( string eventName, string key, string val)
 	{
 		Dictionary<string, string> dict = new Dictionary<string, string>();
 		dict.Add( key, val);
 		// Goes through the Android Flurry binding only, as an untimed event.
-		FlurryAndroid.logEvent( e, dict, false);
+		FlurryAndroid.logEvent( eventName, dict, false);
 	}
 }
