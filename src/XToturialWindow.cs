@@ -131,13 +131,13 @@ public class XToturialWindow : MonoBehaviour
 			_m_arrow = null;
 		}
 		if(t != null && m_Arrow != null){
-			PackedSprite m_temp = Instantiate(m_Arrow) as PackedSprite;
-			if(m_temp != null){
-				m_temp.transform.parent = t;
+			PackedSprite newArrow = Instantiate(m_Arrow) as PackedSprite;
+			if(newArrow != null){
+				newArrow.transform.parent = t;
 				// Sits 40 units above the target button and 2 units toward the camera, so it draws
 				// in front of it.
-				m_temp.transform.localPosition = new Vector3(0,40,-2);
-				_m_arrow = m_temp;
+				newArrow.transform.localPosition = new Vector3(0,40,-2);
+				_m_arrow = newArrow;
 			}
 		}
 	}
