@@ -68,16 +68,16 @@ public class XVocCardSelectedWindow : MonoBehaviour
 		// the end the index is stepped back and nothing happens.
 		if(_m_curItemIndex < System.Enum.GetValues(typeof(XVocCard.XVocCardData.Type)).Length){
 			m_levelScrollList.ScrollToItem(_m_curItemIndex,.5f);
-			XVocCard m_levelCardInfo = m_levelScrollList.GetItem(_m_curItemIndex).gameObject.GetComponent<XVocCard>();
+			XVocCard levelCard = m_levelScrollList.GetItem(_m_curItemIndex).gameObject.GetComponent<XVocCard>();
 			if(m_startBut != null){
 				// Cards of type LevelNon cannot be started.
-				if(m_levelCardInfo.m_data.m_type == XVocCard.XVocCardData.Type.LevelNon){
+				if(levelCard.m_data.m_type == XVocCard.XVocCardData.Type.LevelNon){
 					m_startBut.controlIsEnabled = false;
 				}else{
 					m_startBut.controlIsEnabled = true;
 				}
 			}
-			_m_curCard = m_levelCardInfo;
+			_m_curCard = levelCard;
 			if(m_clickButSound != null){
 				XMain.instance.soundEffect.PlayWithClip(m_clickButSound);
 			}
@@ -91,15 +91,15 @@ public class XVocCardSelectedWindow : MonoBehaviour
 		// At the first card the index is restored to 0.
 		if(_m_curItemIndex >= 0){
 			m_levelScrollList.ScrollToItem(_m_curItemIndex,.5f);
-			XVocCard m_levelCardInfo = m_levelScrollList.GetItem(_m_curItemIndex).gameObject.GetComponent<XVocCard>();
+			XVocCard levelCard = m_levelScrollList.GetItem(_m_curItemIndex).gameObject.GetComponent<XVocCard>();
 			if(m_startBut != null){
-				if(m_levelCardInfo.m_data.m_type == XVocCard.XVocCardData.Type.LevelNon){
+				if(levelCard.m_data.m_type == XVocCard.XVocCardData.Type.LevelNon){
 					m_startBut.controlIsEnabled = false;
 				}else{
 					m_startBut.controlIsEnabled = true;
 				}
 			}
-			_m_curCard = m_levelCardInfo;
+			_m_curCard = levelCard;
 			if(m_clickButSound != null){
 				XMain.instance.soundEffect.PlayWithClip(m_clickButSound);
 			}
@@ -115,8 +115,8 @@ public class XVocCardSelectedWindow : MonoBehaviour
 
 	private void TransitionCompleteDelegate(UIPanelBase panel, EZTransition transition){
 		if(transition.name == "Bring In Forward"){
-			int index = System.Enum.GetValues(typeof(XVocCard.XVocCardData.Type)).Length;
-			for(int i=0; i<index; i++){
+			int typeCount = System.Enum.GetValues(typeof(XVocCard.XVocCardData.Type)).Length;
+			for(int i=0; i<typeCount; i++){
 				// Prefab path is the card folder plus the enum name, e.g. a value named LevelNon
 				// loads that name under the card folder.
 				GameObject go = Instantiate(Resources.Load(XResourcePaths.m_VocCard+((XVocCard.XVocCardData.Type)i).ToString())) as GameObject;
