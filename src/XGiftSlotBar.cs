@@ -37,9 +37,9 @@ public class XGiftSlotBar : MonoBehaviour
     {
         // Runs through all icons twice, then stops on the chosen one: with 4 icons and index 2, 11
         // steps end on icon 2.
-        int val = m_gift.Length * 2 + _m_giftIndex + 1;
+        int stepCount = m_gift.Length * 2 + _m_giftIndex + 1;
         int index = 0;
-        while(index < val)
+        while(index < stepCount)
         {
             ShowIcon(index % m_gift.Length);
             index++;
