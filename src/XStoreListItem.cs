@@ -175,17 +175,17 @@ public class XStoreListItem : MonoBehaviour
 
     private void ShowSoldOut(bool enable)
     {
-        Color aph = m_soldout.Color;
+        Color color = m_soldout.Color;
 
         if (enable)
         {
-            aph.a = 1.0f;
+            color.a = 1.0f;
         }
         else
         {
-            aph.a = 0f;
+            color.a = 0f;
         }
 
-        m_soldout.Color = aph;
+        m_soldout.Color = color;
     }
 }
