@@ -43,11 +43,11 @@ public class XEgg : MonoBehaviour
 		
 		
 		
-		PackedSprite item = GetComponentInChildren<PackedSprite>();
-		if (item != null)
+		PackedSprite sprite = GetComponentInChildren<PackedSprite>();
+		if (sprite != null)
 		{
 			// Pushes the child sprite back 2 units along z behind the button.
-			item.transform.Translate(new Vector3(0, 0, 2));
+			sprite.transform.Translate(new Vector3(0, 0, 2));
 		}
 	}
 }
