@@ -34,8 +34,6 @@ public class UIPanelBase : MonoBehaviour, IUIObject
     public bool controlIsEnabled { get { return m_controlIsEnabled; } set { m_controlIsEnabled = value; } }
     public object Data { get; set; }
 
-    /// <summary>The transition under way, or null.</summary>
-
     public virtual void BringIn()
     {
         if (deactivateAllOnDismiss) gameObject.SetActiveRecursively(true);
